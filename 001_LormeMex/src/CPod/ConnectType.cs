@@ -1,0 +1,11 @@
+namespace LormeMex.CPod
+{
+    /// <summary>
+    /// WiredConn is 0 and is therefore the default for an unset value.
+    /// </summary>
+    public enum ConnectType
+    {
+        WiredConn,
+        WirelessConn
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+
+namespace LormeMex.Converter.ConvertTools
+{
+    /// <summary>
+    /// Singly linked FIFO queue of nodes.
+    /// </summary>
+    public class Queue<T> : IDisposable
+    {
+        private Node<T> head;
+        private int length;
+        private Node<T> rear;
+
+        public Queue()
+        {
+            this.rear = (this.head = null);
+            this.length = 0;
+        }
+
+        /// <summary>
+        /// On an empty queue this returns default(T) instead of throwing. It also clears head and
+        /// rear.
+        /// </summary>
+        public T DeQueue()
+        {
+            T local;
+            if (this.length <= 0)
+            {
+                // rear is cleared only here and in InitQueue, so draining the queue through the
+                // other branch leaves rear set.
+                this.rear = (this.head = null);
+                T local2;
+                local2 = default(T);
+                local = local2;
+            }
+            else
+            {
+                T data = this.head.data;
+                this.head = this.head.next;
+                this.length--;
+                local = data;
+            }
+            return local;
+        }
+
+        public void Dispose()
+        {
+        }
+
+        public void EnQueue(T data)
+        {
+            if (this.rear == null)
+            {
+                this.rear = new Node<T>();
+                this.head = this.rear;
+                this.rear.data = data;
+                this.length++;
+            }
+            else
+            {
+                // Reached when head has been cleared while rear is still set.
+                if (this.head == null)
+                {
+                    this.head = this.rear;
+                }
+                this.rear.next = new Node<T>();
+                this.rear.next.data = data;
+                this.length++;
+                this.rear = this.rear.next;
+            }
+        }
+
+        /// <summary>
+        /// Drops every node at once and forces a garbage collection.
+        /// </summary>
+        public void InitQueue()
+        {
+            this.rear = (this.head = null);
+            this.length = 0;
+            GC.Collect();
+        }
+
+        public int Length
+        {
+            get
+            {
+                int local;
+                local = this.length;
+                return local;
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+
+namespace LormeMex.Parsers.iTunesDB
+{
+	internal class AlbumTrackTitleComparer : IComparer<Track>
+	{
+
+	
+		#region IComparer[Track] implementation
+		public int Compare (Track x, Track y)
+		{
+			// A null album on x counts as empty, while any string sorts after a null album on y;
+			// titles behave the same.
+			int cp = (x.Album ?? string.Empty).CompareTo(y.Album);
+			if (cp != 0)
+			{
+				return cp;
+			}
+
+			cp = x.TrackNumber.CompareTo(y.TrackNumber);
+			if (cp != 0)
+			{
+				return cp;
+			}
+
+			return (x.Title ?? string.Empty).CompareTo(y.Title);
+		}
+		#endregion
+
+	}
+}

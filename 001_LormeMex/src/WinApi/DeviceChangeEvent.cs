@@ -1,0 +1,22 @@
+namespace LormeMex.WinApi
+{
+    /// <summary>
+    /// These are wParam codes of WM_DEVICECHANGE. DBT_DEVICEARRIVAL and DBT_DEVICEREMOVECOMPLETE
+    /// carry a DEV_BROADCAST_HDR in lParam, while DBT_DEVNODES_CHANGED carries none.
+    /// </summary>
+    internal enum DeviceChangeEvent
+    {
+        DBT_CONFIGCHANGECANCELED = 25,
+        DBT_CONFIGCHANGED = 24,
+        DBT_CUSTOMEVENT = 32774,
+        DBT_DEVICEARRIVAL = 32768,
+        DBT_DEVICEQUERYREMOVE = 32769,
+        DBT_DEVICEQUERYREMOVEFAILED = 32770,
+        DBT_DEVICEREMOVECOMPLETE = 32772,
+        DBT_DEVICEREMOVEPENDING = 32771,
+        DBT_DEVICETYPESPECIFIC = 32773,
+        DBT_DEVNODES_CHANGED = 7,
+        DBT_QUERYCHANGECONFIG = 23,
+        DBT_USERDEFINED = 65535
+    }
+}
