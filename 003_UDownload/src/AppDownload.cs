@@ -276,9 +276,8 @@ namespace U.Download
                 // Does nothing when the web service finds no app for the source id.
                 if (DowTotalBytes != 0)
                 {
-                    // The percent is set from the URL's file size before DowUrl is refreshed
-                    // below.
-                    DowPerCent = (int)UTool.GetFileUrlSize(DowUrl);
+                    // The size is refreshed from the stored URL before DowUrl is refreshed below.
+                    DowTotalBytes = UTool.GetFileUrlSize(DowUrl);
 
                     if (DownloadModule == null)
                     {
