@@ -1,4 +1,3 @@
-using LormeMex.Log;
 
 namespace LormeMex
 {

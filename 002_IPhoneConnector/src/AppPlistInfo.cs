@@ -1,4 +1,4 @@
-using DearMobTools.Plist;
+using VelraLixTools.Plist;
 
 namespace IPhoneConnector
 {

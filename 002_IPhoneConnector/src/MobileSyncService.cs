@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using DearMobTools.Plist;
-using DearMobTools.SysLog;
+using VelraLixTools.Plist;
+using VelraLixTools.SysLog;
 
 namespace IPhoneConnector
 {

@@ -2,12 +2,11 @@ namespace LormeMex.Applications
 {
     using LormeMex.ConfigerPlists;
     using LormeMex.IPodDevice.FileSystems;
-    using DearMobTools;
-    using DearMobTools.Plist;
-    using DearMobTools.SysLog;
-    using DearMobTools.Tool;
+    using VelraLixTools.Plist;
+    using VelraLixTools.SysLog;
+    using VelraLixTools.Tool;
     using ICSharpCode.SharpZipLib.Zip;
-    using CalrivioLib.Parsers.Application;
+    using LormeMex.Parsers.Application;
     using IPhoneConnector;
     using System;
     using System.Collections.Generic;
@@ -1026,7 +1025,7 @@ namespace LormeMex.Applications
                 }
                 appName = sBuilder.ToString();
             }
-            appName = DearMobTools.Tool.DirectoryNameValidater.CorrectFileName(appName);
+            appName = VelraLixTools.Tool.DirectoryNameValidater.CorrectFileName(appName);
 
             ducumentPath = Path.Combine(tempPath, appName);
             if (!Directory.Exists(ducumentPath))

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VelraLixTools.Plist;
-using IPodDevice.Interface;
 using System.IO;
-using IPhoneConnector.LogWriter;
 using VelraLixTools.SysLog;
 
 

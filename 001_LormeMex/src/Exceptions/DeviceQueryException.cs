@@ -1,4 +1,3 @@
-using DearMobConnector.Resources.Language;
 
 namespace LormeMex.Exceptions
 {

@@ -11,7 +11,7 @@ using System.Data.SQLite;
 using IPhoneConnector;
 using VelraLixTools.Plist;
 using LormeMex.Parsers.iTunesDB;
-using CalrivioLib.Parsers.Application;
+using LormeMex.Parsers.Application;
 using VelraLixTools.Tool;
 using VelraLixTools.SysLog;
 using Microsoft.WindowsAPICodePack.Shell;

@@ -1,8 +1,6 @@
-using LormeMex.Parsers.iTunesDB.ObjectTypes;
 using LormeMex.Parsers.iTunesDB;
 using System.Data.SQLite;
 using LormeMex.CommonEnum;
-using LormeMex.Security.Cryptography;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using System.IO;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Microsoft.WindowsAPICodePack.Shell;
 using LormeMex.Parsers.iTunesDB;
 
 namespace LormeMex.Plist

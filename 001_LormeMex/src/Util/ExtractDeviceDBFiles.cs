@@ -5,14 +5,8 @@ using System.Windows.Forms;
 using LormeMex;
 using System.IO;
 using System.Data.SQLite;
-using VelralixDBManager.types;
 using LormeMex.Util;
 using VelraLixTools.SysLog;
-using VelralixDBManager.db.mobilesync;
-using VelralixDBManager.db.sys;
-using VelraLixConnector;
-using VelralixDBManager.db.backup;
-using VelralixDBManager.db.other;
 
 namespace LormeMex.Util
 {

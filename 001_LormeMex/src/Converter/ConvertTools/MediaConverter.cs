@@ -5,7 +5,6 @@ using System.IO;
 using System.Threading;
 using LormeMex.Converter.FFMPEGEncoderAsync;
 using LormeMex.Converter.DeviceConfig;
-using LormeMex.Tool;
 using LormeMex.Converter.MediaEntity;
 using LormeMex.Converter.MediaInfo;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using LormeMex.Converter.MediaEntity;
 using VelraLixTools.SysLog;
 using LormeMex.Converter.MediaInfo;
+using VelraLixTools.MediaInfo;
 using System.Text.RegularExpressions;
 
 namespace LormeMex.Converter.MediaInfo

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LormeMex.Logic;
 using LormeMex.Parsers.Artwork;
 using VelraLixTools.SysLog;
 using IPhoneConnector;
-using LormeMex.Common;
 
 namespace LormeMex.IPodDevice.FileSystems
 {

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-using DearmobParsing;
 
-using DearMobTools.Plist;
-using DearmobParsing.iTunesDB.Misc;
-using DearMobTools.SysLog;
-using DearMobTools.Tool;
-using DearMobTools.Model.Tools;
+using VelraLixTools.Plist;
+using VelraLixTools.SysLog;
+using VelraLixTools.Tool;
 using IPhoneConnector;
 
 

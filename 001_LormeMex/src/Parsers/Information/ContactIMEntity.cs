@@ -1,18 +1,13 @@
 using System;
-using LormeMex.Parsers.SQLite;
 using ICSharpCode.SharpZipLib.Zip;
-using VelraLixTools.xml;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 using LormeMex;
-using VelraLixTools.file.stream;
 using System.Security.Cryptography;
-using LormeMex.Security.Cryptography;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using LormeMex.Parsers.Information;
 using System.Data.SQLite;
-using LormeMex.Security.Common;
 using LormeMex.CommonEnum;
 
 namespace LormeMex.Parsers.Information

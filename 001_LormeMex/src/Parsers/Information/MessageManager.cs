@@ -12,6 +12,8 @@ using VelraLixTools.Tool;
 using VelraLixTools.SysLog;
 using VelraLixTools.MediaInfo;
 using VelraLixTools.Plist;
+using SysLog = VelraLixTools.SysLog;
+using Tool = VelraLixTools.Tool;
 
 namespace LormeMex.Parsers.Information
 {

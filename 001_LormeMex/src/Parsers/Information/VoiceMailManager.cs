@@ -4,11 +4,11 @@ using System.Linq;
 using VelraLixTools.Tool;
 using System.IO;
 using IPhoneConnector;
-using VelraLixTools.Const;
 using LormeMex.Parsers.Backup;
 using VelraLixTools;
 using System.Data.SQLite;
 using LormeMex.Parsers.Information.Model;
+using SysLog = VelraLixTools.SysLog;
 
 namespace LormeMex.Parsers.Information
 {

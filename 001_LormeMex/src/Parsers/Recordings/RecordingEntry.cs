@@ -1,5 +1,4 @@
 using System.IO;
-using VelraLixTools.Compatibility;
 using LormeMex.Parsers;
 
 

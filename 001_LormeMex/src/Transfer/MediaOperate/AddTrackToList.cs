@@ -6,9 +6,7 @@ using LormeMex;
 using LormeMex.Parsers.iTunesDB;
 using LormeMex.Transfer.MediaTrans;
 using VelraLixTools.SysLog;
-using LormeMex.CommonDate.Model;
 using LormeMex.Parsers;
-using LormeMex.VelraLixDevice;
 using LormeMex.CPod;
 
 

@@ -152,7 +152,7 @@ namespace LormeMex.Transfer.MediaOperate
             {
                 //Detecting data
                 this.OnProcedureCompeleteEvent("MSG_COM_Detect_Data");
-                DearMobTools.SysLog.LogMessager.WriteInfo("Deletint init failed.");
+                VelraLixTools.SysLog.LogMessager.WriteInfo("Deletint init failed.");
                 return false;
             }
         }

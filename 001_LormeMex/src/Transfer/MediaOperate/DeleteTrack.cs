@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LormeMex;
-using LormeMex.CommonDate.Entity;
 using VelraLixTools.SysLog;
 using LormeMex.Transfer.MediaTrans;
-using LormeMex.VelraLixDevice;
 using LormeMex.Parsers.iTunesDB;
 
 namespace LormeMex.Transfer.MediaOperate

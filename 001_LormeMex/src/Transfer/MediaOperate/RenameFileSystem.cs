@@ -1,9 +1,6 @@
 using System;
-using IPodDevice.Interface;
-using IPhoneConnector.LogWriter;
 using IPhoneConnector;
 using LormeMex.CPod;
-using IPhoneConnector.Enum;
 
 namespace LormeMex.Transfer.MediaOperate
 {

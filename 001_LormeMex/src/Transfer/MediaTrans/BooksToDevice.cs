@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using LormeMex.Parsers.iTunesDB;
 using LormeMex.Transfer.ResultData;
 using System.IO;
-using LormeMex.MediaMetha;
 using VelraLixTools.Tool;
 using VelraLixTools.Plist;
 using VelraLixTools.SysLog;
-using VelraLixTools.Interface;
-using LormeMex.UserMessager;
 namespace LormeMex.Transfer.MediaTrans
 {
     /// <summary>

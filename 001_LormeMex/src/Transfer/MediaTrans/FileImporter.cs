@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using VelraLixTools.SysLog;
-using VelraLixTools.Language;
 using LormeMex.Parsers.iTunesDB;
 using LormeMex.IPodDevice;
 using LormeMex.IPodDevice.FileSystems;

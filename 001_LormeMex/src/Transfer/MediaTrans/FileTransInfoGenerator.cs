@@ -4,18 +4,13 @@ using System.IO;
 using LormeMex.Applications;
 using LormeMex.CommonEnum;
 using LormeMex.Exceptions;
-using LormeMex.Helper;
 using LormeMex.Parsers.iTunesDB;
 using LormeMex.Parsers.Recordings;
 using LormeMex.Transfer.Entity;
 using LormeMex.Transfer.Util;
 using VelraLixTools.SysLog;
 using VelraLixTools.Tool;
-using LormeMex.Recordings;
-using Ionic.Zlib;
-using LormeMex.BackUp.Util;
 using LormeMex.Converter.DeviceConfig;
-using LormeMex.Helper.DeviceNameQueryHel;
 
 namespace LormeMex.Transfer.MediaTrans
 {

@@ -4,7 +4,6 @@ using System.Text;
 using LormeMex.CommonEnum;
 using LormeMex.Exceptions;
 using LormeMex.Parsers.iTunesDB;
-using LormeMex.Parsers.XML;
 using LormeMex.Transfer.Entity;
 using LormeMex.Util;
 using VelralixParsing.Entity;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using LormeMex.Parsers.Information.Interface;
 using LormeMex.Parsers.Information.Model;
-using DearMobTools.Marvin;
 
 namespace LormeMex.Parsers.Information.Backup
 {

@@ -4,8 +4,6 @@ using System.Linq;
 using LormeMex.Parsers.Information.Interface;
 using LormeMex.Parsers.Information.Model;
 using VelraLixTools.Plist;
-using LormeMex.Parsers.Common;
-using LormeMex.Parsers.Information.Device;
 using System.Data.SQLite;
 using VelraLixTools.SysLog;
 using LormeMex.CommonEnum;

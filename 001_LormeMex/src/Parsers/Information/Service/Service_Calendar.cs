@@ -1,37 +1,17 @@
 using System.Collections.Generic;
 using System.Linq;
-using LormeMex.Parsers.CloudService.Model;
 using LormeMex.Parsers.Information.Interface;
 using LormeMex.Parsers.Information.Model;
-using LormeMex.WebControl;
 using VelraLixTools.SysLog;
-using VelraLixTools.UtilTool;
-using ProtoBuf;
 using VelraLixTools.Plist;
 using System;
-using LormeMex.Info;
-using LormeMex.GetKeybagKey;
-using VelraLixTools.Financial;
 using VelraLixTools;
-using VelraLixTools.DataBaseTool;
-using icu.net;
 using ICSharpCode.SharpZipLib;
-using LormeMex.ParseBackup;
-using VelraLixTools.External;
-using LormeMex.Parsers.Information.Model.Backup;
-using VelraLixTools.FileTool;
-using LormeMex.Parsers.Information.Model.Text;
 using Google.ProtocolBuffers;
 using LormeMex.Parsers.Information.Model.Bookmark;
 using System.Data;
-using ManageAppIpa;
 using LormeMex.Parsers.Information.Model.Note;
-using LormeMex.Parsers.Information.Model.Contact;
-using icu.net.NStandardLib;
 using LormeMex.CommonEnum;
-using VelraLixTools.SandBoxRouter;
-using VelralixParsing.Parsers.Database;
-using LormeMex.Info.GlobalStatic;
 
 
 namespace LormeMex.Parsers.Information.Service

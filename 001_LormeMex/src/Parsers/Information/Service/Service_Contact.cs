@@ -7,15 +7,8 @@ using System.Threading;
 using VelraLixTools;
 using VelraLixTools.SysLog;
 using LormeMex.Parsers.Information.Model;
-using SyncDataDll.Interface;
-using LormeMex.Parsers.Iphone.Base;
 using LormeMex.Parsers.Information.Interface;
 using VelraLixTools.Plist;
-using ICloud;
-using TinyICloudGS.Model;
-using TinyICloudGS.Service;
-using TinyICloudGS;
-using TinyICloudGS.DB;
 
 namespace LormeMex.Parsers.Information.Service
 {

@@ -1,10 +1,8 @@
 namespace LormeMex.Parsers.PlayCounts.Sqlite
 {
     using LormeMex.Exceptions;
-    using LormeMex.Localization;
     using LormeMex.Parsers.PlayCounts;
-    using DearMobConnector;
-    using DearMobTools.SysLog;
+    using VelraLixTools.SysLog;
     using System;
     using System.Collections.Generic;
     using System.Data;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Data.SQLite;
 using LormeMex.Parsers.iTunesDB;
-using DearMobTools.SysLog;
+using VelraLixTools.SysLog;
 
 namespace LormeMex.Parsers.iTunesCDB.Sync
 {

@@ -2,7 +2,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Linq;
 using System;
-using LormeMex.Transfer.Sync;
 using LormeMex.CPod;
 using VelraLixTools.SysLog;
 using System.Drawing;

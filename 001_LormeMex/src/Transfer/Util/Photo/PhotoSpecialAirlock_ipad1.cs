@@ -1,14 +1,11 @@
 using System;
 using LormeMex.Parsers.iTunesDB;
-using LormeMex.Parsers.ArtworkDb;
 using LormeMex.Parsers;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
 using LormeMex.Converter;
 using LormeMex.Converter.ConvertTools;
-using VelraLixIPod.Util.File;
-using Microsoft.WindowsAPICodePack.Shell;
 using System.Drawing.Imaging;
 using VelraLixTools;
 using VelraLixTools.SysLog;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using LormeMex.Parsers.Generics;
 using LormeMex.Parsers.Photo;
-using LormeMex.Transfer.Generic;
 using VelraLixTools.SysLog;
 
 namespace LormeMex.Transfer.Util.Photo
@@ -115,7 +113,7 @@ namespace LormeMex.Transfer.Util.Photo
                     object obj = null;
                     try
                     {
-                        obj = VelralixParsing.LibraryWriteData.PListReadWrite.readPlist(localPlist);
+                        obj = VelraLixTools.Plist.PListReadWrite.readPlist(localPlist);
                         if (obj != null)
                         {
                             // A root that is not a dictionary throws here, and the catch below

@@ -1,6 +1,6 @@
 using System;
 
-namespace LormeMex.Converter.MediaInfo
+namespace VelraLixTools.MediaInfo
 {
     /// <summary>
     /// Type of Supported media
@@ -11,6 +11,10 @@ namespace LormeMex.Converter.MediaInfo
         /// 不支持的类型
         /// </summary>
         None = 0x00000000,
+        /// <summary>
+        /// No kind recognised; the same value as None
+        /// </summary>
+        Unknown = None,
         /// <summary>
         /// 音频
         /// </summary>

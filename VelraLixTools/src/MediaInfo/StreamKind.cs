@@ -1,6 +1,6 @@
 using System;
 
-namespace LormeMex.Converter.MediaInfo
+namespace VelraLixTools.MediaInfo
 {
     /// <summary>
     /// 枚举 解析音视频接口中媒体信息类型
