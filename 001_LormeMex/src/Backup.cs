@@ -1,7 +1,6 @@
 using pb = global::Google.ProtocolBuffers;
 using Google.ProtocolBuffers;
 using Google.ProtocolBuffers.Collections;
-using Google.ProtocolBuffers.DescriptorProtos;
 using Google.ProtocolBuffers.FieldAccess;
 using System;
 using System.IO;

@@ -4,7 +4,6 @@ using Google.ProtocolBuffers.FieldAccess;
 using pb = global::Google.ProtocolBuffers;
 using pbc = global::Google.ProtocolBuffers.Collections;
 using pbd = global::Google.ProtocolBuffers.Descriptors;
-using pbio = global::Google.ProtocolBuffers.IO;
 using scg = global::System.Collections.Generic;
 using System;
 using System.Collections.Generic;

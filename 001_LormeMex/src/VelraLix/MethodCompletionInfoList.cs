@@ -25,7 +25,7 @@ namespace VelraLix {
       /// thrown away on purpose.
       /// </summary>
       static MethodCompletionInfoList() {
-        object.ReferenceEquals(global::VelraLix.Protocol.Descriptor, null);
+        object.ReferenceEquals(global::VelraLix.Protocol.Protocol.Descriptor, null);
       }
       
       public const int MethodCompletionInfoDataFieldNumber = 1;
@@ -43,11 +43,11 @@ namespace VelraLix {
       }
 
        public static pbd::MessageDescriptor Descriptor {
-          get { return global::VelraLix.Protocol.internal__static_MethodCompletionInfoList__Descriptor; }
+          get { return global::VelraLix.Protocol.Protocol.internal__static_MethodCompletionInfoList__Descriptor; }
         }
         
         protected override pb::FieldAccess.FieldAccessorTable<MethodCompletionInfoList, MethodCompletionInfoList.Builder> InternalFieldAccessors {
-          get { return global::VelraLix.Protocol.internal__static_MethodCompletionInfoList__FieldAccessorTable; }
+          get { return global::VelraLix.Protocol.Protocol.internal__static_MethodCompletionInfoList__FieldAccessorTable; }
         }
       
       public override bool IsInitialized {

@@ -53,15 +53,15 @@ namespace VelraLix.Protocol {
         /// never changes.
         /// </summary>
         private int memoizedSerializedSize = -1;
-        private global::Google.ProtocolBuffers.Collections.PopsicleList<VelraLix.Protocol.StorageContainerError> storageContainerErrorData_ = new global::Google.ProtocolBuffers.Collections.PopsicleList<VelraLix.Protocol.StorageContainerError>();
+        private global::Google.ProtocolBuffers.Collections.PopsicleList<global::StorageContainerError> storageContainerErrorData_ = new global::Google.ProtocolBuffers.Collections.PopsicleList<global::StorageContainerError>();
 
         public int StorageContainerErrorDataCount {
             get { return storageContainerErrorData_.Count; }
         }
-        public System.Collections.Generic.IList<VelraLix.Protocol.StorageContainerError> StorageContainerErrorDataList {
+        public System.Collections.Generic.IList<global::StorageContainerError> StorageContainerErrorDataList {
             get { return storageContainerErrorData_; }
         }
-        public VelraLix.Protocol.StorageContainerError GetStorageContainerErrorData(int index) {
+        public global::StorageContainerError GetStorageContainerErrorData(int index) {
             return storageContainerErrorData_[index];
         }
 
@@ -191,37 +191,37 @@ namespace VelraLix.Protocol {
             public int StorageContainerErrorDataCount {
                 get { return result.StorageContainerErrorDataCount; }
             }
-            public Google.ProtocolBuffers.Collections.IPopsicleList<VelraLix.Protocol.StorageContainerError> StorageContainerErrorDataList {
+            public Google.ProtocolBuffers.Collections.IPopsicleList<global::StorageContainerError> StorageContainerErrorDataList {
                 // This exposes the live list of the message being built, so edits go straight into
                 // it.
                 get { return result.storageContainerErrorData_; }
             }
-            public VelraLix.Protocol.StorageContainerError GetStorageContainerErrorData(int index) {
+            public global::StorageContainerError GetStorageContainerErrorData(int index) {
                 return result.GetStorageContainerErrorData(index);
             }
-            public Builder SetStorageContainerErrorData(int index, VelraLix.Protocol.StorageContainerError value) {
+            public Builder SetStorageContainerErrorData(int index, global::StorageContainerError value) {
                 pb::ThrowHelper.ThrowIfNull(value, "value");
                 result.storageContainerErrorData_[index] = value;
                 return this;
             }
-            public Builder SetStorageContainerErrorData(int index,VelraLix.Protocol.StorageContainerError.Builder builderForValue) {
+            public Builder SetStorageContainerErrorData(int index,global::StorageContainerError.Builder builderForValue) {
                 pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue");
                 // The sub-builder is built at this point, so later changes to builderForValue do
                 // not reach this list. Build throws if the record lacks required fields.
                 result.storageContainerErrorData_[index] = builderForValue.Build();
                 return this;
             }
-            public Builder AddStorageContainerErrorData(VelraLix.Protocol.StorageContainerError value) {
+            public Builder AddStorageContainerErrorData(global::StorageContainerError value) {
                 pb::ThrowHelper.ThrowIfNull(value, "value");
                 result.storageContainerErrorData_.Add(value);
                 return this;
             }
-            public Builder AddStorageContainerErrorData(VelraLix.Protocol.StorageContainerError.Builder builderForValue) {
+            public Builder AddStorageContainerErrorData(global::StorageContainerError.Builder builderForValue) {
                 pb::ThrowHelper.ThrowIfNull(builderForValue, "builderForValue");
                 result.storageContainerErrorData_.Add(builderForValue.Build());
                 return this;
             }
-            public Builder AddRangeStorageContainerErrorData(scg::IEnumerable<VelraLix.Protocol.StorageContainerError> values) {
+            public Builder AddRangeStorageContainerErrorData(scg::IEnumerable<global::StorageContainerError> values) {
                 // AddRange is expected to reject null elements, but the shown code does not check
                 // this itself.
                 AddRange(values, result.storageContainerErrorData_);
@@ -260,7 +260,7 @@ namespace VelraLix.Protocol {
                         // Tag 10 is field 1 with wire type 2 (1 << 3 | 2), which is
                         // length-delimited.
                         case 10: {
-                            VelraLix.Protocol.StorageContainerError.Builder subBuilder = VelraLix.Protocol.StorageContainerError.CreateBuilder();
+                            global::StorageContainerError.Builder subBuilder = global::StorageContainerError.CreateBuilder();
                             input.ReadMessage(subBuilder, extensionRegistry);
                             // BuildPartial is used so that a record missing required fields still
                             // parses. The check is deferred to the outer BuildParsed or
