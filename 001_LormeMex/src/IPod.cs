@@ -311,7 +311,7 @@ namespace LormeMex
                 }
             }
             else
-                _podConnectType = IPhoneConnector.ConnetTypeEnum.CONNECTED_BY_WIRELESS;
+                _podConnectType = IPhoneConnector.ConnetTypeEnum.WifiConnect;
 
             SysLog.LogMessager.WriteDebug("Excute Refresh() in structure start.");
             // Device info must be loaded before the session is created, and the session needs this

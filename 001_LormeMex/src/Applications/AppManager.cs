@@ -172,7 +172,7 @@ namespace LormeMex.Applications
                 string typeStr = "";
                 // Only the full and plist-plus-data types carry user documents, and the file name
                 // says so.
-                if ((archiveType == ArchiveTypeEnum.FullArchive) || (archiveType == ArchiveTypeEnum.PlistAndDataArchive))
+                if ((archiveType == ArchiveTypeEnum.All) || (archiveType == ArchiveTypeEnum.DocumentsOnly))
                 {
                     typeStr = "including docs";
                 }
@@ -291,7 +291,7 @@ namespace LormeMex.Applications
                     {
                         // The completion event fires once the archive was built, even if the later
                         // copy failed; SuccessResult tells the two apart.
-                        AppCompleteEvent("MSG_App_Backup_Complete", ApplicationMode.BackupMode.ToString(), AppKey, isLastDate, currentApp.AppName);
+                        AppCompleteEvent("MSG_App_Backup_Complete", ApplicationMode.Backup.ToString(), AppKey, isLastDate, currentApp.AppName);
                     }
                 }
                 else
@@ -302,7 +302,7 @@ namespace LormeMex.Applications
                     _iPhone.AppProxyProgreeEvent -= OnAppProxyProgressEvent;
                     if (AppCompleteEvent != null)
                     {
-                        AppCompleteEvent("MSG_App_Backup_Failed", ApplicationMode.BackupMode.ToString(), AppKey, isLastDate, currentApp.AppName);
+                        AppCompleteEvent("MSG_App_Backup_Failed", ApplicationMode.Backup.ToString(), AppKey, isLastDate, currentApp.AppName);
                     }
                 }
             }
@@ -770,7 +770,7 @@ namespace LormeMex.Applications
         /// </summary>
         private void CopyDocumentToDevice(string ducumentPath, IPod SIPod)
         {
-            foreach (var item in SIPod.AppObject._iPhone.GetItemsInDirectory(ducumentPath, DirectoryItems.None))
+            foreach (var item in SIPod.AppObject._iPhone.GetItemsInDirectory(ducumentPath, DirectoryItems.All))
             {
                 if (item.Type == FileType.Folder)
                 {
@@ -1146,7 +1146,7 @@ namespace LormeMex.Applications
             {
                 LogMessager.WriteDebug(string.Format("install type is {0}", archiveType));
 
-                if (archiveType == ArchiveTypeEnum.PlistAndDataArchive)
+                if (archiveType == ArchiveTypeEnum.DocumentsOnly)
                 {
                     if (UpdateSingleAppStepEvent != null)
                     {
@@ -1209,7 +1209,7 @@ namespace LormeMex.Applications
 
                         if (AppCompleteEvent != null)
                         {
-                            AppCompleteEvent("MSG_App_Install_Complete", ApplicationMode.RestoreMode.ToString(), AppKey, false, AppName);
+                            AppCompleteEvent("MSG_App_Install_Complete", ApplicationMode.Install.ToString(), AppKey, false, AppName);
                         }
                     }
 
@@ -1324,9 +1324,9 @@ namespace LormeMex.Applications
                                         // For the same version, a full transfer is reduced to
                                         // app-only unless the config allows data import, so
                                         // existing data is not overwritten.
-                                        if (!config.IsAppImportJustData && archiveType == ArchiveTypeEnum.FullArchive)
+                                        if (!config.IsAppImportJustData && archiveType == ArchiveTypeEnum.All)
                                         {
-                                            archiveType = ArchiveTypeEnum.ApplicationOnlyArchive;
+                                            archiveType = ArchiveTypeEnum.ApplicationOnly;
                                         }
                                         ConfirmResult = true;
                                         LogMessager.WriteInfo("Install App Is Recovery.");
@@ -1346,9 +1346,9 @@ namespace LormeMex.Applications
                             {
                                 if (!string.IsNullOrEmpty(existsAppEntry.AppKey))
                                 {
-                                    if (!config.IsAppImportJustData && archiveType == ArchiveTypeEnum.FullArchive)
+                                    if (!config.IsAppImportJustData && archiveType == ArchiveTypeEnum.All)
                                     {
-                                        archiveType = ArchiveTypeEnum.ApplicationOnlyArchive;
+                                        archiveType = ArchiveTypeEnum.ApplicationOnly;
                                     }
                                     ConfirmResult = true;
                                     LogMessager.WriteInfo("Install App Is Recovery.");
@@ -1515,7 +1515,7 @@ namespace LormeMex.Applications
                                         AppMessageEvent(progressStatus);
                                     }
 
-                                    if (archiveType == ArchiveTypeEnum.FullArchive)
+                                    if (archiveType == ArchiveTypeEnum.All)
                                     {
                                         OnFileCopyProgress(0L, 0L, 0);
 
@@ -1567,7 +1567,7 @@ namespace LormeMex.Applications
 
                         if (AppCompleteEvent != null)
                         {
-                            AppCompleteEvent("MSG_App_Install_Complete", ApplicationMode.RestoreMode.ToString(), AppKey, false, AppName);
+                            AppCompleteEvent("MSG_App_Install_Complete", ApplicationMode.Install.ToString(), AppKey, false, AppName);
                         }
                     }
                     else
@@ -1575,7 +1575,7 @@ namespace LormeMex.Applications
                         SuccessResult = false;
                         if (AppCompleteEvent != null)
                         {
-                            AppCompleteEvent("MSG_App_Install_Faild", ApplicationMode.RestoreMode.ToString(), AppKey, false, AppName);
+                            AppCompleteEvent("MSG_App_Install_Faild", ApplicationMode.Install.ToString(), AppKey, false, AppName);
                         }
                     }
                 }
@@ -1591,7 +1591,7 @@ namespace LormeMex.Applications
 
                 if (AppCompleteEvent != null)
                 {
-                    AppCompleteEvent("MSG_App_Install_Complete", ApplicationMode.RestoreMode.ToString(), AppKey, false, AppName);
+                    AppCompleteEvent("MSG_App_Install_Complete", ApplicationMode.Install.ToString(), AppKey, false, AppName);
                 }
             }
 
@@ -1634,7 +1634,7 @@ namespace LormeMex.Applications
                 AppKey = "unknown";
             }
 
-            if (archiveType == ArchiveTypeEnum.PlistAndDataArchive)
+            if (archiveType == ArchiveTypeEnum.DocumentsOnly)
             {
                 if (existAppInfo != null)
                 {
@@ -1720,9 +1720,9 @@ namespace LormeMex.Applications
                                 {
                                     // For the same version, a full install is reduced to app-only
                                     // unless the config allows data import.
-                                    if (!config.IsAppImportJustData && (archiveType == ArchiveTypeEnum.FullArchive))
+                                    if (!config.IsAppImportJustData && (archiveType == ArchiveTypeEnum.All))
                                     {
-                                        archiveType = ArchiveTypeEnum.ApplicationOnlyArchive;
+                                        archiveType = ArchiveTypeEnum.ApplicationOnly;
                                     }
 
                                     // With no handler attached, ConfirmResult keeps its previous
@@ -1743,9 +1743,9 @@ namespace LormeMex.Applications
                             // Reached when either version is empty.
                             if (existAppInfo.AppKey != null)
                             {
-                                if (!config.IsAppImportJustData && (archiveType == ArchiveTypeEnum.FullArchive))
+                                if (!config.IsAppImportJustData && (archiveType == ArchiveTypeEnum.All))
                                 {
-                                    archiveType = ArchiveTypeEnum.ApplicationOnlyArchive;
+                                    archiveType = ArchiveTypeEnum.ApplicationOnly;
                                 }
 
                                 if (AppCofirmMessageEvent != null)
@@ -1842,7 +1842,7 @@ namespace LormeMex.Applications
                 AppKey = "unknown";
             }
 
-            if (archiveType == ArchiveTypeEnum.PlistAndDataArchive)
+            if (archiveType == ArchiveTypeEnum.DocumentsOnly)
             {
                 if (existAppInfo != null)
                 {
@@ -1924,9 +1924,9 @@ namespace LormeMex.Applications
                                 }
                                 else
                                 {
-                                    if (!config.IsAppImportJustData && (archiveType == ArchiveTypeEnum.FullArchive))
+                                    if (!config.IsAppImportJustData && (archiveType == ArchiveTypeEnum.All))
                                     {
-                                        archiveType = ArchiveTypeEnum.ApplicationOnlyArchive;
+                                        archiveType = ArchiveTypeEnum.ApplicationOnly;
                                     }
 
                                     if (AppCofirmMessageEvent != null)
@@ -1944,9 +1944,9 @@ namespace LormeMex.Applications
                         {
                             if (existAppInfo.AppKey != null)
                             {
-                                if (!config.IsAppImportJustData && (archiveType == ArchiveTypeEnum.FullArchive))
+                                if (!config.IsAppImportJustData && (archiveType == ArchiveTypeEnum.All))
                                 {
-                                    archiveType = ArchiveTypeEnum.ApplicationOnlyArchive;
+                                    archiveType = ArchiveTypeEnum.ApplicationOnly;
                                 }
 
                                 if (AppCofirmMessageEvent != null)
@@ -2484,7 +2484,7 @@ namespace LormeMex.Applications
                 }
 
                 IsFinish = false;
-                if (_iPhone.CompressApplication(ArchiveTypeEnum.ApplicationOnlyArchive, AppKey, socket_fd) == false)
+                if (_iPhone.CompressApplication(ArchiveTypeEnum.ApplicationOnly, AppKey, socket_fd) == false)
                 {
                     result = false;
                 }
@@ -2563,7 +2563,7 @@ namespace LormeMex.Applications
             {
                 // This event fires even when the app was not found, using the key in place of a
                 // name.
-                AppCompleteEvent("MSG_App_Uninstall_Complete", ApplicationMode.RestoreMode.ToString(), AppKey, false, (currAppInfo != null) ? currAppInfo.AppName : AppKey);
+                AppCompleteEvent("MSG_App_Uninstall_Complete", ApplicationMode.Uninstall.ToString(), AppKey, false, (currAppInfo != null) ? currAppInfo.AppName : AppKey);
             }
             return SuccessResult;
         }
@@ -2633,7 +2633,7 @@ namespace LormeMex.Applications
 
                     if (AppCompleteEvent != null)
                     {
-                        AppCompleteEvent("MSG_App_Uninstall_Complete", ApplicationMode.UninstallMode.ToString(), AppKey, isLastDate, currAppInfo.AppName);
+                        AppCompleteEvent("MSG_App_Uninstall_Complete", ApplicationMode.Uninstall.ToString(), AppKey, isLastDate, currAppInfo.AppName);
                     }
                 }
                 else

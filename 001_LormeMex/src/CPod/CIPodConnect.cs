@@ -219,7 +219,7 @@ namespace LormeMex.CPod
                     var device = ((IPhoneDisconnectEventArgs)sender).Device;
                     if (device != null)
                     {
-                        if (device.ConnectType == ConnetTypeEnum.WIFI)
+                        if (device.ConnectType == ConnetTypeEnum.WifiConnect)
                         {
                             // Gives a Wi-Fi connection a key of its own. For example, serial "ABC"
                             // becomes "ABCWifi", which is different from the USB key "ABC".

@@ -159,20 +159,20 @@ namespace LormeMex.ConfigerPlists
                     strValue = rootDic["AppExportToiTunesType"].ToString().ToLower();
                     if (strValue.Contains("all"))
                     {
-                        this.AppExportToiTunesType = ArchiveTypeEnum.IR_All;
+                        this.AppExportToiTunesType = ArchiveTypeEnum.All;
                     }
                     else if (strValue.Contains("applicationonly"))
                     {
-                        this.AppExportToiTunesType = ArchiveTypeEnum.IR_ApplicationOnly;
+                        this.AppExportToiTunesType = ArchiveTypeEnum.ApplicationOnly;
                     }
                     else
                     {
-                        this.AppExportToiTunesType = ArchiveTypeEnum.IR_DocumentsOnly;
+                        this.AppExportToiTunesType = ArchiveTypeEnum.DocumentsOnly;
                     }
                 }
                 else
                 {
-                    this.AppExportToiTunesType = ArchiveTypeEnum.IR_All;
+                    this.AppExportToiTunesType = ArchiveTypeEnum.All;
                 }
 
                 if (rootDic.ContainsKey("AppExportToPCType"))
@@ -180,20 +180,20 @@ namespace LormeMex.ConfigerPlists
                     strValue = rootDic["AppExportToPCType"].ToString().ToLower();
                     if (strValue.Contains("all"))
                     {
-                        this.AppExportToPCType = ArchiveTypeEnum.IR_All;
+                        this.AppExportToPCType = ArchiveTypeEnum.All;
                     }
                     else if (strValue.Contains("applicationonly"))
                     {
-                        this.AppExportToPCType = ArchiveTypeEnum.IR_ApplicationOnly;
+                        this.AppExportToPCType = ArchiveTypeEnum.ApplicationOnly;
                     }
                     else
                     {
-                        this.AppExportToPCType = ArchiveTypeEnum.IR_DocumentsOnly;
+                        this.AppExportToPCType = ArchiveTypeEnum.DocumentsOnly;
                     }
                 }
                 else
                 {
-                    this.AppExportToPCType = ArchiveTypeEnum.IR_All;
+                    this.AppExportToPCType = ArchiveTypeEnum.All;
                 }
 
                 if (rootDic.ContainsKey("AppExportToDeviceType"))
@@ -201,20 +201,20 @@ namespace LormeMex.ConfigerPlists
                     strValue = rootDic["AppExportToDeviceType"].ToString().ToLower();
                     if (strValue.Contains("all"))
                     {
-                        this.AppExportToDeviceType = ArchiveTypeEnum.IR_All;
+                        this.AppExportToDeviceType = ArchiveTypeEnum.All;
                     }
                     else if (strValue.Contains("applicationonly"))
                     {
-                        this.AppExportToDeviceType = ArchiveTypeEnum.IR_ApplicationOnly;
+                        this.AppExportToDeviceType = ArchiveTypeEnum.ApplicationOnly;
                     }
                     else
                     {
-                        this.AppExportToDeviceType = ArchiveTypeEnum.IR_DocumentsOnly;
+                        this.AppExportToDeviceType = ArchiveTypeEnum.DocumentsOnly;
                     }
                 }
                 else
                 {
-                    this.AppExportToDeviceType = ArchiveTypeEnum.IR_All;
+                    this.AppExportToDeviceType = ArchiveTypeEnum.All;
                 }
 
                 if (rootDic.ContainsKey("IsAppImportJustData"))

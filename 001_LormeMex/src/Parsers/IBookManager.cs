@@ -1339,7 +1339,7 @@ namespace LormeMex.Parsers
         /// <param name="thumbnailBytes">The thumbnail bytes.</param>
         private void WirteBookImageThumbnail(string thumbnailPath, byte[] thumbnailBytes)
         {
-            using (IPhoneFile file = new IPhoneFile(this._ipod.iPhoneObject, thumbnailPath, OpenMode.WriteMode))
+            using (IPhoneFile file = new IPhoneFile(this._ipod.iPhoneObject, thumbnailPath, OpenMode.WriteNew))
             {
                 file.Write(thumbnailBytes, 0, thumbnailBytes.Length);
             }

@@ -638,7 +638,7 @@ namespace LormeMex.IPodDevice.FileSystems
             {
                 // The value is read live from the phone on every call, unlike the other
                 // properties, which are fixed at construction.
-                return (_phone.ConnectType == ConnetTypeEnum.wifi);
+                return (_phone.ConnectType == ConnetTypeEnum.WifiConnect);
             }
         }
 

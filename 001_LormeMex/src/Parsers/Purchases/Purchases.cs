@@ -94,7 +94,7 @@ namespace LormeMex.Parsers.Purchases
             //Find the Purchased Track informations.
             string path = Path.Combine(_iPod.FileSystem.DriveLetter, @"Purchases");
             // Get the file list in the Purchases directory of iPhone device.
-            List<IPhoneFileInfo> iPhoneFileInfos = iPhone.GetItemsInDirectory(path, (DirectoryItems.DirectoriesAndFiles));
+            List<IPhoneFileInfo> iPhoneFileInfos = iPhone.GetItemsInDirectory(path, (DirectoryItems.All));
             if (iPhoneFileInfos != null)
             {
                 foreach (IPhoneFileInfo iPhoneFileInfo in iPhoneFileInfos)

@@ -82,7 +82,7 @@ namespace LormeMex.Transfer.MediaOperate
                 List<IPhoneFileInfo> entries = null;
                 if (iphone != null)
                 {
-                    entries = iphone.GetItemsInDirectory(delPath, DirectoryItems.ListFiles);
+                    entries = iphone.GetItemsInDirectory(delPath, DirectoryItems.All);
                 }
                 // entries is assigned only when iphone is set.
                 foreach (IPhoneFileInfo info in entries)
@@ -95,7 +95,7 @@ namespace LormeMex.Transfer.MediaOperate
                 }
                 foreach (IPhoneFileInfo info2 in entries)
                 {
-                    if (info2.Type == IPhoneConnector.FileType.Directory)
+                    if (info2.Type == IPhoneConnector.FileType.Folder)
                     {
                         DeleteFolder(info2.Path);
                     }

@@ -97,7 +97,7 @@ namespace LormeMex.Transfer.MediaTrans
             {
                 if (_ipod.FileSystem.FileExists(iphoneFileName))
                 {
-                    using (IPhoneFile ipdev = new IPhoneFile(_ipod.iPhoneObject, iphoneFileName, OpenMode.ReadOnly))
+                    using (IPhoneFile ipdev = new IPhoneFile(_ipod.iPhoneObject, iphoneFileName, OpenMode.Read))
                     {
                         if (null != CompressFileEvent)
                         {
@@ -183,7 +183,7 @@ namespace LormeMex.Transfer.MediaTrans
         private void DecompressSingleFile( string deviceFullFileName)
         {
             int count = 0;
-            using (IPhoneFile devfilestream = new IPhoneFile(_ipod.iPhoneObject, deviceFullFileName, OpenMode.WriteOnly))
+            using (IPhoneFile devfilestream = new IPhoneFile(_ipod.iPhoneObject, deviceFullFileName, OpenMode.WriteNew))
             {
                 byte[] buffer = new byte[2048];
                 while (true)
@@ -246,7 +246,7 @@ namespace LormeMex.Transfer.MediaTrans
         private void GetFolderFilesCount(string deviceFolderPath)
         {
             List<IPhoneFileInfo> fileslist = _ipod.iPhoneObject.GetItemsInDirectory(deviceFolderPath, DirectoryItems.Files);
-            List<IPhoneFileInfo> folderslist = _ipod.iPhoneObject.GetItemsInDirectory(deviceFolderPath, DirectoryItems.Directory);
+            List<IPhoneFileInfo> folderslist = _ipod.iPhoneObject.GetItemsInDirectory(deviceFolderPath, DirectoryItems.Folders);
 
             if (null != fileslist && fileslist.Count > 0)
             {

@@ -87,7 +87,7 @@ namespace LormeMex.Transfer.MediaTrans
             {
                 if (_ipod.FileSystem.FileExists(iphoneFileName))
                 {
-                    using (IPhoneFile ipdev = new IPhoneFile(_ipod.iPhoneObject, iphoneFileName, OpenMode.ReadOnly))
+                    using (IPhoneFile ipdev = new IPhoneFile(_ipod.iPhoneObject, iphoneFileName, OpenMode.Read))
                     {
                         if (null != CompressFileEvent)
                         {
@@ -166,7 +166,7 @@ namespace LormeMex.Transfer.MediaTrans
         {
             int count = 0;
     
-            using (IPhoneFile devfilestream = new IPhoneFile(_ipod.iPhoneObject, deviceFullFileName, OpenMode.WriteOnly))
+            using (IPhoneFile devfilestream = new IPhoneFile(_ipod.iPhoneObject, deviceFullFileName, OpenMode.WriteNew))
             {
                 byte[] buffer = new byte[2048];
                 
@@ -224,7 +224,7 @@ namespace LormeMex.Transfer.MediaTrans
         private void GetFolderFilesCount(string deviceFolderPath)
         {
             List<IPhoneFileInfo> fileslist = _ipod.iPhoneObject.GetItemsInDirectory(deviceFolderPath, DirectoryItems.Files);
-            List<IPhoneFileInfo> folderslist = _ipod.iPhoneObject.GetItemsInDirectory(deviceFolderPath, DirectoryItems.Directory);
+            List<IPhoneFileInfo> folderslist = _ipod.iPhoneObject.GetItemsInDirectory(deviceFolderPath, DirectoryItems.Folders);
 
             if (null != fileslist && fileslist.Count > 0)
             {

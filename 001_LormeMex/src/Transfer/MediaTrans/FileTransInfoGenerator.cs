@@ -172,11 +172,11 @@ namespace LormeMex.Transfer.MediaTrans
                     }
 
                     string sss = "";
-                    // Backup and encrypted-backup types are labelled "including docs" in the file
-                    // name, and every other type "app only". For example, name Notes, version 2.1,
-                    // other type gives "Notes(v2.1-app only).ipa".
-                    if (((archiveType == IPhoneConnector.ArchiveTypeEnum.EncryptedBackup)
-                        || (archiveType == IPhoneConnector.ArchiveTypeEnum.Backup)))
+                    // The types that carry documents (All, DocumentsOnly) are labelled "including
+                    // docs" in the file name, and every other type "app only". For example, name
+                    // Notes, version 2.1, other type gives "Notes(v2.1-app only).ipa".
+                    if (((archiveType == IPhoneConnector.ArchiveTypeEnum.All)
+                        || (archiveType == IPhoneConnector.ArchiveTypeEnum.DocumentsOnly)))
                     {
                         sss = "including docs";
                     }

@@ -375,7 +375,7 @@ namespace LormeMex.Parsers.iTunesCDB.Sync
 
             IPhoneConnector.IPhone iPhone = _ipod.iPhoneObject;
 
-            var fileList = iPhone.GetItemsInDirectory(bookPath, DirectoryItems.File);
+            var fileList = iPhone.GetItemsInDirectory(bookPath, DirectoryItems.Files);
 
             if (fileList == null || fileList.Count <= 0)
             {
