@@ -130,7 +130,7 @@ namespace IPhoneConnector
             {
                 "CFBundleIdentifier",
                 "ApplicationType",
-                "DisplayName",
+                "CFBundleDisplayName",
                 "CFBundleVersion",
                 "MinimumOSVersion",
                 "UIDeviceFamily",

@@ -3,11 +3,15 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
+using VelraLixTools.Plist;
 
 namespace IPhoneConnector
 {
     public delegate void FileCopyProgressEventHandler(long fileLength, long bytesTransferred, int byteCopy);
+
+    public delegate void AppProxyProgressHandler(byte[] statusPlist);
 
     /// <summary>
     /// One connected iOS device: its lockdown values, and its files through AFC. Paths are device
@@ -26,6 +30,8 @@ namespace IPhoneConnector
         private IntPtr afc;
         private IntPtr appAfc = IntPtr.Zero;
         private IPhone jailbreakIPhone;
+        private readonly Dictionary<int, int> proxyConnections = new Dictionary<int, int>();
+        private int springBoard;
 
         /// <summary>
         /// The device's lockdown values as strings, with the battery and disk-usage figures.
@@ -34,14 +40,15 @@ namespace IPhoneConnector
 
         public event FileCopyProgressEventHandler FileCopyProgress;
 
+        /// <summary>
+        /// Each status message (a plist) of an install, uninstall or archive in progress.
+        /// </summary>
+        public event AppProxyProgressHandler AppProxyProgreeEvent;
+
         internal IPhone(IntPtr device)
         {
             this.device = device;
             deviceId = AppleMobileDeviceAPI.AMDeviceCopyDeviceIdentifier(device);
-            if (AppleMobileDeviceAPI.AMDeviceConnect(device) != 0)
-            {
-                throw new IOException("The device does not answer.");
-            }
             mediaAfc = OpenAfc("com.apple.afc");
             if (mediaAfc == IntPtr.Zero)
             {
@@ -64,50 +71,74 @@ namespace IPhoneConnector
             _dic = owner._dic;
         }
 
-        IntPtr OpenAfc(string service)
+        /// <summary>
+        /// Runs the work in a lockdown session; false when the device gives none.
+        /// </summary>
+        bool InSession(Func<bool> work)
         {
-            IntPtr handle = IntPtr.Zero;
-            IntPtr connection = IntPtr.Zero;
-            if (AppleMobileDeviceAPI.AMDeviceStartSession(device) != 0)
+            if (AppleMobileDeviceAPI.AMDeviceConnect(device) != 0)
             {
-                return IntPtr.Zero;
+                return false;
             }
             try
             {
-                if (AppleMobileDeviceAPI.AMDeviceStartService(device, service, ref handle, IntPtr.Zero) != 0
-                    || AppleMobileDeviceAPI.AFCConnectionOpen(handle, 0, ref connection) != 0)
+                if (AppleMobileDeviceAPI.AMDeviceStartSession(device) != 0)
                 {
-                    return IntPtr.Zero;
+                    return false;
                 }
-                return connection;
+                try
+                {
+                    return work();
+                }
+                finally
+                {
+                    AppleMobileDeviceAPI.AMDeviceStopSession(device);
+                }
             }
             finally
             {
-                AppleMobileDeviceAPI.AMDeviceStopSession(device);
+                AppleMobileDeviceAPI.AMDeviceDisconnect(device);
             }
+        }
+
+        object CopyValue(string domain, string key)
+        {
+            if (AppleMobileDeviceAPI.AMDeviceConnect(device) != 0)
+            {
+                return null;
+            }
+            try
+            {
+                return AppleMobileDeviceAPI.AMDeviceCopyValue(device, domain, key);
+            }
+            finally
+            {
+                AppleMobileDeviceAPI.AMDeviceDisconnect(device);
+            }
+        }
+
+        IntPtr OpenAfc(string service)
+        {
+            IntPtr connection = IntPtr.Zero;
+            InSession(() =>
+            {
+                IntPtr handle = IntPtr.Zero;
+                return AppleMobileDeviceAPI.AMDeviceStartService(device, service, ref handle, IntPtr.Zero) == 0
+                    && AppleMobileDeviceAPI.AFCConnectionOpen(handle, 0, ref connection) == 0;
+            });
+            return connection;
         }
 
         IntPtr OpenContainer(string bundleId)
         {
-            IntPtr handle = IntPtr.Zero;
             IntPtr connection = IntPtr.Zero;
-            if (AppleMobileDeviceAPI.AMDeviceStartSession(device) != 0)
+            InSession(() =>
             {
-                return IntPtr.Zero;
-            }
-            try
-            {
-                if (AppleMobileDeviceAPI.AMDeviceStartHouseArrestService(device, bundleId, IntPtr.Zero, ref handle, IntPtr.Zero) != 0
-                    || AppleMobileDeviceAPI.AFCConnectionOpen(handle, 0, ref connection) != 0)
-                {
-                    return IntPtr.Zero;
-                }
-                return connection;
-            }
-            finally
-            {
-                AppleMobileDeviceAPI.AMDeviceStopSession(device);
-            }
+                IntPtr handle = IntPtr.Zero;
+                return AppleMobileDeviceAPI.AMDeviceStartHouseArrestService(device, bundleId, IntPtr.Zero, ref handle, IntPtr.Zero) == 0
+                    && AppleMobileDeviceAPI.AFCConnectionOpen(handle, 0, ref connection) == 0;
+            });
+            return connection;
         }
 
         T InContainer<T>(string bundleId, Func<IntPtr, T> work, T failed)
@@ -217,7 +248,7 @@ namespace IPhoneConnector
 
         void CopyScalars(string domain)
         {
-            Dictionary<string, object> values = AppleMobileDeviceAPI.AMDeviceCopyValue(device, domain, null) as Dictionary<string, object>;
+            Dictionary<string, object> values = CopyValue(domain, null) as Dictionary<string, object>;
             if (values == null)
             {
                 return;
@@ -235,34 +266,30 @@ namespace IPhoneConnector
         {
             CopyScalars(null);
             CopyScalars(DiskUsageDomain);
-            object charging = AppleMobileDeviceAPI.AMDeviceCopyValue(device, BatteryDomain, "BatteryIsCharging");
-            object level = AppleMobileDeviceAPI.AMDeviceCopyValue(device, BatteryDomain, "BatteryCurrentCapacity");
+            object charging = CopyValue(BatteryDomain, "BatteryIsCharging");
+            object level = CopyValue(BatteryDomain, "BatteryCurrentCapacity");
             _dic["BarreyCharging"] = charging == null ? "0" : Text(charging);
             _dic["CurrentCapacity"] = level == null ? "0" : Text(level);
         }
 
         public bool SupportWifi
         {
-            get { return AppleMobileDeviceAPI.AMDeviceCopyValue(device, WirelessDomain, "EnableWifiConnections") is bool; }
+            get { return CopyValue(WirelessDomain, "EnableWifiConnections") is bool; }
         }
 
         public bool WifiState
         {
-            get { return true.Equals(AppleMobileDeviceAPI.AMDeviceCopyValue(device, WirelessDomain, "EnableWifiConnections")); }
+            get { return true.Equals(CopyValue(WirelessDomain, "EnableWifiConnections")); }
         }
 
         public void EnableWifi(bool state)
         {
-            if (AppleMobileDeviceAPI.AMDeviceStartSession(device) == 0)
-            {
-                AppleMobileDeviceAPI.AMDeviceSetValue(device, WirelessDomain, "EnableWifiConnections", state);
-                AppleMobileDeviceAPI.AMDeviceStopSession(device);
-            }
+            InSession(() => AppleMobileDeviceAPI.AMDeviceSetValue(device, WirelessDomain, "EnableWifiConnections", state) == 0);
         }
 
         public void RefreshAppUsage()
         {
-            object usage = AppleMobileDeviceAPI.AMDeviceCopyValue(device, DiskUsageDomain, "MobileApplicationUsage");
+            object usage = CopyValue(DiskUsageDomain, "MobileApplicationUsage");
             if (usage != null)
             {
                 _dic["MobileApplicationUsage"] = Text(usage);
@@ -274,7 +301,7 @@ namespace IPhoneConnector
         /// </summary>
         public long RefreshDiskAvailableData()
         {
-            object available = AppleMobileDeviceAPI.AMDeviceCopyValue(device, DiskUsageDomain, "TotalDataAvailable");
+            object available = CopyValue(DiskUsageDomain, "TotalDataAvailable");
             if (available == null)
             {
                 return 0;
@@ -673,6 +700,300 @@ namespace IPhoneConnector
                 }
                 return root;
             }, null);
+        }
+
+        #endregion
+        #region services
+
+        int StartService(string name, out IntPtr service)
+        {
+            IntPtr handle = IntPtr.Zero;
+            int connection = 0;
+            InSession(() => AppleMobileDeviceAPI.AMDeviceStartService(device, name, ref handle, IntPtr.Zero) == 0
+                && (connection = AppleMobileDeviceAPI.AMDServiceConnectionCreate(handle, IntPtr.Zero, IntPtr.Zero)) != 0);
+            service = handle;
+            return connection;
+        }
+
+        /// <summary>
+        /// Sends a plist as a 4-byte big-endian length and the XML.
+        /// </summary>
+        static bool SendPlist(int connection, object message)
+        {
+            byte[] body = Encoding.UTF8.GetBytes(PListReadWrite.writeXml(message));
+            byte[] length = BigEndianBitConverter.ReverseBytes(BitConverter.GetBytes(body.Length), 0, 4);
+            return AppleMobileDeviceAPI.AMDServiceConnectionSend(connection, length, 4) == 4
+                && AppleMobileDeviceAPI.AMDServiceConnectionSend(connection, body, body.Length) == body.Length;
+        }
+
+        /// <summary>
+        /// One framed plist, as its bytes; null when none comes whole.
+        /// </summary>
+        static byte[] ReceivePlist(int connection)
+        {
+            byte[] length = new byte[4];
+            if (AppleMobileDeviceAPI.AMDServiceConnectionReceive(connection, length, 4) != 4)
+            {
+                return null;
+            }
+            int size = BigEndianBitConverter.ToInt32(length, 0);
+            if (size <= 0)
+            {
+                return null;
+            }
+            byte[] body = new byte[size];
+            int read = 0;
+            while (read < size)
+            {
+                byte[] chunk = new byte[size - read];
+                int count = AppleMobileDeviceAPI.AMDServiceConnectionReceive(connection, chunk, chunk.Length);
+                if (count <= 0)
+                {
+                    return null;
+                }
+                Array.Copy(chunk, 0, body, read, count);
+                read += count;
+            }
+            return body;
+        }
+
+        /// <summary>
+        /// Sends an installation-proxy command and hands each status message on until Status
+        /// Complete (true) or an Error (false).
+        /// </summary>
+        bool ProxyCommand(int connection, Dictionary<string, object> request, Action<byte[], Dictionary<string, object>> each)
+        {
+            if (!SendPlist(connection, request))
+            {
+                return false;
+            }
+            while (true)
+            {
+                byte[] reply = ReceivePlist(connection);
+                Dictionary<string, object> status = reply == null ? null : PListReadWrite.readPlist(reply) as Dictionary<string, object>;
+                if (status == null || status.ContainsKey("Error"))
+                {
+                    return false;
+                }
+                each(reply, status);
+                if (status.ContainsKey("Status") && string.Equals(status["Status"] as string, "Complete", StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+        }
+
+        bool ProxyCommand(int connection, params object[] pairs)
+        {
+            Dictionary<string, object> request = new Dictionary<string, object>();
+            for (int i = 0; i < pairs.Length; i += 2)
+            {
+                request[(string)pairs[i]] = pairs[i + 1];
+            }
+            return ProxyCommand(connection, request, (reply, status) =>
+            {
+                AppProxyProgressHandler progress = AppProxyProgreeEvent;
+                if (progress != null)
+                {
+                    progress(reply);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Opens the installation proxy: connection is what the app commands take, service what
+        /// AppStopInstallProxy closes.
+        /// </summary>
+        public bool AppStartInstallProxy(ref int connection, ref int service)
+        {
+            IntPtr handle;
+            connection = StartService("com.apple.mobile.installation_proxy", out handle);
+            service = handle.ToInt32();
+            if (connection == 0)
+            {
+                return false;
+            }
+            lock (proxyConnections)
+            {
+                proxyConnections[service] = connection;
+            }
+            return true;
+        }
+
+        public bool AppStartInstallProxyNew(ref int connection, ref int service)
+        {
+            return AppStartInstallProxy(ref connection, ref service);
+        }
+
+        public void AppStopInstallProxy(int service)
+        {
+            int connection;
+            lock (proxyConnections)
+            {
+                if (!proxyConnections.TryGetValue(service, out connection))
+                {
+                    return;
+                }
+                proxyConnections.Remove(service);
+            }
+            AppleMobileDeviceAPI.AMDServiceConnectionInvalidate(new IntPtr(connection));
+        }
+
+        public bool ApplicationInstall(string stagedPath, int connection)
+        {
+            return ApplicationInstall(stagedPath, connection, false);
+        }
+
+        /// <summary>
+        /// Installs the package staged at the device path; upgrade replaces the installed app.
+        /// </summary>
+        public bool ApplicationInstall(string stagedPath, int connection, bool upgrade)
+        {
+            return ProxyCommand(connection, "Command", upgrade ? "Upgrade" : "Install", "PackagePath", stagedPath, "ClientOptions", new Dictionary<string, object>());
+        }
+
+        public bool ApplicationUninstall(string bundleId, int connection)
+        {
+            return ProxyCommand(connection, "Command", "Uninstall", "ApplicationIdentifier", bundleId);
+        }
+
+        /// <summary>
+        /// Archives the app to /ApplicationArchives/&lt;bundle id&gt;.zip.
+        /// </summary>
+        public bool CompressApplication(ArchiveTypeEnum type, string bundleId, int connection)
+        {
+            return ProxyCommand(connection, "Command", "Archive", "ApplicationIdentifier", bundleId,
+                "ClientOptions", new Dictionary<string, object> { { "ArchiveType", type.ToString() } });
+        }
+
+        public bool RemoveApplicationArchive(string bundleId, int connection)
+        {
+            return ProxyCommand(connection, "Command", "RemoveArchive", "ApplicationIdentifier", bundleId);
+        }
+
+        /// <summary>
+        /// The user apps: bundle id → their attributes; null when the proxy does not start.
+        /// </summary>
+        public Dictionary<string, object> AgentReadAppsInfo()
+        {
+            AppInstallProxyService proxy = new AppInstallProxyService(this);
+            if (!proxy.AppInstallProxyStatus)
+            {
+                return null;
+            }
+            try
+            {
+                return proxy.GetAppDetailInfo();
+            }
+            finally
+            {
+                proxy.StopAppInstallProxyService();
+            }
+        }
+
+        /// <summary>
+        /// Every installed app, bundle id → its attributes, as a plist; null when it cannot be read.
+        /// </summary>
+        public byte[] GetApplicationContent()
+        {
+            int connection = 0;
+            int service = 0;
+            if (!AppStartInstallProxy(ref connection, ref service))
+            {
+                return null;
+            }
+            try
+            {
+                Dictionary<string, object> apps = new Dictionary<string, object>();
+                Dictionary<string, object> browse = new Dictionary<string, object>
+                {
+                    { "Command", "Browse" },
+                    { "ClientOptions", new Dictionary<string, object> { { "ApplicationType", "Any" } } }
+                };
+                bool complete = ProxyCommand(connection, browse, (reply, status) =>
+                {
+                    foreach (Dictionary<string, object> app in (status.ContainsKey("CurrentList") ? (List<object>)status["CurrentList"] : new List<object>()).OfType<Dictionary<string, object>>())
+                    {
+                        apps[(string)app["CFBundleIdentifier"]] = app;
+                    }
+                });
+                return complete ? Encoding.UTF8.GetBytes(PListReadWrite.writeXml(apps)) : null;
+            }
+            finally
+            {
+                AppStopInstallProxy(service);
+            }
+        }
+
+        public byte[] FormatPlistToXMLData(byte[] plist)
+        {
+            return Encoding.UTF8.GetBytes(PListReadWrite.writeXml(PListReadWrite.readPlist(plist)));
+        }
+
+        /// <summary>
+        /// A lockdown value (the whole domain when key is null) as XML plist text; null when there
+        /// is none.
+        /// </summary>
+        public string CopyValueForStr(string key, string domain)
+        {
+            object value = CopyValue(domain, key);
+            return value == null ? null : PListReadWrite.writeXml(value);
+        }
+
+        public bool InitAppIconSpringBoard()
+        {
+            IntPtr handle;
+            CloseAppIconconnect();
+            springBoard = StartService("com.apple.springboardservices", out handle);
+            return springBoard != 0;
+        }
+
+        /// <summary>
+        /// Saves the home-screen layout as IconState.plist in the folder and returns its path; null
+        /// when the device does not answer.
+        /// </summary>
+        public string GetAppSpringboardIconState(string localFolder)
+        {
+            if (springBoard == 0 || !SendPlist(springBoard, new Dictionary<string, object> { { "command", "getIconState" }, { "formatVersion", "2" } }))
+            {
+                return null;
+            }
+            byte[] reply = ReceivePlist(springBoard);
+            if (reply == null)
+            {
+                return null;
+            }
+            string path = Path.Combine(localFolder, "IconState.plist");
+            File.WriteAllBytes(path, FormatPlistToXMLData(reply));
+            return path;
+        }
+
+        public void CloseAppIconconnect()
+        {
+            if (springBoard != 0)
+            {
+                AppleMobileDeviceAPI.AMDServiceConnectionInvalidate(new IntPtr(springBoard));
+                springBoard = 0;
+            }
+        }
+
+        /// <summary>
+        /// A file_relay service, or null when the device does not start one.
+        /// </summary>
+        public FileRelayService CreateFileRelay()
+        {
+            FileRelayService relay = new FileRelayService(this);
+            return relay.FileRelayStatus ? relay : null;
+        }
+
+        /// <summary>
+        /// A started mobilesync service, or null when it does not start.
+        /// </summary>
+        public MobileSyncService CreateMobileSync()
+        {
+            MobileSyncService sync = new MobileSyncService(this);
+            sync.StartMobileSyncService();
+            return sync.MobileSyncStatus ? sync : null;
         }
 
         #endregion

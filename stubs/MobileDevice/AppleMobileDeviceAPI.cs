@@ -34,7 +34,13 @@ namespace IPhoneConnector
         /// The device side of each service other than AFC, by service name.
         /// </summary>
         internal static readonly Dictionary<string, Func<StandInDevice, StandInServiceConnection>> ServiceFactories =
-            new Dictionary<string, Func<StandInDevice, StandInServiceConnection>>();
+            new Dictionary<string, Func<StandInDevice, StandInServiceConnection>>
+            {
+                { "com.apple.mobile.installation_proxy", device => new InstallationProxyConnection(device) },
+                { "com.apple.mobile.file_relay", device => new FileRelayConnection(device) },
+                { "com.apple.mobilesync", device => new MobileSyncConnection(device) },
+                { "com.apple.springboardservices", device => new SpringBoardConnection(device) }
+            };
 
         sealed class Subscription
         {
