@@ -35,7 +35,7 @@ using SysLog = VelraLixTools.SysLog;
 
 namespace LormeMex
 {
-    public class IPod
+    public class IPod : IDisposable
     {
         private bool _allowAthSync;
         private AppManager _appObject;
@@ -326,6 +326,14 @@ namespace LormeMex
             SysLog.LogMessager.WriteDebug("Create IPod structure is finished.");
         }
 
+        /// <summary>
+        /// The pool keeps using an IPod after a caller's using block ends, so disposing leaves it
+        /// open; CIPodManager closes devices.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
         public void AcquireLock()
         {
             _fileSystem.AcquireLock();
@@ -417,7 +425,7 @@ namespace LormeMex
                             // The prefs file is copied to a local file first because it is read
                             // with a plain FileStream, not through the device file system.
                             string iTunesPrefsLocalPath = Path.Combine(Application.StartupPath, "1");
-                            this.FileSystem.CopyFile(iTunesPrefsPath, iTunesPrefsLocalPath);
+                            this.FileSystem.CopyFileFromDevice(iTunesPrefsPath, iTunesPrefsLocalPath);
 
                             using (FileStream fs = new FileStream(iTunesPrefsLocalPath, FileMode.Open))
                             {
@@ -912,7 +920,7 @@ namespace LormeMex
             {
                 if (this._purchases != null)
                 {
-                    this._purchases = new PurchaseOperation(this).GetPurchases();
+                    this._purchases = new Purchases(this).GetPurchases();
                     // A purchased track whose file path is not in the library is added to it; a
                     // matching track has its IDs and tags taken from the purchase record.
                     for (int i = 0; i < this._purchases.PurchasesTracks.Count; i++)
@@ -939,7 +947,7 @@ namespace LormeMex
                 }
                 else
                 {
-                    this._purchases = new PurchaseOperation(this).GetPurchases();
+                    this._purchases = new Purchases(this).GetPurchases();
                     for (int i = 0; i < this._purchases.PurchasesTracks.Count; i++)
                     {
                         Track track = this.FindByFilePath(this._purchases.PurchasesTracks[i].FilePath);

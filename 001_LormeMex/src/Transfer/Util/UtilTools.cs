@@ -404,41 +404,38 @@ namespace LormeMex.Transfer.Util
         {
             switch (nodeType)
             {
-                case Nodes.Home:
-                    CheckMediaType(ref newTrack);
-                    break;
-                case Nodes.Music:
+                case Nodes.Category_Music:
                     newTrack.DBMediaType = MediaType.Audio;
                     break;
-                case Nodes.TVShow:
+                case Nodes.Category_TVShow:
                     newTrack.DBMediaType = MediaType.TVShow;
                     break;
-                case Nodes.Podcast:
+                case Nodes.Category_PodCasts:
                     // Podcast and iTunes U split into video and audio kinds, so IsVideo must
                     // already be set.
                     newTrack.DBMediaType = newTrack.IsVideo.Value ?  MediaType.VideoPodcast : MediaType.Podcast;
                     break;
-                case Nodes.Movie:
+                case Nodes.Category_Movies:
                     newTrack.DBMediaType = MediaType.Video;
                     break;
-                case Nodes.Audiobook:
+                case Nodes.Category_Audiobook:
                     newTrack.DBMediaType = MediaType.Audiobook;
                     break;
-                case Nodes.ITunesU:
+                case Nodes.Category_iTunesU:
                     newTrack.DBMediaType = newTrack.IsVideo.Value ? MediaType.iTunesUVideo : MediaType.iTunesU;
                     break;
-                case Nodes.MusicVideo:
+                case Nodes.Category_MusicVideo:
                     newTrack.DBMediaType = MediaType.MusicVideo;
                     break;
-                case Nodes.VoiceMemo:
+                case Nodes.Category_VoiceMemos:
                     newTrack.DBMediaType = MediaType.VoiceMemo;
                     break;
-                case Nodes.Ringtone:
+                case Nodes.Category_Ringtone:
                     newTrack.DBMediaType = MediaType.Ringtone;
                     break;
-                case Nodes.Book:
-                case Nodes.App:
-                case Nodes.Contact:
+                case Nodes.Category_iBooks:
+                case Nodes.Category_Applications:
+                case Nodes.Category_Contact:
                     break;
                 default:
                     CheckMediaType(ref newTrack);
