@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LormeMex.CPod;
+using LormeMex.Exceptions;
+using LormeMex.Tests.Device;
+using LormeMex.Transfer.MediaOperate;
+using Xunit;
+
+namespace LormeMex.Tests.CPod
+{
+    [Collection("Device")]
+    public class IPodConnectTests
+    {
+        static IDisposable Listening()
+        {
+            CIPodConnect.GetInstance().ListenForDeviceChanges(IntPtr.Zero);
+            return new Stop();
+        }
+
+        sealed class Stop : IDisposable
+        {
+            public void Dispose()
+            {
+                CIPodConnect.GetInstance().StopListeningForDeviceChanges();
+            }
+        }
+
+        [Fact]
+        public void ConnectedDeviceComesWithItsDeviceInfo()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (Listening())
+            {
+                IPod pod = IPod.GetAllConnectedIPods(IPodLoadAction.NoSync).Single();
+
+                Assert.Equal(IPodFamily.iPhone_5S, pod.DeviceInfo.Family);
+                Assert.Equal("8.1.2", pod.DeviceInfo.Version);
+                Assert.Equal("SERIAL012345", pod.DeviceInfo.SerialNumber);
+                Assert.Equal("Test Phone", pod.DeviceInfo.DeviceName);
+                Assert.Equal(14000000000L, pod.DeviceInfo.TotalDataCapacity);
+                Assert.Equal(9000000000L, pod.DeviceInfo.TotalDataAvailable);
+                Assert.True(pod.DeviceInfo.IsAirSync);
+                Assert.True(Directory.Exists(pod.Session.TempFilesPath));
+            }
+        }
+
+        [Fact]
+        public void ConnectorReportsTheDeviceAndKeysItBySerial()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            {
+                List<object> connected = new List<object>();
+                CIPodConnect connector = CIPodConnect.GetInstance();
+                connector.OnIPodConnected += (sender, e) => connected.Add(sender);
+                connector.StartListen();
+                using (Listening())
+                {
+                    Assert.Equal(device.Udid, ((DeviceBaseInfo)connected.Single()).Udid);
+                    Dictionary<string, IPod> pods = connector.GetAllConnectedIPods(IPodLoadAction.NoSync);
+                    Assert.Equal("SERIAL012345", pods.Single().Key);
+                }
+                connector.StopListen();
+            }
+        }
+
+        [Fact]
+        public void WithNoDeviceThereIsNoConnectedIPod()
+        {
+            using (Listening())
+            {
+                Assert.Empty(IPod.GetAllConnectedIPods(IPodLoadAction.NoSync));
+                Assert.Equal("E508001", Assert.Throws<IPodNotFoundException>(() => IPod.GetConnectedIPod()).MessageId);
+            }
+        }
+
+        [Fact]
+        public void LimitedEditionProbesNoDrivesAndProceduresStopAtTheLimit()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (Listening())
+            {
+                CIPodConnect.GetInstance().ConnectedAllIPod(IPodLoadAction.NoSync);
+                Assert.Equal(1, LormeMex.CPod.Device.DeviceCount);
+
+                IPod pod = IPod.GetConnectedIPod();
+                CIPodManager.getInstence().AddCIPodToPool(pod.DeviceInfo.SerialNumber, pod);
+                NewFolderFileSystem procedure = new NewFolderFileSystem(pod.DeviceInfo.SerialNumber, "/", "Made", false);
+                string limit = null;
+                procedure.ProductLimitShowEvent += (limitedPod, dialog) => limit = dialog;
+                procedure.StartProcedure();
+
+                Assert.Equal("UpdateProduct", limit);
+                Assert.False(pod.FileSystem.DirectoryExists("/Made"));
+                CIPodManager.getInstence().DestoryAllCIPod();
+            }
+        }
+    }
+}
