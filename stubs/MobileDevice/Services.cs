@@ -156,12 +156,13 @@ namespace IPhoneConnector
 
         /// <summary>
         /// The app bundle's files by their path inside it, from an .ipa (Payload/Name.app/…) or
-        /// an .app folder.
+        /// an .app folder; an .ipa's iTunesMetadata.plist goes beside the bundle.
         /// </summary>
-        static Dictionary<string, byte[]> ReadPackage(string package, out string bundleName)
+        static Dictionary<string, byte[]> ReadPackage(string package, out string bundleName, out byte[] metadata)
         {
             Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
             bundleName = null;
+            metadata = null;
             if (Directory.Exists(package))
             {
                 bundleName = Path.GetFileName(package);
@@ -175,21 +176,31 @@ namespace IPhoneConnector
             {
                 foreach (ZipEntry entry in zip)
                 {
+                    if (entry.Name == "iTunesMetadata.plist")
+                    {
+                        metadata = Read(zip, entry);
+                        continue;
+                    }
                     string[] parts = entry.Name.Split('/');
                     if (!entry.IsFile || parts.Length < 3 || parts[0] != "Payload" || !parts[1].EndsWith(".app"))
                     {
                         continue;
                     }
                     bundleName = parts[1];
-                    using (Stream input = zip.GetInputStream(entry))
-                    using (MemoryStream bytes = new MemoryStream())
-                    {
-                        input.CopyTo(bytes);
-                        files[string.Join("/", parts.Skip(2))] = bytes.ToArray();
-                    }
+                    files[string.Join("/", parts.Skip(2))] = Read(zip, entry);
                 }
             }
             return files;
+        }
+
+        static byte[] Read(ICSharpCode.SharpZipLib.Zip.ZipFile zip, ZipEntry entry)
+        {
+            using (Stream input = zip.GetInputStream(entry))
+            using (MemoryStream bytes = new MemoryStream())
+            {
+                input.CopyTo(bytes);
+                return bytes.ToArray();
+            }
         }
 
         void Install(string packagePath)
@@ -201,7 +212,8 @@ namespace IPhoneConnector
             }
             Progress("CreatingStagingDirectory", 5);
             string bundleName;
-            Dictionary<string, byte[]> files = ReadPackage(package, out bundleName);
+            byte[] metadata;
+            Dictionary<string, byte[]> files = ReadPackage(package, out bundleName, out metadata);
             if (bundleName == null || !files.ContainsKey("Info.plist"))
             {
                 throw new InvalidOperationException("PackageInspectionFailed");
@@ -219,6 +231,10 @@ namespace IPhoneConnector
                 string target = Path.Combine(container, bundleName, file.Key.Replace('/', Path.DirectorySeparatorChar));
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.WriteAllBytes(target, file.Value);
+            }
+            if (metadata != null)
+            {
+                File.WriteAllBytes(Path.Combine(container, "iTunesMetadata.plist"), metadata);
             }
             Progress("InstallingApplication", 60);
             Dictionary<string, object> app = Dict("CFBundleIdentifier", id, "ApplicationType", "User",
@@ -280,6 +296,13 @@ namespace IPhoneConnector
             Directory.CreateDirectory(Path.GetDirectoryName(ArchivePath(id)));
             using (ZipOutputStream zip = new ZipOutputStream(File.Create(ArchivePath(id))))
             {
+                string metadata = Path.Combine(container, "iTunesMetadata.plist");
+                if (File.Exists(metadata))
+                {
+                    zip.PutNextEntry(new ZipEntry("iTunesMetadata.plist"));
+                    byte[] data = File.ReadAllBytes(metadata);
+                    zip.Write(data, 0, data.Length);
+                }
                 foreach (string folder in Directory.GetDirectories(container))
                 {
                     string name = Path.GetFileName(folder);

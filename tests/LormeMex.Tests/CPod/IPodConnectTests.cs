@@ -13,25 +13,11 @@ namespace LormeMex.Tests.CPod
     [Collection("Device")]
     public class IPodConnectTests
     {
-        static IDisposable Listening()
-        {
-            CIPodConnect.GetInstance().ListenForDeviceChanges(IntPtr.Zero);
-            return new Stop();
-        }
-
-        sealed class Stop : IDisposable
-        {
-            public void Dispose()
-            {
-                CIPodConnect.GetInstance().StopListeningForDeviceChanges();
-            }
-        }
-
         [Fact]
         public void ConnectedDeviceComesWithItsDeviceInfo()
         {
             using (DeviceFolder device = new DeviceFolder())
-            using (Listening())
+            using (DeviceFolder.Listen())
             {
                 IPod pod = IPod.GetAllConnectedIPods(IPodLoadAction.NoSync).Single();
 
@@ -55,7 +41,7 @@ namespace LormeMex.Tests.CPod
                 CIPodConnect connector = CIPodConnect.GetInstance();
                 connector.OnIPodConnected += (sender, e) => connected.Add(sender);
                 connector.StartListen();
-                using (Listening())
+                using (DeviceFolder.Listen())
                 {
                     Assert.Equal(device.Udid, ((DeviceBaseInfo)connected.Single()).Udid);
                     Dictionary<string, IPod> pods = connector.GetAllConnectedIPods(IPodLoadAction.NoSync);
@@ -68,7 +54,7 @@ namespace LormeMex.Tests.CPod
         [Fact]
         public void WithNoDeviceThereIsNoConnectedIPod()
         {
-            using (Listening())
+            using (DeviceFolder.Listen())
             {
                 Assert.Empty(IPod.GetAllConnectedIPods(IPodLoadAction.NoSync));
                 Assert.Equal("E508001", Assert.Throws<IPodNotFoundException>(() => IPod.GetConnectedIPod()).MessageId);
@@ -79,7 +65,7 @@ namespace LormeMex.Tests.CPod
         public void LimitedEditionProbesNoDrivesAndProceduresStopAtTheLimit()
         {
             using (DeviceFolder device = new DeviceFolder())
-            using (Listening())
+            using (DeviceFolder.Listen())
             {
                 CIPodConnect.GetInstance().ConnectedAllIPod(IPodLoadAction.NoSync);
                 Assert.Equal(1, LormeMex.CPod.Device.DeviceCount);

@@ -19,7 +19,7 @@ namespace LormeMex.Tests.Device
     /// </summary>
     public sealed class DeviceFolder : IDisposable
     {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "devices-" + Guid.NewGuid().ToString("N"));
+        public readonly string Root;
         public readonly string Udid;
         public readonly string Folder;
 
@@ -38,8 +38,12 @@ namespace LormeMex.Tests.Device
             };
         }
 
-        public DeviceFolder(string udid = "0123456789abcdef0123456789abcdef01234567", Dictionary<string, object> lockdown = null)
+        /// <summary>
+        /// A device under a new root, or beside the devices of another folder's root.
+        /// </summary>
+        public DeviceFolder(string udid = "0123456789abcdef0123456789abcdef01234567", Dictionary<string, object> lockdown = null, string root = null)
         {
+            Root = root ?? Path.Combine(Path.GetTempPath(), "devices-" + Guid.NewGuid().ToString("N"));
             Udid = udid;
             Folder = Directory.CreateDirectory(Path.Combine(Root, udid)).FullName;
             Directory.CreateDirectory(Path.Combine(Folder, "media"));
@@ -69,6 +73,23 @@ namespace LormeMex.Tests.Device
             listener.Start();
             listener.Stop();
             return phones.Single(p => p.DeviceId == Udid);
+        }
+
+        /// <summary>
+        /// The program's way in: the connector listens until the result is disposed.
+        /// </summary>
+        public static IDisposable Listen()
+        {
+            LormeMex.CPod.CIPodConnect.GetInstance().ListenForDeviceChanges(IntPtr.Zero);
+            return new Listening();
+        }
+
+        sealed class Listening : IDisposable
+        {
+            public void Dispose()
+            {
+                LormeMex.CPod.CIPodConnect.GetInstance().StopListeningForDeviceChanges();
+            }
         }
 
         public void Dispose()
