@@ -9,7 +9,7 @@ namespace LormeMex.Tests.Tools
 {
     public class MediaInfoToolTests
     {
-        static string WriteWav(int seconds, short channels, int rate)
+        internal static string WriteWav(int seconds, short channels, int rate)
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".wav");
             int dataLength = seconds * rate * channels * 2;

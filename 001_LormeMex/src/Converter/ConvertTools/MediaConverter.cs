@@ -463,7 +463,7 @@ namespace LormeMex.Converter.ConvertTools
                     }
                     if (EncodePopupEvent != null)
                     {
-                        EncodePopupEvent("MSG_Convert_Driver_OutofSpace", CommonEnum.ErrorLevelEnum.ERR_FATAL, new object[] { driveinifo.Name });
+                        EncodePopupEvent("MSG_Convert_Driver_OutofSpace", CommonEnum.ErrorLevelEnum.Error, new object[] { driveinifo.Name });
 
                     }
                     VelraLixTools.SysLog.LogMessager.WriteDebug(string.Format("{0} freespace size not Enough", driveinifo.Name));

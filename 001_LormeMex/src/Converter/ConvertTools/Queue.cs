@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LormeMex.Applications;
 
 namespace LormeMex.Converter.ConvertTools
 {
@@ -27,8 +28,6 @@ namespace LormeMex.Converter.ConvertTools
             T local;
             if (this.length <= 0)
             {
-                // rear is cleared only here and in InitQueue, so draining the queue through the
-                // other branch leaves rear set.
                 this.rear = (this.head = null);
                 T local2;
                 local2 = default(T);
@@ -39,6 +38,10 @@ namespace LormeMex.Converter.ConvertTools
                 T data = this.head.data;
                 this.head = this.head.next;
                 this.length--;
+                if (this.head == null)
+                {
+                    this.rear = null;
+                }
                 local = data;
             }
             return local;

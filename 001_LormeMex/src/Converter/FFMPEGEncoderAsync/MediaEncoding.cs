@@ -59,7 +59,7 @@ namespace LormeMex.Converter.FFMPEGEncoderAsync {
 							str = MPEG4LowQuality(bitrate, size);
 						}
 						break;
-					case MediaFormatEnum.MP3:
+					case MediaFormatEnum.MP:
 						if (qualitytype != QualityTypeEnum.LowQuality) {
 							str = MPHighQuality();
 						} else {

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using LormeMex.Converter.ConvertTools;
+using LormeMex.Converter.DeviceConfig;
+using LormeMex.Converter.MediaEntity;
+using LormeMex.Converter.MediaInfo;
+using LormeMex.Tests.Device;
+using LormeMex.Tests.Tools;
+using Xunit;
+
+namespace LormeMex.Tests.Converter
+{
+    [Collection("Device")]
+    public class MediaConverterTests : IDisposable
+    {
+        readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "convert-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public MediaConverterTests()
+        {
+            Environment.SetEnvironmentVariable("FFMPEG_PATH", "ffmpeg");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        sealed class Run
+        {
+            public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
+            public object[] Counts;
+            public readonly List<string> Outputs = new List<string>();
+            public readonly List<string> Logs = new List<string>();
+            public int Progress;
+        }
+
+        static Run Convert(MediaConverter converter, string folder, bool ringtone, params string[] files)
+        {
+            Run run = new Run();
+            MediaConverter.AllEncodeFinishedHandler all = (messId, parms) => { run.Counts = parms; run.Done.Set(); };
+            MediaConverter.EncodeFinishedHandler one = (ok, path, thumb, log) => { if (ok) run.Outputs.Add(path); else run.Logs.Add(log); };
+            MediaConverter.EncodeProgressHandler progress = (name, a, b, c, d, single, total) => run.Progress++;
+            converter.AllEncodeFinishedEvent += all;
+            converter.EncodeFinishedEvent += one;
+            converter.EncodeProgressEvent += progress;
+            converter.ReInit();
+            foreach (string file in files)
+            {
+                converter.CreateConvertInfo(file, true, true, true, true);
+            }
+            converter.ConvertMedia(folder, ringtone);
+            Assert.True(run.Done.Wait(TimeSpan.FromSeconds(60)), "the conversion did not end");
+            converter.AllEncodeFinishedEvent -= all;
+            converter.EncodeFinishedEvent -= one;
+            converter.EncodeProgressEvent -= progress;
+            return run;
+        }
+
+        [Fact]
+        public void WavIsConvertedToTheFamilysAudioAndProbed()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                MediaConverter converter = MediaConverter.getInstence();
+                converter.LoadDeviceSupportEntity(IPod.GetConnectedIPod());
+                string wav = MediaInfoToolTests.WriteWav(3, 2, 44100);
+
+                Run run = Convert(converter, folder, false, wav);
+
+                Assert.Equal(new object[] { 1, 0, 0 }, run.Counts);
+                Assert.True(run.Progress > 0);
+                string output = run.Outputs.Single();
+                Assert.Equal(".m4a", Path.GetExtension(output));
+                MediaFile probed = MediaInfoTool.getInstence().GetMediaInfo(output);
+                Assert.Equal(MediaTypeEnum.Audio, probed.MediaType);
+                Assert.Equal(MediaFormatEnum.AAC, probed.AudioFormat);
+                Assert.InRange(probed.Duration.TotalSeconds, 2.9, 3.2);
+                Assert.Equal(-1, converter.CheckDeviceConvert(null, output, true, true, true, true));
+                File.Delete(wav);
+            }
+        }
+
+        [Fact]
+        public void RingtoneAsksForAnEncoderThisFfmpegLacks()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                IPod pod = IPod.GetConnectedIPod();
+                new RingtoneConfigPlist(pod).CreateConfigFile(10, RingtoneSizeEnum.Sec25, false);
+                MediaConverter converter = MediaConverter.getInstence();
+                converter.LoadDeviceSupportEntity(pod);
+                string wav = MediaInfoToolTests.WriteWav(40, 1, 8000);
+
+                Run run = Convert(converter, folder, true, wav);
+
+                Assert.Equal(new object[] { 0, 1, 0 }, run.Counts);
+                Assert.Contains("Unknown encoder 'libvo_aacenc'", run.Logs.Single());
+                Assert.Empty(Directory.GetFiles(Path.Combine(folder, "ConvertCache")));
+                File.Delete(wav);
+            }
+        }
+
+        [Fact]
+        public void FileTheEncoderCannotReadFailsToConvert()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                MediaConverter converter = MediaConverter.getInstence();
+                converter.LoadDeviceSupportEntity(IPod.GetConnectedIPod());
+                string junk = Path.Combine(folder, "junk.mp3");
+                File.WriteAllText(junk, "not audio at all");
+
+                Run run = Convert(converter, folder, false, junk);
+
+                Assert.Equal(new object[] { 0, 1, 0 }, run.Counts);
+                Assert.Contains("Invalid", run.Logs.Single());
+                Assert.Equal(-1, converter.CheckDeviceConvert(null, junk, true, true, true, true));
+            }
+        }
+
+        [Fact]
+        public void ConvertSettingsAreWrittenToTheDeviceAndReadBack()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                IPod pod = IPod.GetConnectedIPod();
+                new ConfigPlist(pod).CreateConfigFile(MediaFormatEnum.H264, false, MediaFormatEnum.MP, QualityTypeEnum.LowQuality);
+                new RingtoneConfigPlist(pod).CreateConfigFile(12.5, RingtoneSizeEnum.Sec40, true);
+
+                ConfigPlist config = new ConfigPlist(pod);
+                RingtoneConfigPlist ringtone = new RingtoneConfigPlist(pod);
+
+                Assert.Equal(MediaFormatEnum.H264, config.MediaFormat);
+                Assert.False(config.AutoSize);
+                Assert.Equal(MediaFormatEnum.MP, config.AudioFormat);
+                Assert.Equal(QualityTypeEnum.LowQuality, config.Quality);
+                Assert.Equal(12.5, ringtone.StartSecond);
+                Assert.Equal(RingtoneSizeEnum.Sec40, ringtone.ConvertSize);
+                Assert.True(ringtone.AllSkip);
+            }
+        }
+
+        [Fact]
+        public void FamilyLimitsComeFromTheDeviceEntity()
+        {
+            DeviceEntity phone = new DeviceEntity(IPodFamily.iPhone_5S);
+
+            Assert.True(phone.IsSupportH264);
+            Assert.Equal(2500000, phone.H264VideoMaxBitrate);
+            Assert.Equal(1920, phone.VideoMaxWidth);
+            Assert.Equal(1136, phone.ScreenWidth);
+        }
+    }
+}
