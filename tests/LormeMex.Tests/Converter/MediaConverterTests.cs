@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -32,8 +31,8 @@ namespace LormeMex.Tests.Converter
         {
             public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
             public object[] Counts;
-            public readonly List<string> Outputs = new List<string>();
-            public readonly List<string> Logs = new List<string>();
+            public readonly System.Collections.Generic.List<string> Outputs = new System.Collections.Generic.List<string>();
+            public readonly System.Collections.Generic.List<string> Logs = new System.Collections.Generic.List<string>();
             public int Progress;
         }
 
@@ -145,6 +144,20 @@ namespace LormeMex.Tests.Converter
                 Assert.Equal(RingtoneSizeEnum.Sec40, ringtone.ConvertSize);
                 Assert.True(ringtone.AllSkip);
             }
+        }
+
+        [Fact]
+        public void QueueDrainedAndFilledAgainGivesOnlyTheNewItem()
+        {
+            Queue<string> queue = new Queue<string>();
+            queue.EnQueue("first.wav");
+            Assert.Equal("first.wav", queue.DeQueue());
+
+            queue.EnQueue("second.wav");
+
+            Assert.Equal("second.wav", queue.DeQueue());
+            Assert.Null(queue.DeQueue());
+            Assert.Equal(0, queue.Length);
         }
 
         [Fact]
