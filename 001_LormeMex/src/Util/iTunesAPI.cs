@@ -109,9 +109,26 @@ namespace LormeMex.Util
             throw new NotImplementedException("[ATH]");
         }
 
+        /// <summary>
+        /// Writes a resource of this library into tempDir under fileName and returns its path; ""
+        /// when there is no such resource.
+        /// </summary>
         public static string LoadResource(string tempDir, string manifestResourceName, string fileName)
         {
-            throw new NotImplementedException("[ATH]");
+            using (System.IO.Stream resource = typeof(iTunesAPI).Assembly.GetManifestResourceStream(manifestResourceName))
+            {
+                if (resource == null)
+                {
+                    return "";
+                }
+                System.IO.Directory.CreateDirectory(tempDir);
+                string path = System.IO.Path.Combine(tempDir, fileName);
+                using (System.IO.FileStream file = System.IO.File.Create(path))
+                {
+                    resource.CopyTo(file);
+                }
+                return path;
+            }
         }
     }
 

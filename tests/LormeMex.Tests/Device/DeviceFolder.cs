@@ -46,7 +46,7 @@ namespace LormeMex.Tests.Device
             Root = root ?? Path.Combine(Path.GetTempPath(), "devices-" + Guid.NewGuid().ToString("N"));
             Udid = udid;
             Folder = Directory.CreateDirectory(Path.Combine(Root, udid)).FullName;
-            Directory.CreateDirectory(Path.Combine(Folder, "media"));
+            Directory.CreateDirectory(Path.Combine(Folder, "media", "iTunes_Control", "iTunes"));
             PListReadWrite.writeXml(lockdown ?? Lockdown("SERIAL" + udid.Substring(0, 6)), Path.Combine(Folder, "lockdown.plist"));
             Environment.SetEnvironmentVariable("MOBILEDEVICE_STANDIN", Root);
         }
