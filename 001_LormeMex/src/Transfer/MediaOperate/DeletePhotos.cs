@@ -25,7 +25,7 @@ namespace LormeMex.Transfer.MediaOperate
 
         public DeletePhotos(IPod ipod, PhotoManager photoManager, List<NewPhotoAlbum> albumList)
         {
-            this._ipod = ipod;
+            this.pod = this._ipod = ipod;
             this._albumList = albumList;
             this._photoManager = photoManager;
             this._delType = DelPhotoType.Albums;
@@ -36,7 +36,7 @@ namespace LormeMex.Transfer.MediaOperate
         /// </summary>
         public DeletePhotos(IPod ipod, PhotoManager photoManager, int albumKey, List<int> PhotoList)
         {
-            this._ipod = ipod;
+            this.pod = this._ipod = ipod;
             this._albumKey = albumKey;
             this._photoList = PhotoList;
             this._photoManager = photoManager;

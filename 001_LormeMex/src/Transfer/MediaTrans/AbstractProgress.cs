@@ -68,7 +68,7 @@ namespace LormeMex.Transfer.MediaTrans
 		public System.Timers.Timer CalculateTimer;
 		public IPod currPod;
 
-		protected RegisterInfo.SoftwareInfo software;
+		protected VelraLixTools.RegisterInfo.SoftwareInfo software;
 
 		public SyncCtrType CtrType = SyncCtrType.None;//传输类型
 
@@ -395,7 +395,6 @@ namespace LormeMex.Transfer.MediaTrans
 				case MediaType.MusicVideo:
 					return currPod.DeviceInfo.IsSupportMV;
 				case MediaType.iTunesU:
-				case MediaType.Audio | MediaType.iTunesU:
 				case MediaType.Video | MediaType.iTunesU:
 					// Both branches return the same value, so IsVideo has no effect here.
 					if (IsVideo == false)

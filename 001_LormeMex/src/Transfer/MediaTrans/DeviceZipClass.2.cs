@@ -7,7 +7,7 @@ using IPhoneConnector;
 
 #region
 
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 
 using ICSharpCode.SharpZipLib.Zip.Compression;

@@ -24,7 +24,7 @@ namespace LormeMex.Transfer.MediaTrans
         public FileImporter(IPod ipod, SyncCtrType ctrType, Nodes nodes, Dictionary<string, List<NewTrack>> playlists)
         {
             sourcePod = ipod;
-            _syncCtrType = ctrType;
+            CtrType = ctrType;
             _nodes = nodes;
             _playlists = playlists;
             IsToDevice = false;
@@ -38,7 +38,7 @@ namespace LormeMex.Transfer.MediaTrans
         public FileImporter(IPod ipod, SyncCtrType ctrType, Nodes nodes, List<NewTrack> tracks)
         {
             sourcePod = ipod;
-            _syncCtrType = ctrType;
+            CtrType = ctrType;
             _nodes = nodes;
             _tracks = tracks;
             IsToDevice = false;
@@ -67,7 +67,7 @@ namespace LormeMex.Transfer.MediaTrans
         public FileImporter(IPod ipod, SyncCtrType ctrType, Nodes nodes, List<NewTrack> tracks, Int64 playlistID)
         {
             sourcePod = ipod;
-            _syncCtrType = ctrType;
+            CtrType = ctrType;
             _nodes = nodes;
             _tracks = tracks;
             _playlistID = playlistID;
