@@ -327,11 +327,14 @@ namespace LormeMex
         }
 
         /// <summary>
-        /// The pool keeps using an IPod after a caller's using block ends, so disposing leaves it
-        /// open; CIPodManager closes devices.
+        /// Ends the session a procedure opened with StartSync: its changes are saved and the sync
+        /// ended. The pool keeps using the IPod afterwards, so it stays open; CIPodManager closes
+        /// devices.
         /// </summary>
         public void Dispose()
         {
+            SaveChanges();
+            EndSync();
         }
 
         public void AcquireLock()

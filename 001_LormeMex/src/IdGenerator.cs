@@ -55,8 +55,8 @@ namespace LormeMex
         }
 
         /// <summary>
-        /// A free path for a new music file, "&lt;control folder&gt;/Music/Fnn/XXXX.ext" relative to the
-        /// device root; its folder is made when missing.
+        /// A free path for a new music file, "&lt;control folder&gt;\Music\Fnn\XXXX.ext" relative to the
+        /// device root, separated by backslashes as the track paths are; its folder is made when missing.
         /// </summary>
         internal string GetNewFilePath(string extension)
         {
@@ -69,7 +69,7 @@ namespace LormeMex
                 {
                     name.Append((char)('A' + _random.Next(26)));
                 }
-                string path = folder + "/" + name + (extension ?? "").ToLowerInvariant();
+                string path = folder.Replace('/', '\\') + "\\" + name + (extension ?? "").ToLowerInvariant();
                 bool used = _newFileNames.Contains(path) || _iPod.FileSystem.FileExists(path)
                     || (_iPod.ITunesDB.TracksList != null && _iPod.ITunesDB.TracksList.Any(t => string.Equals(t.FilePath, path, StringComparison.OrdinalIgnoreCase)));
                 if (used)

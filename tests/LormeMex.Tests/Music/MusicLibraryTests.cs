@@ -49,7 +49,7 @@ namespace LormeMex.Tests.Music
                 byte[] saved = File.ReadAllBytes(Path.Combine(device.Folder, "media", "iTunes_Control", "iTunes", "iTunesCDB"));
                 Assert.Equal("mhbd", Encoding.ASCII.GetString(saved, 0, 4));
                 Assert.NotEqual("mhsd", Encoding.ASCII.GetString(saved, BitConverter.ToInt32(saved, 4), 4));
-                Assert.StartsWith("iTunes_Control/Music/F", first.FilePath);
+                Assert.StartsWith("iTunes_Control\\Music\\F", first.FilePath);
 
                 IPod reloaded = IPod.GetConnectedIPod();
                 Track loaded = reloaded.FindByFilePath(first.FilePath);

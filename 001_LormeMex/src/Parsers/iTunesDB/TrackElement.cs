@@ -133,7 +133,7 @@ namespace LormeMex.Parsers.iTunesDB
             switch (type)
             {
                 case 1: Title = value; break;
-                case 2: FilePath = value.Trim(':').Replace(':', '/'); break;
+                case 2: FilePath = value.Trim(':').Replace(':', '\\'); break;
                 case 3: Album = value; break;
                 case 4: Artist = value; break;
                 case 5: Genre = value; break;

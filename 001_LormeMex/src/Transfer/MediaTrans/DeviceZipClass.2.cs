@@ -66,7 +66,7 @@ namespace LormeMex.Transfer.MediaTrans
 
             _CompressedEpubFolderName = System.IO.Path.GetFileNameWithoutExtension(sourcePath);//com.apple.ibooks。iboosFolder.
 
-            _zipedTopFolderIndex = sourcePath.Length + 2;//去除zip压缩包中的绝对路径。
+            _zipedTopFolderIndex = sourcePath.Length + 1;//去除zip压缩包中的绝对路径。
 
 
             //GetFilesCount

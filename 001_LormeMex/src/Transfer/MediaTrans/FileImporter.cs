@@ -589,7 +589,7 @@ namespace LormeMex.Transfer.MediaTrans
                     //---------source file path combine filesystem driveletter---------
                     if (IsToDevice)
                     {
-                        if (currPod.FileSystem.FileExists(track.SrcFilePath))
+                        if (sourcePod.FileSystem.FileExists(track.SrcFilePath))
                         {
                             // The handler is attached only for the duration of one copy, so
                             // progress events come only from this file.
