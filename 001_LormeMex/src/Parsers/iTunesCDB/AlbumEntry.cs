@@ -14,5 +14,7 @@ namespace LormeMex.Parsers.iTunesCDB
             get { return artistId; }
             set { artistId = value; }
         }
+
+        public long RepresentativePid { get; set; }
     }
 }

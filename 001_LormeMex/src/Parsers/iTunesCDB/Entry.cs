@@ -105,5 +105,11 @@ namespace LormeMex.Parsers.iTunesCDB
                 this.entryValue = value;
             }
         }
+
+        public bool IsDirty { get; set; }
+
+        public long ArtworkCacheId { get; set; }
+
+        public long ArtworkPid { get; set; }
     }
 }

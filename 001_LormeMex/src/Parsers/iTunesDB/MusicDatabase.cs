@@ -73,11 +73,32 @@ namespace LormeMex.Parsers.iTunesDB
                 _iPod.FileSystem.DeleteFile(DevicePath);
             }
             _iPod.FileSystem.CopyFileToDevice(LocalPath, DevicePath);
+            if (!_iPod.DeviceInfo.IsAirSync && iTunesCDB.SqliteTables.IsOnDevice(_iPod))
+            {
+                SideDatabases().Save(this);
+            }
             foreach (Track track in TracksList)
             {
                 track.IsDirty = false;
             }
             IsDirty = false;
+        }
+
+        /// <summary>
+        /// The writer of the side databases for this device: nano 6G/7G, iOS 4, or iOS 3.
+        /// </summary>
+        private iTunesCDB.SqliteTables SideDatabases()
+        {
+            IPodFamily family = _iPod.DeviceInfo.Family;
+            if (family == IPodFamily.iPod_Nano_Gen6 || family == IPodFamily.iPod_Nano_Gen7)
+            {
+                return new iTunesCDB.SqliteTables_Nano6G(_iPod);
+            }
+            if (new Version(_iPod.DeviceInfo.Version) >= new Version("4.0"))
+            {
+                return new iTunesCDB.SqliteTables_4(_iPod);
+            }
+            return new iTunesCDB.SqliteTables_Above3(_iPod);
         }
 
         public void AssertIsWritable()
@@ -89,6 +110,11 @@ namespace LormeMex.Parsers.iTunesDB
         }
 
         public bool IsDirty { get; internal set; }
+
+        internal IPod IPod
+        {
+            get { return _iPod; }
+        }
 
         public bool DataBaseDamage { get; private set; }
 

@@ -101,6 +101,7 @@ namespace LormeMex.Parsers.iTunesDB
             {
                 return;
             }
+            RemovedIds.Add(playlist.Id);
             if (deleteTracks)
             {
                 foreach (Track track in playlist.Tracks.ToList())
@@ -110,6 +111,11 @@ namespace LormeMex.Parsers.iTunesDB
             }
             _iPod.ITunesDB.IsDirty = true;
         }
+
+        /// <summary>
+        /// The ids of the playlists removed since the library was read, for the side databases.
+        /// </summary>
+        internal List<long> RemovedIds { get; } = new List<long>();
 
         public IEnumerator<Playlist> GetEnumerator()
         {

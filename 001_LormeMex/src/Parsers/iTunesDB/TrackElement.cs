@@ -185,6 +185,8 @@ namespace LormeMex.Parsers.iTunesDB
             DateAdded = added == 0 ? DateTime.Now : Helpers.GetDateTimeFromTimeStamp(added);
             BookmarkTime = GetInt(_header, BookmarkAt);
             DBId = _header.Length >= DBIdAt + 8 ? BitConverter.ToInt64(_header, DBIdAt) : 0;
+            // The device's SQLite libraries key the track by the same id.
+            sqlID = DBId;
             RememberPlaybackPosition = _header.Length > RememberPositionAt && _header[RememberPositionAt] != 0;
             MediaType = (MediaType)GetInt(_header, MediaTypeAt);
             IsVideo = ((int)MediaType & (int)MediaType.Video) != 0;
