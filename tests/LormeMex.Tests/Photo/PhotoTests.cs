@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using LormeMex.Parsers.Photo;
+using LormeMex.Tests.Device;
+using Xunit;
+
+namespace LormeMex.Tests.Photo
+{
+    [Collection("Device")]
+    public class PhotoTests
+    {
+        static void PhotoDatabase(DeviceFolder device, string sql)
+        {
+            string path = Path.Combine(device.Folder, "media", "PhotoData", "Photos.sqlite");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + path + ";Version=3;"))
+            {
+                conn.Open();
+                using (SQLiteCommand command = new SQLiteCommand(sql, conn))
+                {
+                    command.ExecuteNonQuery();
+                }
+            }
+            SQLiteConnection.ClearAllPools();
+        }
+
+        const string Ios8Tables = "create table ZGENERICALBUM (Z_PK integer primary key, ZKIND, ZCACHEDPHOTOSCOUNT, ZCACHEDVIDEOSCOUNT, ZTITLE, ZUUID, ZCLOUDOWNERFIRSTNAME, ZCLOUDOWNERLASTNAME, ZCLOUDOWNERFULLNAME, ZCLOUDOWNERHASHEDPERSONID, ZTRASHEDSTATE default 0);"
+            + "create table ZGENERICASSET (Z_PK integer primary key, ZDATECREATED, ZKIND, ZFILENAME, ZUUID, ZDIRECTORY, ZSAVEDASSETTYPE, ZAVALANCHEPICKTYPE default 0, ZKINDSUBTYPE default 0, ZAVALANCHEUUID, ZTRASHEDSTATE default 0, ZTRASHEDDATE, ZADDITIONALATTRIBUTES);"
+            + "create table ZADDITIONALASSETATTRIBUTES (Z_PK integer primary key, ZORIGINALFILESIZE, ZORIGINALHEIGHT, ZORIGINALWIDTH); create table Z_16ASSETS (Z_16ALBUMS, Z_23ASSETS);";
+
+        [Fact]
+        public void AlbumsAndPhotosOfAnIos8LibraryAreListed()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                PhotoDatabase(device, Ios8Tables
+                    + "insert into ZGENERICALBUM (Z_PK, ZKIND, ZTITLE) values (1, 1000, null), (2, 2, 'Trip');"
+                    + "insert into ZGENERICASSET (Z_PK, ZDATECREATED, ZKIND, ZFILENAME, ZUUID, ZDIRECTORY, ZADDITIONALATTRIBUTES) values (10, 500.5, 1, 'IMG_0002.MOV', '6f9619ff-8b86-d011-b42d-00c04fc964ff', 'DCIM/100APPLE', 1), (11, 100, 0, 'IMG_0001.JPG', null, 'DCIM/100APPLE', 2);"
+                    + "insert into ZADDITIONALASSETATTRIBUTES values (1, 9000, 720, 1280), (2, 3000, 480, 640); insert into Z_16ASSETS values (1, 10), (1, 11);");
+                IPod pod = IPod.GetConnectedIPod();
+                PhotoManager photos = new PhotoManager();
+
+                photos.LoadDevicePhotoData(pod);
+
+                Assert.Equal(new[] { "Camera roll", "Trip", "Photo Video" }, photos.PhotoAlbumList.Select(a => a.Title).ToArray());
+                List<NewPhoto> roll = photos.GetPhotoInfoByAlbum(photos.GetAlbum(1));
+                Assert.Equal(new[] { "/DCIM/100APPLE/IMG_0001.JPG", "/DCIM/100APPLE/IMG_0002.MOV" }, roll.Select(p => p.FilePath).ToArray());
+                Assert.Equal(new[] { false, true }, roll.Select(p => p.IsVideo).ToArray());
+                Assert.Equal(1280, roll[1].OriginalWidth);
+                Assert.Equal(new Guid("6f9619ff-8b86-d011-b42d-00c04fc964ff"), roll[1].Uuid);
+                Assert.Empty(photos.GetPhotoInfoByAlbum(photos.GetAlbum(2)));
+            }
+        }
+
+        [Fact]
+        public void ADeviceWithoutAPhotoDatabaseHasOnlyTheVideoAlbum()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                PhotoManager photos = new PhotoManager();
+
+                photos.LoadDevicePhotoData(IPod.GetConnectedIPod());
+
+                Assert.Equal(new[] { -2 }, photos.PhotoAlbumList.Select(a => a.Key).ToArray());
+            }
+        }
+
+        static Dictionary<string, object> Lockdown(string version)
+        {
+            Dictionary<string, object> lockdown = DeviceFolder.Lockdown("PHOTO" + version[0]);
+            lockdown["ProductVersion"] = version;
+            return lockdown;
+        }
+
+        [Fact]
+        public void AlbumListsOfIos4AndIos5DevicesAreRead()
+        {
+            using (DeviceFolder device = new DeviceFolder(lockdown: Lockdown("4.3.5")))
+            using (DeviceFolder.Listen())
+            {
+                PhotoDatabase(device, "create table PhotoAlbum (primaryKey integer primary key, kind, title); create table PhotoAlbumToPhotoJoin (\"left\", \"right\");"
+                    + "create table Photo (primaryKey integer primary key, type, title, captureTime, width, height, thumbnailIndex, orientation, directory, filename, duration, recordModDate);"
+                    + "insert into PhotoAlbum values (1, 1000, 'Camera Roll'), (2, 1504, 'All'), (3, 2, 'Empty');"
+                    + "insert into Photo values (7, 0, 'IMG', 1.5, 640, 480, 0, 1, 'DCIM/100APPLE', 'IMG_0001.JPG', 0, 2.5); insert into PhotoAlbumToPhotoJoin values (1, 7), (2, 7);");
+
+                List<PhotoAlbum> albums = IPod.GetConnectedIPod().GetPhotoAlbumList();
+
+                Assert.Equal(new[] { PhotoAlbumType.CameraRoll, PhotoAlbumType.All, PhotoAlbumType.Others }, albums.Select(a => a.Type).ToArray());
+                Assert.Equal("Empty", albums[2].Title);
+            }
+            using (DeviceFolder device = new DeviceFolder(lockdown: Lockdown("5.1.1")))
+            using (DeviceFolder.Listen())
+            {
+                PhotoDatabase(device, "create table ZGENERICALBUM (Z_PK integer primary key, ZKIND, ZTITLE); create table Z_6ASSETS (Z_6ALBUMS, Z_11ASSETS);"
+                    + "create table ZGENERICASSET (Z_PK integer primary key, ZKIND, ZTITLE, ZDATECREATED, ZWIDTH, ZHEIGHT, ZTHUMBNAILINDEX, ZORIENTATION, ZDIRECTORY, ZFILENAME, ZMODIFICATIONDATE, ZADDITIONALATTRIBUTES);"
+                    + "create table ZADDITIONALASSETATTRIBUTES (Z_PK integer primary key, ZDURATION, ZORIGINALFILESIZE);"
+                    + "insert into ZGENERICALBUM values (4, 1000, null), (5, 1501, 'Wallpaper');"
+                    + "insert into ZGENERICASSET values (9, 0, 'IMG', 1.5, 640, 480, 0, 1, 'DCIM/100APPLE', 'IMG_0001.JPG', 2.5, 1); insert into ZADDITIONALASSETATTRIBUTES values (1, 0, 3000); insert into Z_6ASSETS values (4, 9);");
+
+                List<PhotoAlbum> albums = IPod.GetConnectedIPod().GetPhotoAlbumList();
+
+                Assert.Equal(new[] { 4 }, albums.Select(a => a.Key).ToArray());
+                Assert.Equal(PhotoAlbumType.CameraRoll, albums[0].Type);
+            }
+        }
+    }
+}
