@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using LormeMex.Parsers.Photo;
 using LormeMex.Tests.Device;
+using LormeMex.Transfer.MediaTrans;
+using LormeMex.Transfer.Util.Photo;
 using Xunit;
 
 namespace LormeMex.Tests.Photo
@@ -106,6 +110,37 @@ namespace LormeMex.Tests.Photo
 
                 Assert.Equal(new[] { 4 }, albums.Select(a => a.Key).ToArray());
                 Assert.Equal(PhotoAlbumType.CameraRoll, albums[0].Type);
+            }
+        }
+
+        [Fact]
+        public void ThumbnailsOfAJpegAreWrittenIntoTheirIthmbFiles()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                IPod pod = IPod.GetConnectedIPod();
+                string folder = Directory.CreateDirectory(Path.Combine(device.Root, "airlock")).FullName;
+                string jpeg = Path.Combine(folder, "red.jpg");
+                using (Bitmap red = new Bitmap(400, 300))
+                {
+                    using (Graphics graphics = Graphics.FromImage(red))
+                    {
+                        graphics.Clear(Color.Red);
+                    }
+                    red.Save(jpeg, ImageFormat.Jpeg);
+                }
+                AirSync sync = new AirSync(pod, SyncCtrType.AddFile);
+
+                Assert.True(new PhotoUsuallyAirlock(jpeg, pod, "3", sync).CreateSyncImage(folder));
+
+                byte[] small = File.ReadAllBytes(Path.Combine(folder, "4032_32X32.ithmb"));
+                Assert.Equal(4 * 32 * 32 * 2, small.Length);
+                Assert.Equal(0x7C00, BitConverter.ToUInt16(small, 3 * 2048 + 16 * 64 + 32));
+                Assert.True(File.Exists(Path.Combine(folder, "4040_158X158.ithmb")));
+
+                File.WriteAllText(Path.Combine(folder, "bad.jpg"), "not an image");
+                Assert.False(new PhotoSpecialAirlock(Path.Combine(folder, "bad.jpg"), pod, "1", sync).CreateSyncImage(folder));
             }
         }
     }

@@ -40,9 +40,13 @@ namespace LormeMex.Transfer.MediaTrans
             remove { throw new NotImplementedException("[ATH]"); }
         }
 
+        /// <summary>
+        /// A host sync sends from this computer: every constructor chains to a FileImporter
+        /// constructor that sets IsToDevice to false.
+        /// </summary>
         public bool IsToDevice
         {
-            get { throw new NotImplementedException("[ATH]"); }
+            get { return false; }
         }
 
         public override bool PrepareData()

@@ -121,7 +121,7 @@ namespace LormeMex.Transfer.Util.Photo
                 int width = formatWidth;
                 int height = formatHeigth;
 
-                Bitmap bitmap = new Bitmap(width, height, pixelformat);
+                Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
                 Graphics graphics = Graphics.FromImage(bitmap);
                 graphics.CompositingQuality = CompositingQuality.HighQuality;
                 graphics.SmoothingMode = SmoothingMode.HighQuality;
@@ -218,15 +218,61 @@ namespace LormeMex.Transfer.Util.Photo
             return Convertvalues;
         }
 
+        /// <summary>
+        /// The pixels as little-endian RGB555 rows, each padded to 4 bytes. libgdiplus can neither
+        /// draw into nor read 16-bpp bitmaps, so images are drawn at 32 bpp and packed here.
+        /// </summary>
         public byte[] GetByteData(Bitmap bmp)
         {
-            // Copies the locked pixel rows exactly as stored in the bitmap's own format, including
-            // any stride padding at row ends.
-            BitmapData bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, bmp.PixelFormat);
-            byte[] buffer = new byte[bmpData.Stride * bmpData.Height];
-            Marshal.Copy(bmpData.Scan0, buffer, 0, buffer.Length);
+            BitmapData bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            byte[] argb = new byte[bmpData.Stride * bmpData.Height];
+            Marshal.Copy(bmpData.Scan0, argb, 0, argb.Length);
             bmp.UnlockBits(bmpData);
+            int stride = (bmp.Width * 2 + 3) & ~3;
+            byte[] buffer = new byte[stride * bmp.Height];
+            for (int y = 0; y < bmp.Height; y++)
+            {
+                for (int x = 0; x < bmp.Width; x++)
+                {
+                    int at = y * bmpData.Stride + x * 4;
+                    int pixel = ((argb[at + 2] >> 3) << 10) | ((argb[at + 1] >> 3) << 5) | (argb[at] >> 3);
+                    buffer[y * stride + x * 2] = (byte)pixel;
+                    buffer[y * stride + x * 2 + 1] = (byte)(pixel >> 8);
+                }
+            }
             return buffer;
+        }
+
+        /// <summary>
+        /// Writes one thumbnail into its .ithmb file (named by format and size) under targetPath,
+        /// at the slot of the image id; on the device the file is updated through a local copy.
+        /// False when there is no thumbnail.
+        /// </summary>
+        protected bool WriteIthmb(string targetPath, string formatName, byte[] data, int imageId, out int offset)
+        {
+            offset = 0;
+            if (data == null)
+            {
+                return false;
+            }
+            offset = imageId * data.Length;
+            string name = formatName + ".ithmb";
+            string devicePath = targetPath.TrimEnd('/') + "/" + name;
+            string local = _isToDevice ? Path.Combine(_ipod.Session.TempFilesPath, name) : Path.Combine(targetPath, name);
+            if (_isToDevice && _ipod.FileSystem.FileExists(devicePath))
+            {
+                _ipod.FileSystem.CopyFileFromDevice(devicePath, local);
+            }
+            using (FileStream file = new FileStream(local, FileMode.OpenOrCreate, FileAccess.Write))
+            {
+                file.Seek(offset, SeekOrigin.Begin);
+                file.Write(data, 0, data.Length);
+            }
+            if (_isToDevice)
+            {
+                _ipod.FileSystem.CopyFileToDevice(local, devicePath);
+            }
+            return true;
         }
 
         /// <summary>
@@ -257,7 +303,7 @@ namespace LormeMex.Transfer.Util.Photo
 
         public Bitmap iPadSuchAsScalingImage(Image originalImage, int scalwidth, int scalheight)
         {
-            Bitmap bitmap = new Bitmap(scalwidth, scalheight, PixelFormat.Format16bppRgb555);
+            Bitmap bitmap = new Bitmap(scalwidth, scalheight, PixelFormat.Format32bppArgb);
             Graphics graphics = Graphics.FromImage(bitmap);
             graphics.CompositingQuality = CompositingQuality.HighQuality;
             graphics.SmoothingMode = SmoothingMode.HighQuality;
@@ -289,7 +335,7 @@ namespace LormeMex.Transfer.Util.Photo
         public Bitmap SuchAsScalingImage(Image originalImage, int scalwidth, int scalheight,bool isFillRectangle)
         {
             Rectangle destRect;
-            Bitmap bitmap = new Bitmap(scalwidth, scalheight, PixelFormat.Format16bppRgb555);
+            Bitmap bitmap = new Bitmap(scalwidth, scalheight, PixelFormat.Format32bppArgb);
             Graphics graphics = Graphics.FromImage(bitmap);
             graphics.CompositingQuality = CompositingQuality.HighQuality;
             graphics.SmoothingMode = SmoothingMode.HighQuality;
@@ -322,7 +368,7 @@ namespace LormeMex.Transfer.Util.Photo
         {
             int orginwidth = 0;
             int orginheigth = 0;
-            Bitmap bitmap = new Bitmap(scalwidth, scalheight, PixelFormat.Format16bppRgb555);
+            Bitmap bitmap = new Bitmap(scalwidth, scalheight, PixelFormat.Format32bppArgb);
             Graphics graphics = Graphics.FromImage(bitmap);
             graphics.CompositingQuality = CompositingQuality.HighQuality;
             graphics.SmoothingMode = SmoothingMode.HighQuality;

@@ -136,5 +136,18 @@ namespace LormeMex.Transfer.Util.Photo
 
             return GetByteData(oriBitmap_4031);
         }
+
+        /// <summary>
+        /// Reads the source image and writes each of this device's thumbnail formats into its
+        /// .ithmb file under targetPath; true when every format was written.
+        /// </summary>
+        public override bool CreateSyncImage(string targetPath)
+        {
+            imgByte = File.ReadAllBytes(_sourceImgPath);
+            bool written = true;
+            written &= WriteIthmb(targetPath, "4032_120X120", Createithmb_120_Image(imgByte), _airlockImgId, out sourceoffset);
+            written &= WriteIthmb(targetPath, "4031_168X168", Createithmb_4031_Image(imgByte), _airlockImgId, out sourceoffset);
+            return written;
+        }
     }
 }

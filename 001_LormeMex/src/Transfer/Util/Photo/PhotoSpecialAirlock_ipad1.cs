@@ -445,5 +445,21 @@ namespace LormeMex.Transfer.Util.Photo
                 return GenerateResizedImage(originalImage, originalImage.Width, originalImage.Width, "", PixelFormat.Format16bppRgb555, "W", false);
             }
         }
+
+        /// <summary>
+        /// Reads the source image and writes each of this device's thumbnail formats into its
+        /// .ithmb file under targetPath; true when every format was written.
+        /// </summary>
+        public override bool CreateSyncImage(string targetPath)
+        {
+            imgByte = File.ReadAllBytes(_sourceImgPath);
+            bool written = true;
+            written &= WriteIthmb(targetPath, "3141_80X80", Createithmb_3141_Image(imgByte), _airlockImgId, out sourceoffset);
+            written &= WriteIthmb(targetPath, "4032_32X32", Createithmb_32_Image(imgByte), _airlockImgId, out sourceoffset);
+            written &= WriteIthmb(targetPath, "4031_168X168", Createithmb_4031_Image(imgByte), _airlockImgId, out sourceoffset);
+            written &= WriteIthmb(targetPath, "4032_120X120", Createithmb_4032_Image(imgByte), _airlockImgId, out sourceoffset);
+            written &= WriteIthmb(targetPath, "4040_158X158", Createithmb_4040_Image(imgByte), _airlockImgId, out sourceoffset);
+            return written;
+        }
     }
 }
