@@ -143,5 +143,42 @@ namespace LormeMex.Tests.Photo
                 Assert.False(new PhotoSpecialAirlock(Path.Combine(folder, "bad.jpg"), pod, "1", sync).CreateSyncImage(folder));
             }
         }
+
+        [Fact]
+        public void TrackArtworkIsSavedIntoTheArtworkDBAndItsIthmbFile()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                IPod pod = IPod.GetConnectedIPod();
+                string song = Path.Combine(device.Root, "song.mp3");
+                File.WriteAllBytes(song, new byte[100]);
+                string cover = Path.Combine(device.Root, "cover.png");
+                using (Bitmap blue = new Bitmap(200, 200))
+                {
+                    using (Graphics graphics = Graphics.FromImage(blue))
+                    {
+                        graphics.Clear(Color.Blue);
+                    }
+                    blue.Save(cover, ImageFormat.Png);
+                }
+                LormeMex.Parsers.iTunesDB.Track first = pod.Tracks.Add(new LormeMex.Parsers.iTunesDB.NewTrack { FilePath = song, Title = "One", Length = 1000 }, false, 100);
+                LormeMex.Parsers.iTunesDB.Track second = pod.Tracks.Add(new LormeMex.Parsers.iTunesDB.NewTrack { FilePath = song, Title = "Two", Artist = "B", Length = 1000 }, false, 200);
+                first.SetArtwork(cover);
+                second.SetArtwork(cover);
+                pod.SaveChanges();
+
+                IPod reloaded = IPod.GetConnectedIPod();
+                Assert.Equal(2, reloaded.Tracks.Count);
+                Dictionary<long, int> images = reloaded.ArtworkDB.Images.Images.ToDictionary(i => i.Value, i => i.Key);
+                Assert.Equal(new[] { first.DBId, second.DBId }, images.Keys.ToArray());
+                int[] thumbnail = reloaded.ArtworkDB.Images.Thumbnails(images[second.DBId]).Single();
+                Assert.Equal(new[] { 0xbbe, 8192, 8192, 64, 64 }, thumbnail);
+                byte[] ithmb = File.ReadAllBytes(Path.Combine(device.Folder, "media", "iTunes_Control", "Artwork", "F3006_1.ithmb"));
+                Assert.Equal(16384, ithmb.Length);
+                Assert.Equal(0x1F, BitConverter.ToUInt16(ithmb, 8192 + 64 * 2 * 32 + 64));
+                Assert.NotNull(reloaded.ArtworkDB.Section(3));
+            }
+        }
     }
 }

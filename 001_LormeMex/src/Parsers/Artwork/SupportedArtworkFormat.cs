@@ -24,6 +24,16 @@ namespace LormeMex.Parsers.Artwork
             this.imageSize = imageSize;
         }
 
+        public int FormatId
+        {
+            get { return formatId; }
+        }
+
+        public int ImageSize
+        {
+            get { return imageSize; }
+        }
+
         public bool VideoOnly { get; set; }
     }
 }

@@ -283,6 +283,10 @@ namespace LormeMex.Parsers.iTunesDB
                 throw new FileNotFoundException("No artwork file", path);
             }
             ArtworkPath = path;
+            if (_iPod != null && _iPod.ArtworkDB != null)
+            {
+                _iPod.ArtworkDB.SetArtwork(this, path);
+            }
             IsDirty = true;
         }
     }

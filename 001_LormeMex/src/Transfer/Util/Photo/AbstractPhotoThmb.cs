@@ -224,6 +224,11 @@ namespace LormeMex.Transfer.Util.Photo
         /// </summary>
         public byte[] GetByteData(Bitmap bmp)
         {
+            return PackRgb555(bmp);
+        }
+
+        public static byte[] PackRgb555(Bitmap bmp)
+        {
             BitmapData bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
             byte[] argb = new byte[bmpData.Stride * bmpData.Height];
             Marshal.Copy(bmpData.Scan0, argb, 0, argb.Length);
