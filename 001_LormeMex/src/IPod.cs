@@ -1296,6 +1296,7 @@ namespace LormeMex
                     new ExtractDeviceDBFiles(this, ExtractType.MediaLibrary).StartExtract();
                 _artworkDB = new ArtworkDB(this);
                 _artworkDB.Parse();
+                _photoDB = new PhotoDB(this);
             }
             catch (Exception ex)
             {

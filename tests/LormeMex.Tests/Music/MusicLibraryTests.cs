@@ -91,26 +91,6 @@ namespace LormeMex.Tests.Music
         /// <summary>
         /// A disk-mode shuffle whose drive is a local folder.
         /// </summary>
-        sealed class FolderDrive : StandardFileSystem
-        {
-            readonly string root;
-
-            public FolderDrive(string root)
-            {
-                this.root = root + Path.DirectorySeparatorChar;
-            }
-
-            public override string DriveLetter
-            {
-                get { return root; }
-            }
-
-            public override IDeviceInfo QueryDeviceInfo(IPod ipod)
-            {
-                return new StandardDeviceInfo(new DriveInfo("/"), Path.Combine(IPodControlPath, "Device", "SysInfo"));
-            }
-        }
-
         [Fact]
         public void ThirdGenerationShuffleIndexIsWrittenFromTheLibrary()
         {

@@ -43,7 +43,7 @@ namespace LormeMex.Tests.Photo
             {
                 PhotoDatabase(device, Ios8Tables
                     + "insert into ZGENERICALBUM (Z_PK, ZKIND, ZTITLE) values (1, 1000, null), (2, 2, 'Trip');"
-                    + "insert into ZGENERICASSET (Z_PK, ZDATECREATED, ZKIND, ZFILENAME, ZUUID, ZDIRECTORY, ZADDITIONALATTRIBUTES) values (10, 500.5, 1, 'IMG_0002.MOV', '6f9619ff-8b86-d011-b42d-00c04fc964ff', 'DCIM/100APPLE', 1), (11, 100, 0, 'IMG_0001.JPG', null, 'DCIM/100APPLE', 2);"
+                    + "insert into ZGENERICASSET (Z_PK, ZDATECREATED, ZKIND, ZFILENAME, ZUUID, ZDIRECTORY, ZADDITIONALATTRIBUTES, ZSAVEDASSETTYPE) values (10, 500.5, 1, 'IMG_0002.MOV', '6f9619ff-8b86-d011-b42d-00c04fc964ff', 'DCIM/100APPLE', 1, 3), (11, 100, 0, 'IMG_0001.JPG', null, 'DCIM/100APPLE', 2, 3);"
                     + "insert into ZADDITIONALASSETATTRIBUTES values (1, 9000, 720, 1280), (2, 3000, 480, 640); insert into Z_16ASSETS values (1, 10), (1, 11);");
                 IPod pod = IPod.GetConnectedIPod();
                 PhotoManager photos = new PhotoManager();
@@ -57,6 +57,7 @@ namespace LormeMex.Tests.Photo
                 Assert.Equal(1280, roll[1].OriginalWidth);
                 Assert.Equal(new Guid("6f9619ff-8b86-d011-b42d-00c04fc964ff"), roll[1].Uuid);
                 Assert.Empty(photos.GetPhotoInfoByAlbum(photos.GetAlbum(2)));
+                Assert.Equal(new[] { 10 }, photos.GetPhotoInfoByAlbum(photos.GetAlbum(-2)).Select(p => p.Key).ToArray());
             }
         }
 
@@ -178,6 +179,72 @@ namespace LormeMex.Tests.Photo
                 Assert.Equal(16384, ithmb.Length);
                 Assert.Equal(0x1F, BitConverter.ToUInt16(ithmb, 8192 + 64 * 2 * 32 + 64));
                 Assert.NotNull(reloaded.ArtworkDB.Section(3));
+            }
+        }
+
+        static byte[] Header(string tag, int size, params int[] fields)
+        {
+            byte[] header = new byte[size];
+            System.Text.Encoding.ASCII.GetBytes(tag).CopyTo(header, 0);
+            BitConverter.GetBytes(size).CopyTo(header, 4);
+            for (int i = 0; i < fields.Length; i += 2)
+            {
+                BitConverter.GetBytes(fields[i + 1]).CopyTo(header, fields[i]);
+            }
+            return header;
+        }
+
+        /// <summary>
+        /// A Photo Database with the photo library (images 1 and 2) and an album named Trip.
+        /// </summary>
+        static byte[] PhotoDatabaseFile()
+        {
+            List<byte> albums = new List<byte>(Header("mhla", 0x5C, 8, 2));
+            foreach (object[] album in new[] { new object[] { 1, "Library", 1, new[] { 1, 2 } }, new object[] { 2, "Trip", 2, new[] { 2 } } })
+            {
+                byte[] name = System.Text.Encoding.UTF8.GetBytes((string)album[1]);
+                int[] images = (int[])album[3];
+                byte[] mhba = Header("mhba", 0x94, 8, 0x94 + 0x18 + 12 + name.Length + images.Length * 0x28, 12, 1, 16, images.Length, 20, (int)album[0]);
+                mhba[0x1E] = (byte)(int)album[2];
+                albums.AddRange(mhba);
+                albums.AddRange(Header("mhod", 0x18, 8, 0x18 + 12 + name.Length, 12, 1));
+                albums.AddRange(BitConverter.GetBytes(name.Length));
+                albums.AddRange(BitConverter.GetBytes(1));
+                albums.AddRange(new byte[4]);
+                albums.AddRange(name);
+                foreach (int image in images)
+                {
+                    albums.AddRange(Header("mhia", 0x28, 8, 0x28, 16, image));
+                }
+            }
+            List<byte> file = new List<byte>(Header("mhfd", 0x84, 0x14, 1));
+            file.AddRange(Header("mhsd", 0x60, 8, 0x60 + albums.Count, 12, 2));
+            file.AddRange(albums);
+            return file.ToArray();
+        }
+
+        [Fact]
+        public void PhotoAlbumsOfADiskModeDeviceAreRead()
+        {
+            string drive = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "nano-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(drive, "iPod_Control", "iTunes"));
+                Directory.CreateDirectory(Path.Combine(drive, "iPod_Control", "Device"));
+                File.WriteAllText(Path.Combine(drive, "iPod_Control", "Device", "SysInfo"), "pszSerialNumber: NANO3\n");
+                File.Copy(LormeMex.Transfer.Util.UtilTools.InitResourceiTunesCDB(drive), Path.Combine(drive, "iPod_Control", "iTunes", "iTunesDB"));
+                Directory.CreateDirectory(Path.Combine(drive, "Photos"));
+                File.WriteAllBytes(Path.Combine(drive, "Photos", "Photo Database"), PhotoDatabaseFile());
+                IPod pod = new IPod(new FolderDrive(drive), IPodLoadAction.NoSync);
+                Assert.Equal(0, pod.Tracks.Count);
+
+                Assert.Equal(new[] { "Library", "Trip" }, pod.Photos.Select(a => a.Title).ToArray());
+                Assert.Equal(new[] { PhotoAlbumType.PhotoLibrary, PhotoAlbumType.Others }, pod.Photos.Select(a => a.Type).ToArray());
+                Assert.Equal(2, pod.Photos[1].Key);
+            }
+            finally
+            {
+                Directory.Delete(drive, true);
             }
         }
     }
