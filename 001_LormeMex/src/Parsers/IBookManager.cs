@@ -519,7 +519,7 @@ namespace LormeMex.Parsers
                         connection.Open();
                         using (SQLiteCommand cmd = new SQLiteCommand("delete from ZBKCOLLECTION where Z_PK=@PK", connection))
                         {
-                            cmd.Parameters.AddWithValue("@pk", collectionKey);
+                            cmd.Parameters.AddWithValue("@PK", collectionKey);
                             // Success means exactly one row was deleted; zero rows, meaning the
                             // key is unknown, leaves the status false.
                             if (cmd.ExecuteNonQuery() == 1)
