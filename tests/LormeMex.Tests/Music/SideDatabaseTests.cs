@@ -37,16 +37,7 @@ namespace LormeMex.Tests.Music
         static string Database(DeviceFolder device, string relative, string sql)
         {
             string path = Path.Combine(device.Folder, "media", "iTunes_Control", "iTunes", relative);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + path + ";Version=3;"))
-            {
-                conn.Open();
-                using (SQLiteCommand command = new SQLiteCommand(sql, conn))
-                {
-                    command.ExecuteNonQuery();
-                }
-            }
-            SQLiteConnection.ClearAllPools();
+            TestDatabase.Create(path, sql);
             return path;
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -18,17 +17,7 @@ namespace LormeMex.Tests.Photo
     {
         static void PhotoDatabase(DeviceFolder device, string sql)
         {
-            string path = Path.Combine(device.Folder, "media", "PhotoData", "Photos.sqlite");
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + path + ";Version=3;"))
-            {
-                conn.Open();
-                using (SQLiteCommand command = new SQLiteCommand(sql, conn))
-                {
-                    command.ExecuteNonQuery();
-                }
-            }
-            SQLiteConnection.ClearAllPools();
+            TestDatabase.Create(Path.Combine(device.Folder, "media", "PhotoData", "Photos.sqlite"), sql);
         }
 
         const string Ios8Tables = "create table ZGENERICALBUM (Z_PK integer primary key, ZKIND, ZCACHEDPHOTOSCOUNT, ZCACHEDVIDEOSCOUNT, ZTITLE, ZUUID, ZCLOUDOWNERFIRSTNAME, ZCLOUDOWNERLASTNAME, ZCLOUDOWNERFULLNAME, ZCLOUDOWNERHASHEDPERSONID, ZTRASHEDSTATE default 0);"
