@@ -8,9 +8,7 @@ using System;
 using VelraLixTools;
 using ICSharpCode.SharpZipLib;
 using Google.ProtocolBuffers;
-using LormeMex.Parsers.Information.Model.Bookmark;
 using System.Data;
-using LormeMex.Parsers.Information.Model.Note;
 using LormeMex.CommonEnum;
 
 
@@ -635,10 +633,10 @@ namespace LormeMex.Parsers.Information.Service
                 // still runs. Event records that name a calendar will then fail the lookup.
                 bool flagCalendarsCount = dictCalendars != null ? dictCalendars != null && dictCalendars.Keys.Count<string>() > 0 : false;
                 flag = flagCalendarsCount;
+                Dictionary<string, object> subCalendarsItemDict = null;
                 if (flag)
                 {
                     Dictionary<string, object> dictDevicesSecond = null;
-                    Dictionary<string, object> subCalendarsItemDict = null;
                     using (Dictionary<string, object>.Enumerator enumerator = dictCalendars.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
