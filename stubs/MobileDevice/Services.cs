@@ -397,13 +397,17 @@ namespace IPhoneConnector
     /// <summary>
     /// com.apple.mobilesync: the DeviceLink / SyncData exchange over the records in
     /// mobilesync/&lt;domain&gt;.plist (record id → record). The device speaks first (its version
-    /// exchange) and answers every host message but pings; records the host sends are stored, and
-    /// a record sent as "___EmptyParameterString___" is deleted.
+    /// exchange) and answers every host message but pings. All records go out in batches, each
+    /// acknowledged by the host: first the records that refer to no other record (contacts,
+    /// calendars, ...), then one batch per kind of the others; records the host sends are stored,
+    /// and a record sent as a string (its own id, or "___EmptyParameterString___") is deleted with
+    /// the records that refer to it.
     /// </summary>
     internal sealed class MobileSyncConnection : FramedPlistConnection
     {
         const string Empty = "___EmptyParameterString___";
         private bool readyToReceive;
+        private readonly Queue<Dictionary<string, object>> batches = new Queue<Dictionary<string, object>>();
 
         public MobileSyncConnection(StandInDevice device) : base(device)
         {
@@ -429,7 +433,8 @@ namespace IPhoneConnector
                     Reply(new List<object> { "SDMessageSyncDataClassWithComputer", domain, request[2], "---" });
                     break;
                 case "SDMessageGetAllRecordsFromDevice":
-                    Reply(new List<object> { "SDMessageProcessChanges", domain, ReadPlistFile(Store(domain)), false, Empty });
+                    Batch(ReadPlistFile(Store(domain)));
+                    Reply(new List<object> { "SDMessageProcessChanges", domain, batches.Dequeue(), batches.Count > 0, Empty });
                     break;
                 case "SDMessageGetChangesFromDevice":
                     if (!readyToReceive)
@@ -438,7 +443,11 @@ namespace IPhoneConnector
                     }
                     break;
                 case "SDMessageAcknowledgeChangesFromDevice":
-                    if (!readyToReceive)
+                    if (batches.Count > 0)
+                    {
+                        Reply(new List<object> { "SDMessageProcessChanges", domain, batches.Dequeue(), batches.Count > 0, Empty });
+                    }
+                    else if (!readyToReceive)
                     {
                         readyToReceive = true;
                         Reply(new List<object> { "SDMessageDeviceReadyToReceiveChanges", domain });
@@ -450,15 +459,52 @@ namespace IPhoneConnector
             }
         }
 
+        /// <summary>
+        /// Queues the records: those whose values name no other record first, then the others
+        /// by their entity name.
+        /// </summary>
+        void Batch(Dictionary<string, object> records)
+        {
+            batches.Clear();
+            Dictionary<string, Dictionary<string, object>> byKind = new Dictionary<string, Dictionary<string, object>>();
+            Dictionary<string, object> top = new Dictionary<string, object>();
+            foreach (KeyValuePair<string, object> record in records)
+            {
+                Dictionary<string, object> fields = record.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
+                bool child = fields.Values.OfType<List<object>>().Any(list => list.Any(item => item is string && records.ContainsKey((string)item)));
+                if (!child)
+                {
+                    top[record.Key] = record.Value;
+                    continue;
+                }
+                object kind;
+                string name = fields.TryGetValue("com.apple.syncservices.RecordEntityName", out kind) ? kind as string ?? "" : "";
+                if (!byKind.ContainsKey(name))
+                {
+                    byKind[name] = new Dictionary<string, object>();
+                }
+                byKind[name][record.Key] = record.Value;
+            }
+            batches.Enqueue(top);
+            foreach (Dictionary<string, object> batch in byKind.Values)
+            {
+                batches.Enqueue(batch);
+            }
+        }
+
         void Apply(string domain, Dictionary<string, object> changes)
         {
             Dictionary<string, object> records = ReadPlistFile(Store(domain));
             Dictionary<string, object> remapped = new Dictionary<string, object>();
             foreach (KeyValuePair<string, object> change in changes ?? new Dictionary<string, object>())
             {
-                if (Empty.Equals(change.Value))
+                if (change.Value is string)
                 {
                     records.Remove(change.Key);
+                    foreach (KeyValuePair<string, object> child in records.Where(r => r.Value is Dictionary<string, object> && ((Dictionary<string, object>)r.Value).Values.OfType<List<object>>().Any(list => list.Contains(change.Key))).ToList())
+                    {
+                        records.Remove(child.Key);
+                    }
                     continue;
                 }
                 if (!records.ContainsKey(change.Key))
