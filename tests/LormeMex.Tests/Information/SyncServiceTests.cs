@@ -112,5 +112,25 @@ namespace LormeMex.Tests.Information
                 Assert.False(sync.IsICloudOpen(ServiceType.Calendars));
             }
         }
+
+        [Fact]
+        public void VoicemailIsReadThroughFileRelay()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                TestDatabase.Create(System.IO.Path.Combine(device.Folder, "root", "var", "mobile", "Library", "Voicemail", "voicemail.db"),
+                    "create table voicemail (ROWID integer primary key, remote_uid, date, token, sender, callback_num, duration, expiration, trashed_date, flags); insert into voicemail values (1, 12, 400000000, 'tok', '+4420', 5550, 31, 0, 0, 3);");
+                device.Write("root/var/mobile/Library/Voicemail/12.amr", "#!AMR audio");
+                IVoiceMail voicemail = InformationFactory.CreateVoiceMail();
+                voicemail.devicePod = IPod.GetConnectedIPod();
+
+                VoiceMail message = voicemail.GetVoicemail(0).Single();
+
+                Assert.Equal("+4420", message.Sender);
+                Assert.Equal(31, message.Duration);
+                Assert.Equal(11, message.FileSize);
+            }
+        }
     }
 }
