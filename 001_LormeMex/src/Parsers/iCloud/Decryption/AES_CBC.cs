@@ -24,6 +24,18 @@ namespace LormeMex.Parsers.iCloud.Decryption
             this.aes_global.IV = iv;
         }
 
+        /// <summary>
+        /// One-shot CBC decryption; without padding the data must be whole 16-byte blocks.
+        /// </summary>
+        public static byte[] AESDecryptCBC(byte[] data, byte[] key, byte[] iv, bool padding)
+        {
+            using (AesManaged aes = new AesManaged { Mode = CipherMode.CBC, Padding = padding ? PaddingMode.PKCS7 : PaddingMode.None, Key = key, IV = iv })
+            using (ICryptoTransform transform = aes.CreateDecryptor())
+            {
+                return transform.TransformFinalBlock(data, 0, data.Length);
+            }
+        }
+
         private static bool CompareBytes(byte[] b1, byte[] b2)
         {
             if (b1.Length != b2.Length)
