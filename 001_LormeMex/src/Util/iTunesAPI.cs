@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace LormeMex.Util
@@ -11,102 +13,154 @@ namespace LormeMex.Util
     {
         public static IntPtr StringToCFString(string s)
         {
-            throw new NotImplementedException("[ATH]");
+            return CoreFoundationStandIn.Handle(s);
         }
 
         public static string CFStringRefToString(IntPtr cfString)
         {
-            throw new NotImplementedException("[ATH]");
+            return CoreFoundationStandIn.Value(cfString) as string;
         }
 
+        /// <summary>
+        /// A connection handle, 0 when the device cannot be reached.
+        /// </summary>
         public static int ATHostConnectionCreateWithLibrary(void* libraryId, void* deviceUdid, uint options)
         {
-            throw new NotImplementedException("[ATH]");
+            return AthConnectionStandIn.Create(CFStringRefToString((IntPtr)deviceUdid));
         }
 
         public static int ATHostConnectionInvalidate(int connection)
         {
-            throw new NotImplementedException("[ATH]");
+            AthConnectionStandIn device = AthConnectionStandIn.Get(connection);
+            if (device != null)
+            {
+                device.Close();
+            }
+            return 0;
         }
 
         public static int ATHostConnectionRelease(int connection)
         {
-            throw new NotImplementedException("[ATH]");
+            return ATHostConnectionInvalidate(connection);
         }
 
         public static int ATHostConnectionRetain(int connection)
         {
-            throw new NotImplementedException("[ATH]");
+            return AthConnectionStandIn.Get(connection) == null ? -1 : 0;
         }
 
         public static int ATHostConnectionSendPowerAssertion(int connection, void* cfBoolean)
         {
-            throw new NotImplementedException("[ATH]");
+            return AthConnectionStandIn.Get(connection) == null ? -1 : 0;
         }
 
+        /// <summary>
+        /// The device records the host info and allows a sync.
+        /// </summary>
         public static int ATHostConnectionSendHostInfo(int connection, IntPtr cfDictionary)
         {
-            throw new NotImplementedException("[ATH]");
+            AthConnectionStandIn device = AthConnectionStandIn.Get(connection);
+            if (device == null)
+            {
+                return -1;
+            }
+            device.Record("HostInfo", CoreFoundationStandIn.Value(cfDictionary));
+            device.Send("SyncAllowed", null);
+            return 0;
         }
 
         public static int ATHostConnectionSendPing(int connection)
         {
-            throw new NotImplementedException("[ATH]");
+            return AthConnectionStandIn.Get(connection) == null ? -1 : 0;
         }
 
+        /// <summary>
+        /// The next message from the device (a dictionary with its Command), 0 once the
+        /// connection is closed.
+        /// </summary>
         public static int ATHostConnectionReadMessage(int connection)
         {
-            throw new NotImplementedException("[ATH]");
+            AthConnectionStandIn device = AthConnectionStandIn.Get(connection);
+            Dictionary<string, object> message = device == null ? null : device.Read();
+            return message == null ? 0 : (int)CoreFoundationStandIn.Handle(message);
         }
 
         public static IntPtr ATCFMessageGetName(int message)
         {
-            throw new NotImplementedException("[ATH]");
+            Dictionary<string, object> values = CoreFoundationStandIn.Value((IntPtr)message) as Dictionary<string, object>;
+            return values == null ? IntPtr.Zero : StringToCFString(values["Command"] as string);
         }
 
         public static IntPtr CFDictionaryCreateMutable(int allocator, uint capacity, IntPtr keyCallBacks, IntPtr valueCallBacks)
         {
-            throw new NotImplementedException("[ATH]");
+            return CoreFoundationStandIn.Handle(new Dictionary<string, object>());
         }
 
         public static void CFDictionarySetValue(IntPtr dictionary, void* key, void* value)
         {
-            throw new NotImplementedException("[ATH]");
+            ((Dictionary<string, object>)CoreFoundationStandIn.Value(dictionary))[CFStringRefToString((IntPtr)key)] = CoreFoundationStandIn.Value((IntPtr)value);
         }
 
         public static bool CFDictionaryContainsKey(IntPtr dictionary, void* key)
         {
-            throw new NotImplementedException("[ATH]");
+            Dictionary<string, object> values = CoreFoundationStandIn.Value(dictionary) as Dictionary<string, object>;
+            return values != null && values.ContainsKey(CFStringRefToString((IntPtr)key));
         }
 
         public static IntPtr CFDictionaryGetValue(void* dictionary, IntPtr key)
         {
-            throw new NotImplementedException("[ATH]");
+            Dictionary<string, object> values = CoreFoundationStandIn.Value((IntPtr)dictionary) as Dictionary<string, object>;
+            object value;
+            return values != null && values.TryGetValue(CFStringRefToString(key), out value) ? CoreFoundationStandIn.Handle(value) : IntPtr.Zero;
         }
 
         public static IntPtr CFArrayCreateMutable(int allocator, int capacity, void* callBacks)
         {
-            throw new NotImplementedException("[ATH]");
+            return CoreFoundationStandIn.Handle(new List<object>());
         }
 
         public static void* CFPropertyListCreateXMLData(int allocator, void* propertyList)
         {
-            throw new NotImplementedException("[ATH]");
+            return (void*)CoreFoundationStandIn.Handle(Encoding.UTF8.GetBytes(VelraLixTools.Plist.PListReadWrite.writeXml(CoreFoundationStandIn.Value((IntPtr)propertyList))));
         }
 
         public static void* CFDataGetBytePtr(void* data)
         {
-            throw new NotImplementedException("[ATH]");
+            return (void*)CoreFoundationStandIn.Bytes((IntPtr)data);
         }
 
         public static int CFDataGetLength(void* data)
         {
-            throw new NotImplementedException("[ATH]");
+            return ((byte[])CoreFoundationStandIn.Value((IntPtr)data)).Length;
         }
 
+        /// <summary>
+        /// Reads key from [section] of an INI file; def when there is none. Returns the length
+        /// copied into retVal.
+        /// </summary>
         public static int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath)
         {
-            throw new NotImplementedException("[ATH]");
+            string value = def ?? "";
+            if (System.IO.File.Exists(filePath))
+            {
+                string current = null;
+                foreach (string line in System.IO.File.ReadAllLines(filePath).Select(l => l.Trim()))
+                {
+                    if (line.StartsWith("[") && line.EndsWith("]"))
+                    {
+                        current = line.Substring(1, line.Length - 2);
+                    }
+                    else if (string.Equals(current, section, StringComparison.OrdinalIgnoreCase) && line.Contains("=")
+                        && string.Equals(line.Substring(0, line.IndexOf('=')).Trim(), key, StringComparison.OrdinalIgnoreCase))
+                    {
+                        value = line.Substring(line.IndexOf('=') + 1).Trim();
+                        break;
+                    }
+                }
+            }
+            retVal.Clear();
+            retVal.Append(value.Length < size ? value : value.Substring(0, Math.Max(0, size - 1)));
+            return retVal.Length;
         }
 
         /// <summary>
@@ -137,19 +191,25 @@ namespace LormeMex.Util
     /// </summary>
     public static class DLLWrapper
     {
+        /// <summary>
+        /// Only CoreFoundation can be loaded; 0 for any other library.
+        /// </summary>
         public static int LoadLibrary(string dllName)
         {
-            throw new NotImplementedException("[ATH]");
+            return string.Equals(dllName, "CoreFoundation.dll", StringComparison.OrdinalIgnoreCase) ? CoreFoundationStandIn.Module() : 0;
         }
 
         public static IntPtr GetFunctionAddress(int module, string exportName)
         {
-            throw new NotImplementedException("[ATH]");
+            return module == 0 ? IntPtr.Zero : CoreFoundationStandIn.Export(module, exportName);
         }
 
+        /// <summary>
+        /// The module stays loaded, as AirTrafficHost keeps CoreFoundation loaded.
+        /// </summary>
         public static bool FreeLibrary(int module)
         {
-            throw new NotImplementedException("[ATH]");
+            return module != 0;
         }
     }
 }
