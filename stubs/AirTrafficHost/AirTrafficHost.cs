@@ -4,7 +4,8 @@
 // the code reads are real memory. The CoreFoundation "module" is a block of low memory (module
 // handles are 32-bit) naming its exports; LormeMex.dll.config maps IPod's kernel32 GetProcAddress
 // to strstr over it. A host connection is the device folder MOBILEDEVICE_STANDIN/<udid>: what the
-// host sends is recorded under ath/ there, and the device answers the host info with SyncAllowed.
+// host sends is recorded under ath/ there, and the device answers in protocol order (SyncAllowed,
+// ReadyForSync, SyncFinished); a device folder with ath/refuse (an error code) refuses the sync.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -133,6 +134,20 @@ namespace LormeMex.Util
         {
             Directory.CreateDirectory(Path.Combine(folder, "ath"));
             PListReadWrite.writeXml(value, Path.Combine(folder, "ath", name + ".plist"));
+        }
+
+        /// <summary>
+        /// ReadyForSync with the device's Grappa data, or SyncFailed with the code in ath/refuse.
+        /// </summary>
+        public void AnswerSyncRequest()
+        {
+            string refuse = Path.Combine(folder, "ath", "refuse");
+            if (File.Exists(refuse))
+            {
+                Send("SyncFailed", new Dictionary<string, object> { { "ErrorCode", long.Parse(File.ReadAllText(refuse).Trim()) } });
+                return;
+            }
+            Send("ReadyForSync", new Dictionary<string, object> { { "DeviceInfo", new Dictionary<string, object> { { "Grappa", Enumerable.Range(0, 83).Select(i => (byte)i).ToArray() } } } });
         }
 
         public void Send(string command, Dictionary<string, object> parameters)

@@ -69,6 +69,37 @@ namespace LormeMex.Util
             return 0;
         }
 
+        /// <summary>
+        /// Asks for a sync of the data classes; the device answers ReadyForSync, or SyncFailed
+        /// when it refuses.
+        /// </summary>
+        public static int ATHostConnectionSendSyncRequest(int connection, IntPtr dataclasses, IntPtr anchors, IntPtr options)
+        {
+            AthConnectionStandIn device = AthConnectionStandIn.Get(connection);
+            if (device == null)
+            {
+                return -1;
+            }
+            device.Record("SyncRequest", new Dictionary<string, object> { { "Dataclasses", CoreFoundationStandIn.Value(dataclasses) }, { "Anchors", CoreFoundationStandIn.Value(anchors) } });
+            device.AnswerSyncRequest();
+            return 0;
+        }
+
+        /// <summary>
+        /// Tells the device the metadata is written; it then finishes the sync.
+        /// </summary>
+        public static int ATHostConnectionSendMetadataSyncFinished(int connection, IntPtr syncTypes, IntPtr anchors)
+        {
+            AthConnectionStandIn device = AthConnectionStandIn.Get(connection);
+            if (device == null)
+            {
+                return -1;
+            }
+            device.Record("MetadataSyncFinished", new Dictionary<string, object> { { "SyncTypes", CoreFoundationStandIn.Value(syncTypes) }, { "Anchors", CoreFoundationStandIn.Value(anchors) } });
+            device.Send("SyncFinished", null);
+            return 0;
+        }
+
         public static int ATHostConnectionSendPing(int connection)
         {
             return AthConnectionStandIn.Get(connection) == null ? -1 : 0;

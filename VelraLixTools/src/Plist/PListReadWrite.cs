@@ -29,13 +29,18 @@ namespace VelraLixTools.Plist
             return ToPlist(root).ToXmlPropertyList();
         }
 
+        /// <summary>
+        /// Replaces the file: the plist library writes over an existing file without shortening it.
+        /// </summary>
         public static void writeXml(object root, string path)
         {
+            File.Delete(path);
             PropertyListParser.SaveAsXml(ToPlist(root), new FileInfo(path));
         }
 
         public static void writeBinary(object root, string path)
         {
+            File.Delete(path);
             PropertyListParser.SaveAsBinary(ToPlist(root), new FileInfo(path));
         }
 
