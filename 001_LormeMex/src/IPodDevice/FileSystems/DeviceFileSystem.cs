@@ -58,17 +58,24 @@ namespace LormeMex.IPodDevice.FileSystems
 
         public abstract IDeviceInfo QueryDeviceInfo(IPod ipod);
 
-        private readonly object syncLock = new object();
+        private readonly System.Threading.SemaphoreSlim syncLock = new System.Threading.SemaphoreSlim(1, 1);
         private bool syncing;
 
+        /// <summary>
+        /// Holds the device for one user; any thread may release it, and releasing a device that
+        /// is not held does nothing.
+        /// </summary>
         public void AcquireLock()
         {
-            System.Threading.Monitor.Enter(syncLock);
+            syncLock.Wait();
         }
 
         public void ReleaseLock()
         {
-            System.Threading.Monitor.Exit(syncLock);
+            if (syncLock.CurrentCount == 0)
+            {
+                syncLock.Release();
+            }
         }
 
         public void StartSync()
