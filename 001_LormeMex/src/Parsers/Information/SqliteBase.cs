@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 
@@ -50,6 +51,39 @@ namespace LormeMex.Parsers.Information
             {
                 command.Parameters.AddWithValue("@tableName", table);
                 return Convert.ToInt32(command.ExecuteScalar()) > 0;
+            }
+        }
+
+        /// <summary>
+        /// One item per row of the query; null when the database cannot be opened or has no such
+        /// table.
+        /// </summary>
+        protected List<T> ReadRows<T>(string table, string sql, Func<SQLiteDataReader, T> read)
+        {
+            if (!OpenDBCon())
+            {
+                return null;
+            }
+            try
+            {
+                if (!CheckTableExist(table))
+                {
+                    return null;
+                }
+                List<T> rows = new List<T>();
+                using (SQLiteCommand command = new SQLiteCommand(sql, dbConnection))
+                using (SQLiteDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        rows.Add(read(reader));
+                    }
+                }
+                return rows;
+            }
+            finally
+            {
+                CloseDBCon();
             }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using LormeMex.Parsers.Information.Interface;
 using LormeMex.Parsers.Information.Model;
 
@@ -23,39 +22,15 @@ namespace LormeMex.Parsers.Information.Backup
         /// </summary>
         public List<Bookmark> QueryBookmarks()
         {
-            if (!OpenDBCon())
-            {
-                return null;
-            }
-            try
-            {
-                if (!CheckTableExist("bookmarks"))
+            return ReadRows("bookmarks", "select id, parent, type, title, url, order_index from bookmarks order by parent, order_index", reader =>
+                new Bookmark(Convert.ToInt32(reader["type"] == DBNull.Value ? 0 : reader["type"]) == 1)
                 {
-                    return null;
-                }
-                List<Bookmark> bookmarks = new List<Bookmark>();
-                using (SQLiteCommand command = new SQLiteCommand("select id, parent, type, title, url, order_index from bookmarks order by parent, order_index", dbConnection))
-                using (SQLiteDataReader reader = command.ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        Bookmark bookmark = new Bookmark(Convert.ToInt32(reader["type"] == DBNull.Value ? 0 : reader["type"]) == 1)
-                        {
-                            ID = Convert.ToInt32(reader["id"]),
-                            Parent = reader["parent"] == DBNull.Value ? 0 : Convert.ToInt32(reader["parent"]),
-                            Name = reader["title"] == DBNull.Value ? "" : reader["title"].ToString(),
-                            Url = reader["url"] == DBNull.Value ? "" : reader["url"].ToString(),
-                            Position = reader["order_index"] == DBNull.Value ? 0 : Convert.ToInt64(reader["order_index"])
-                        };
-                        bookmarks.Add(bookmark);
-                    }
-                }
-                return bookmarks;
-            }
-            finally
-            {
-                CloseDBCon();
-            }
+                    ID = Convert.ToInt32(reader["id"]),
+                    Parent = reader["parent"] == DBNull.Value ? 0 : Convert.ToInt32(reader["parent"]),
+                    Name = reader["title"] == DBNull.Value ? "" : reader["title"].ToString(),
+                    Url = reader["url"] == DBNull.Value ? "" : reader["url"].ToString(),
+                    Position = reader["order_index"] == DBNull.Value ? 0 : Convert.ToInt64(reader["order_index"])
+                });
         }
     }
 }

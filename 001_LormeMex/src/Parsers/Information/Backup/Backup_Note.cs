@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using LormeMex.Parsers.Information.Interface;
 using LormeMex.Parsers.Information.Model;
 
@@ -23,45 +22,24 @@ namespace LormeMex.Parsers.Information.Backup
         /// </summary>
         public List<Note> QueryNotes()
         {
-            if (!OpenDBCon())
+            return ReadRows("ZNOTE", "select n.Z_PK, n.ZTITLE, n.ZAUTHOR, n.ZCREATIONDATE, n.ZMODIFICATIONDATE, b.ZCONTENT from ZNOTE n left join ZNOTEBODY b on b.ZOWNER = n.Z_PK order by n.Z_PK", reader =>
             {
-                return null;
-            }
-            try
-            {
-                if (!CheckTableExist("ZNOTE"))
+                Note note = new Note
                 {
-                    return null;
-                }
-                List<Note> notes = new List<Note>();
-                using (SQLiteCommand command = new SQLiteCommand("select n.Z_PK, n.ZTITLE, n.ZAUTHOR, n.ZCREATIONDATE, n.ZMODIFICATIONDATE, b.ZCONTENT from ZNOTE n left join ZNOTEBODY b on b.ZOWNER = n.Z_PK order by n.Z_PK", dbConnection))
-                using (SQLiteDataReader reader = command.ExecuteReader())
+                    NoteKey = "Note/" + reader["Z_PK"],
+                    Subject = reader["ZTITLE"] == DBNull.Value ? "" : reader["ZTITLE"].ToString(),
+                    Content = reader["ZCONTENT"] == DBNull.Value ? "" : reader["ZCONTENT"].ToString(),
+                    CreatedDate = reader["ZCREATIONDATE"] == DBNull.Value ? 0 : Convert.ToDouble(reader["ZCREATIONDATE"]),
+                    ModifiedDate = reader["ZMODIFICATIONDATE"] == DBNull.Value ? 0 : Convert.ToDouble(reader["ZMODIFICATIONDATE"])
+                };
+                if (reader["ZAUTHOR"] != DBNull.Value)
                 {
-                    while (reader.Read())
-                    {
-                        Note note = new Note
-                        {
-                            NoteKey = "Note/" + reader["Z_PK"],
-                            Subject = reader["ZTITLE"] == DBNull.Value ? "" : reader["ZTITLE"].ToString(),
-                            Content = reader["ZCONTENT"] == DBNull.Value ? "" : reader["ZCONTENT"].ToString(),
-                            CreatedDate = reader["ZCREATIONDATE"] == DBNull.Value ? 0 : Convert.ToDouble(reader["ZCREATIONDATE"]),
-                            ModifiedDate = reader["ZMODIFICATIONDATE"] == DBNull.Value ? 0 : Convert.ToDouble(reader["ZMODIFICATIONDATE"])
-                        };
-                        if (reader["ZAUTHOR"] != DBNull.Value)
-                        {
-                            note.Author = reader["ZAUTHOR"].ToString();
-                        }
-                        note.DateCreated = GetDateTimeFromTimeStamp2001(note.CreatedDate);
-                        note.DateModified = GetDateTimeFromTimeStamp2001(note.ModifiedDate);
-                        notes.Add(note);
-                    }
+                    note.Author = reader["ZAUTHOR"].ToString();
                 }
-                return notes;
-            }
-            finally
-            {
-                CloseDBCon();
-            }
+                note.DateCreated = GetDateTimeFromTimeStamp2001(note.CreatedDate);
+                note.DateModified = GetDateTimeFromTimeStamp2001(note.ModifiedDate);
+                return note;
+            });
         }
     }
 }
