@@ -1,3 +1,5 @@
+// Part of the stand-in for the old protobuf runtime (see Messages.cs): the coded input and output
+// streams, unknown fields and wire format.
 using System;
 using System.Collections.Generic;
 using System.IO;
