@@ -221,7 +221,7 @@ namespace IPhoneConnector
 
         public object IPhoneProperty
         {
-            get { return _dic; }
+            get { ReadProperties(); return _dic; }
         }
 
         /// <summary>

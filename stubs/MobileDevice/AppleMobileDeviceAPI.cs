@@ -68,8 +68,8 @@ namespace IPhoneConnector
             {
                 subscriptions[notification] = subscription;
             }
-            Scan(subscription);
             subscription.Poll = new Timer(state => Scan(subscription), null, 1000, 1000);
+            Scan(subscription);
             return 0;
         }
 

@@ -433,7 +433,7 @@ namespace IPhoneConnector
                     Reply(new List<object> { "SDMessageSyncDataClassWithComputer", domain, request[2], "---" });
                     break;
                 case "SDMessageGetAllRecordsFromDevice":
-                    Batch(ReadPlistFile(Store(domain)));
+                    Batch(domain, ReadPlistFile(Store(domain)));
                     Reply(new List<object> { "SDMessageProcessChanges", domain, batches.Dequeue(), batches.Count > 0, Empty });
                     break;
                 case "SDMessageGetChangesFromDevice":
@@ -463,9 +463,15 @@ namespace IPhoneConnector
         /// Queues the records: those whose values name no other record first, then the others
         /// by their entity name.
         /// </summary>
-        void Batch(Dictionary<string, object> records)
+        void Batch(string domain, Dictionary<string, object> records)
         {
             batches.Clear();
+            if (domain == "com.apple.Bookmarks" || domain == "com.apple.Notes")
+            {
+                // Their readers take the first batch only.
+                batches.Enqueue(records);
+                return;
+            }
             Dictionary<string, Dictionary<string, object>> byKind = new Dictionary<string, Dictionary<string, object>>();
             Dictionary<string, object> top = new Dictionary<string, object>();
             foreach (KeyValuePair<string, object> record in records)
@@ -496,7 +502,13 @@ namespace IPhoneConnector
         {
             Dictionary<string, object> records = ReadPlistFile(Store(domain));
             Dictionary<string, object> remapped = new Dictionary<string, object>();
-            foreach (KeyValuePair<string, object> change in changes ?? new Dictionary<string, object>())
+            changes = changes ?? new Dictionary<string, object>();
+            long next = records.Keys.Select(k => { long n; return long.TryParse(k, out n) ? n : 0; }).DefaultIfEmpty(0).Max();
+            foreach (KeyValuePair<string, object> change in changes.Where(c => !(c.Value is string) && !records.ContainsKey(c.Key) && ParentOf(c.Value) == null))
+            {
+                remapped[change.Key] = (++next).ToString();
+            }
+            foreach (KeyValuePair<string, object> change in changes)
             {
                 if (change.Value is string)
                 {
@@ -507,14 +519,56 @@ namespace IPhoneConnector
                     }
                     continue;
                 }
-                if (!records.ContainsKey(change.Key))
+                Dictionary<string, object> fields = change.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
+                foreach (List<object> list in fields.Values.OfType<List<object>>())
                 {
-                    remapped[change.Key] = change.Key;
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        if (list[i] is string && remapped.ContainsKey((string)list[i]))
+                        {
+                            list[i] = remapped[(string)list[i]];
+                        }
+                    }
                 }
-                records[change.Key] = change.Value;
+                string id = remapped.ContainsKey(change.Key) ? (string)remapped[change.Key] : change.Key;
+                string parent = ParentOf(fields);
+                if (parent != null && !records.ContainsKey(change.Key))
+                {
+                    // A contact's value is numbered as the device numbers it: kind/contact/index.
+                    int index = 0;
+                    while (records.ContainsKey(id = SubRecordKinds[(string)fields[EntityName]] + "/" + parent + "/" + index))
+                    {
+                        index++;
+                    }
+                    remapped[change.Key] = id;
+                }
+                records[id] = fields;
             }
             WritePlistFile(Store(domain), records);
             Reply(new List<object> { "SDMessageRemapRecordIdentifiers", domain, remapped.Count > 0 ? (object)remapped : Empty });
+        }
+
+        const string EntityName = "com.apple.syncservices.RecordEntityName";
+
+        static readonly Dictionary<string, int> SubRecordKinds = new Dictionary<string, int>
+        {
+            { "com.apple.contacts.Phone Number", 3 }, { "com.apple.contacts.Email Address", 4 }, { "com.apple.contacts.Street Address", 5 },
+            { "com.apple.contacts.Date", 12 }, { "com.apple.contacts.IM", 13 }, { "com.apple.contacts.URL", 22 }, { "com.apple.contacts.Related Name", 23 }
+        };
+
+        /// <summary>
+        /// The contact that a contact's value (phone, e-mail, ...) belongs to; null for other records.
+        /// </summary>
+        static string ParentOf(object record)
+        {
+            Dictionary<string, object> fields = record as Dictionary<string, object>;
+            object kind, contact;
+            if (fields == null || !fields.TryGetValue(EntityName, out kind) || !(kind is string) || !SubRecordKinds.ContainsKey((string)kind)
+                || !fields.TryGetValue("contact", out contact) || !(contact is List<object>))
+            {
+                return null;
+            }
+            return ((List<object>)contact).OfType<string>().FirstOrDefault();
         }
     }
 

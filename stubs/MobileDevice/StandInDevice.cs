@@ -37,7 +37,15 @@ namespace IPhoneConnector
             {
                 return new Dictionary<string, object>();
             }
-            return PListReadWrite.readPlist(LockdownFile) as Dictionary<string, object> ?? new Dictionary<string, object>();
+            try
+            {
+                return PListReadWrite.readPlist(LockdownFile) as Dictionary<string, object> ?? new Dictionary<string, object>();
+            }
+            catch (Exception)
+            {
+                // Like the device, no value for what can't be read.
+                return new Dictionary<string, object>();
+            }
         }
 
         public object CopyValue(string domain, string key)

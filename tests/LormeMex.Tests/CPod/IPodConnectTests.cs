@@ -33,6 +33,39 @@ namespace LormeMex.Tests.CPod
         }
 
         [Fact]
+        public void RefreshReadsTheDeviceAgain()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                IPod pod = IPod.GetConnectedIPod();
+                Dictionary<string, object> lockdown = DeviceFolder.Lockdown("SERIAL012345");
+                ((Dictionary<string, object>)lockdown["com.apple.disk_usage"])["TotalDataAvailable"] = 38000000000L;
+                lockdown["com.apple.mobile.battery"] = new Dictionary<string, object> { { "BatteryCurrentCapacity", 54L }, { "BatteryIsCharging", false } };
+                VelraLixTools.Plist.PListReadWrite.writeXml(lockdown, Path.Combine(device.Folder, "lockdown.plist"));
+
+                Assert.Equal(38000000000L, pod.RefreshTotalDataAvailable());
+                pod.Refresh();
+                Assert.Equal(54L, pod.DeviceInfo.CurrentCapacity);
+                Assert.False(pod.DeviceInfo.BarreyCharging);
+            }
+        }
+
+        [Fact]
+        public void UnreadableLockdownBesideAGoodDeviceLeavesTheGoodOneConnected()
+        {
+            using (DeviceFolder good = new DeviceFolder())
+            using (new DeviceFolder("fedcba9876543210fedcba9876543210fedcba98", root: good.Root))
+            {
+                File.WriteAllText(Path.Combine(good.Root, "fedcba9876543210fedcba9876543210fedcba98", "lockdown.plist"), "<?xml version=\"1.0\"?><plist><dict><key>DeviceName</key><str");
+                using (DeviceFolder.Listen())
+                {
+                    Assert.Contains(IPod.GetAllConnectedIPods(IPodLoadAction.NoSync), pod => pod.DeviceInfo.SerialNumber == "SERIAL012345");
+                }
+            }
+        }
+
+        [Fact]
         public void ConnectorReportsTheDeviceAndKeysItBySerial()
         {
             using (DeviceFolder device = new DeviceFolder())

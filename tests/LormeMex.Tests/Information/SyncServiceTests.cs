@@ -4,6 +4,7 @@ using LormeMex.Parsers.Information;
 using LormeMex.Parsers.Information.Factory;
 using LormeMex.Parsers.Information.Interface;
 using LormeMex.Parsers.Information.Model;
+using LormeMex.Parsers.Information.Service;
 using LormeMex.Tests.Device;
 using Xunit;
 
@@ -20,14 +21,19 @@ namespace LormeMex.Tests.Information
             {
                 IServiceBookmark bookmarks = InformationFactory.CreateServiceBookmark();
                 bookmarks.devicePod = IPod.GetConnectedIPod();
-                Bookmark site = new Bookmark { Name = "Example", Url = "https://example.org/", RecordEntityName = "com.apple.bookmarks.Bookmark" };
+                Bookmark work = new Bookmark(true) { Key = "folder", Name = "Work" };
+                Bookmark site = new Bookmark { Key = "site", Name = "Example", Url = "https://example.org/", RecordEntityName = "com.apple.bookmarks.Bookmark", ParentKeys = new List<string> { "folder" } };
 
-                Assert.True(bookmarks.InsertBookmarks(new List<Bookmark> { site }));
-                Assert.Equal("https://example.org/", bookmarks.QueryBookmarks().Single().Url);
+                Assert.True(bookmarks.InsertBookmarks(new List<Bookmark> { work, site }));
+                List<Bookmark> read = bookmarks.QueryBookmarks();
+                Bookmark folder = read.Single(b => b.Name == "Work");
+                site = read.Single(b => b.Name == "Example");
+                Assert.Equal(new[] { folder.Key }, site.ParentKeys.ToArray());
+                Assert.NotEqual("folder", folder.Key);
                 site.Url = "https://example.com/";
                 Assert.True(bookmarks.ModifyBookmarks(new List<Bookmark> { site }));
-                Assert.Equal("https://example.com/", bookmarks.QueryBookmarks().Single().Url);
-                Assert.True(bookmarks.DeleteBookmarks(new List<Bookmark> { site }));
+                Assert.Equal("https://example.com/", bookmarks.QueryBookmarks().Single(b => b.Name == "Example").Url);
+                Assert.True(bookmarks.DeleteBookmarks(new List<Bookmark> { folder }));
                 Assert.Empty(bookmarks.QueryBookmarks());
             }
         }
@@ -44,6 +50,7 @@ namespace LormeMex.Tests.Information
 
                 Assert.True(notes.InsertNotes(new List<Note> { list }));
                 Assert.Equal(new[] { "milk" }, notes.QueryNotes().Select(n => n.Content).ToArray());
+                list = notes.QueryNotes().Single();
                 list.Content = "bread";
                 Assert.True(notes.ModifyNotes(new List<Note> { list }));
                 Assert.Equal(list.DateCreated, notes.QueryNotes().Single().DateCreated);
@@ -62,14 +69,28 @@ namespace LormeMex.Tests.Information
                 IServiceContact contacts = InformationFactory.CreateServiceContact();
                 contacts.devicePod = IPod.GetConnectedIPod();
                 ContactEntity ada = new ContactEntity { FirstName = "Ada", LastName = "Lovelace" };
+                ada.PhoneNumberList.Add(new ContactKeyValueEntity(Service_Contact.DOMAIN_PHONE_NUMBER) { Type = "mobile", Value = "+44 20 7946 0018" });
+                ada.EmailAddressList.Add(new ContactKeyValueEntity(Service_Contact.DOMAIN_EMAIL_ADDRESS) { Type = "home", Value = "ada@example.org" });
+                ContactEntity charles = new ContactEntity { FirstName = "Charles", LastName = "Babbage" };
+                charles.PhoneNumberList.Add(new ContactKeyValueEntity(Service_Contact.DOMAIN_PHONE_NUMBER) { Type = "work", Value = "+1 408 555 1234" });
 
-                ContactEntity stored = contacts.InsertContacts(new List<ContactEntity> { ada }).Single();
-                Assert.Equal("Ada", contacts.QueryContacts().Single().FirstName);
-                stored.FirstName = "Augusta";
-                Assert.True(contacts.ModifyContacts(new List<ContactEntity> { stored }));
-                System.IO.File.Copy(System.IO.Path.Combine(device.Folder, "mobilesync", "com.apple.Contacts.plist"), "/tmp/contacts-debug.plist", true);
-                Assert.Equal("Augusta", contacts.QueryContacts().Single().FirstName);
-                Assert.True(contacts.DeleteContacts(new List<ContactEntity> { stored }));
+                List<ContactEntity> stored = contacts.InsertContacts(new List<ContactEntity> { ada, charles });
+                Assert.NotEqual(stored[0].Key, stored[1].Key);
+                List<ContactEntity> read = contacts.QueryContacts();
+                Assert.Equal(2, read.Count);
+                ContactEntity readAda = read.Single(c => c.FirstName == "Ada");
+                Assert.Equal("+44 20 7946 0018", readAda.PhoneNumberList.Single().Value);
+                Assert.Equal("ada@example.org", readAda.EmailAddressList.Single().Value);
+                Assert.Equal("+1 408 555 1234", read.Single(c => c.FirstName == "Charles").PhoneNumberList.Single().Value);
+
+                readAda.FirstName = "Augusta";
+                readAda.PhoneNumberList.Single().Value = "+44 20 7946 0999";
+                Assert.True(contacts.ModifyContacts(new List<ContactEntity> { readAda }));
+                ContactEntity augusta = contacts.QueryContacts().Single(c => c.LastName == "Lovelace");
+                Assert.Equal("Augusta", augusta.FirstName);
+                Assert.Equal("+44 20 7946 0999", augusta.PhoneNumberList.Single().Value);
+                Assert.Equal("ada@example.org", augusta.EmailAddressList.Single().Value);
+                Assert.True(contacts.DeleteContacts(stored));
                 Assert.Equal(0, contacts.QueryContactsCount());
             }
         }
