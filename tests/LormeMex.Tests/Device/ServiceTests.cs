@@ -166,7 +166,7 @@ namespace LormeMex.Tests.Device
 
                 Assert.Equal("SDMessageRemapRecordIdentifiers", remap[0]);
                 Dictionary<string, object> stored = (Dictionary<string, object>)PListReadWrite.readPlist(store);
-                Assert.Equal("Grace", ((Dictionary<string, object>)stored["host-7"])["first name"]);
+                Assert.Equal("Grace", ((Dictionary<string, object>)stored[(string)((Dictionary<string, object>)remap[2])["host-7"]])["first name"]);
                 Assert.Equal(3, stored.Count);
             }
         }

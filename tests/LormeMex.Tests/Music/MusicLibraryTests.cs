@@ -88,6 +88,24 @@ namespace LormeMex.Tests.Music
             }
         }
 
+        [Fact]
+        public void APurchaseIsListedOnceAfterSaveAndReload()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                device.Write("media/Purchases/Bought.M4A", "audio");
+                VelraLixTools.Plist.PListReadWrite.writeXml(new Dictionary<string, object> { { "itemName", "Bought" }, { "artistName", "Ada" }, { "kind", "song" },
+                    { "com.apple.iTunesStore.downloadInfo", new Dictionary<string, object> { { "mediaAssetFilename", "Bought.M4A" } } } }, device.Write("media/Purchases/Bought.plist", ""));
+                IPod pod = IPod.GetConnectedIPod();
+                Assert.Single(pod.Tracks, t => t.Title == "Bought");
+                pod.Playlists.Add("Mix");
+                pod.SaveChanges();
+
+                Assert.Single(IPod.GetConnectedIPod().Tracks, t => t.Title == "Bought");
+            }
+        }
+
         /// <summary>
         /// A disk-mode shuffle whose drive is a local folder.
         /// </summary>
@@ -97,14 +115,14 @@ namespace LormeMex.Tests.Music
             string drive = Directory.CreateDirectory(Path.Combine(local, "shuffle")).FullName;
             string itunes = Directory.CreateDirectory(Path.Combine(drive, "iPod_Control", "iTunes")).FullName;
             Directory.CreateDirectory(Path.Combine(drive, "iPod_Control", "Device"));
-            File.WriteAllText(Path.Combine(drive, "iPod_Control", "Device", "SysInfo"), "pszSerialNumber: SHUFFLE3\n");
+            File.WriteAllText(Path.Combine(drive, "iPod_Control", "Device", "SysInfo"), "pszSerialNumber: SHUFFLE3\nModelNumStr: xB867\n");
             File.Copy(UtilTools.InitResourceiTunesCDB(local), Path.Combine(itunes, "iTunesDB"));
             IPod pod = new IPod(new FolderDrive(drive), IPodLoadAction.NoSync);
             Track song = pod.Tracks.Add(Song("Song", "Ada", 200000), false, 100);
             Track podcast = pod.Tracks.Add(Song("Episode", "Alan", 300000, MediaType.Podcast), false, 100);
             pod.Playlists.Add("Mix").AddTrack(song);
 
-            new NewITunesSD(pod).Generate();
+            pod.SaveChanges();
 
             using (BinaryReader sd = new BinaryReader(File.OpenRead(Path.Combine(itunes, "iTunesSD"))))
             {

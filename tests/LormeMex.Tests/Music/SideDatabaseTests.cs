@@ -128,6 +128,36 @@ namespace LormeMex.Tests.Music
         }
 
         [Fact]
+        public void UntaggedTracksReadBackAreSavedAgainOnIos4()
+        {
+            using (DeviceFolder device = new DeviceFolder(lockdown: Ios("4.3.5")))
+            using (DeviceFolder.Listen())
+            {
+                Ios4Library(device);
+                IPod pod = IPod.GetConnectedIPod();
+                foreach (string title in new[] { "Intro", "Outro" })
+                {
+                    string file = Path.Combine(local, title + ".mp3");
+                    File.WriteAllBytes(file, new byte[2000]);
+                    pod.Tracks.Add(new NewTrack { FilePath = file, Title = title, Artist = "", Album = "", Composer = "", Genre = "", Length = 60000, DBMediaType = MediaType.Audio }, false, 4000);
+                }
+                pod.SaveChanges();
+                pod = IPod.GetConnectedIPod();
+                foreach (Track track in pod.Tracks)
+                {
+                    track.Title += " (live)";
+                    track.IsDirty = true;
+                }
+                pod.Playlists.Add("Live");
+                pod.SaveChanges();
+
+                string library = Path.Combine(device.Folder, "media", "iTunes_Control", "iTunes", "iTunes Library.itlp", "Library.itdb");
+                Assert.Equal(new object[] { "Intro (live)", "Outro (live)" }, Rows(library, "select title from item order by title").Select(r => r[0]).ToArray());
+                Assert.Equal(new object[] { "Live" }, Rows(library, "select name from container").Single());
+            }
+        }
+
+        [Fact]
         public void PlayCountsAndDevicePlaylistsOfAnIos4DeviceComeIntoTheLibrary()
         {
             using (DeviceFolder device = new DeviceFolder(lockdown: Ios("4.3.5")))

@@ -113,6 +113,11 @@ namespace LormeMex.Tests.Sync
                 Assert.Equal(new object[] { song.DBId }, ((List<object>)((Dictionary<string, object>)update["playlist"])["items"]).ToArray());
 
                 device.Write("ath/refuse", "13");
+                LormeMex.Transfer.MediaOperate.PlaylistOperate rename = new LormeMex.Transfer.MediaOperate.PlaylistOperate(pod, trip, "Road Trip");
+                List<string> said = new List<string>();
+                rename.ProcedureMessageEvent += (id, parms) => said.Add(id);
+                Run(rename);
+                Assert.Contains("Common_id_35", said);
                 Assert.Equal(new[] { "error Common_id_35", "MSG_COM_Completed" }, Run(new LormeMex.Transfer.MediaOperate.DeleteTrack(pod, new List<LormeMex.Parsers.iTunesDB.Track> { song }, LormeMex.CommonEnum.Nodes.Category_Music.ToString())));
                 Assert.Equal(new[] { "Song" }, IPod.GetConnectedIPod().Tracks.Select(t => t.Title).ToArray());
             }

@@ -95,6 +95,47 @@ namespace LormeMex.Tests.Transfer
         }
 
         [Fact]
+        public void ImportSkipsADuplicateByNameAndRefusesFilesLargerThanTheFreeSpace()
+        {
+            Dictionary<string, object> lockdown = Ios4("SMALL4");
+            ((Dictionary<string, object>)lockdown["com.apple.disk_usage"])["TotalDataAvailable"] = 60000L;
+            using (DeviceFolder device = new DeviceFolder(lockdown: lockdown))
+            using (DeviceFolder.Listen())
+            {
+                new FileImporter(IPod.GetConnectedIPod(), SyncCtrType.AddFile, Nodes.Category_Music, new List<NewTrack> { LocalFile("Song", ".mp3", MediaType.Audio) }).startProgress();
+                NewTrack huge = LocalFile("Huge", ".MP3", MediaType.Audio);
+                File.WriteAllBytes(huge.FilePath, new byte[240638]);
+
+                new FileImporter(IPod.GetConnectedIPod(), SyncCtrType.AddFile, Nodes.Category_Music, new List<NewTrack> { LocalFile("Song", ".mp3", MediaType.Audio), huge }).startProgress();
+
+                Assert.Equal(new[] { "Song" }, IPod.GetConnectedIPod().Tracks.Select(t => t.Title).ToArray());
+                Assert.Equal(new[] { "Song.mp3 MSG_TranResult_Skiped_Existed", "Test Phone Ex_OutOfDiskSpace" }, ResultDataManager.getInstence().SkipCollection.Select(r => r.ResultMessage + " " + r.Reason).ToArray());
+            }
+        }
+
+        [Fact]
+        public void APreIos5DeviceSavesARenamedPlaylistAndDropsADeletedTracksFile()
+        {
+            using (DeviceFolder device = new DeviceFolder(lockdown: Ios4("REN4")))
+            using (DeviceFolder.Listen())
+            {
+                new FileImporter(IPod.GetConnectedIPod(), SyncCtrType.AddFile, Nodes.Category_Music, new List<NewTrack> { LocalFile("Song", ".mp3", MediaType.Audio) }).startProgress();
+                IPod pod = IPod.GetConnectedIPod();
+                Track song = pod.Tracks.Single();
+                Playlist trip = pod.Playlists.Add("Trip");
+                pod.SaveChanges();
+                Assert.True(File.Exists(OnDevice(device, song.FilePath)));
+
+                Assert.Contains("MSG_COM_Completed", Run(new PlaylistOperate(pod, trip.Id, "Road Trip")));
+                Assert.Equal(new[] { "Road Trip" }, IPod.GetConnectedIPod().Playlists.Where(p => !p.IsMaster).Select(p => p.Name).ToArray());
+                Assert.Contains("MSG_COM_Completed", Run(new DeleteTrack(pod, new List<Track> { song }, Nodes.Category_Music.ToString())));
+
+                Assert.Empty(IPod.GetConnectedIPod().Tracks);
+                Assert.False(File.Exists(OnDevice(device, song.FilePath)));
+            }
+        }
+
+        [Fact]
         public void TracksAreCopiedFromOneDeviceToAnother()
         {
             using (DeviceFolder source = new DeviceFolder("1111111111111111111111111111111111111111", Ios4("FROM1")))
@@ -175,7 +216,7 @@ namespace LormeMex.Tests.Transfer
         {
             string wav = MediaInfoToolTests.WriteWav(1, 2, 44100);
             string mp3 = Path.Combine(local, "tagged.mp3");
-            Process ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", string.Format("-v quiet -y -i \"{0}\" -metadata title=Walk -metadata artist=Ada -metadata album=Trip -metadata track=3 \"{1}\"", wav, mp3)) { UseShellExecute = false });
+            Process ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", string.Format("-v quiet -y -i \"{0}\" -metadata title=Walk -metadata artist=Ada -metadata album=Trip -metadata track=3 -metadata date=2011 \"{1}\"", wav, mp3)) { UseShellExecute = false });
             ffmpeg.WaitForExit();
             File.Delete(wav);
 
@@ -185,6 +226,7 @@ namespace LormeMex.Tests.Transfer
             Assert.Equal("Ada", track.Artist);
             Assert.Equal("Trip", track.Album);
             Assert.Equal(3u, track.TrackNumber);
+            Assert.Equal(2011u, track.Year);
             Assert.Equal(MediaType.Audio, track.DBMediaType);
             Assert.InRange(track.Length, 900u, 1200u);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using LormeMex.Parsers.Artwork;
 
 namespace LormeMex.IPodDevice.FileSystems
@@ -8,7 +9,7 @@ namespace LormeMex.IPodDevice.FileSystems
     /// <summary>
     /// What a disk-mode iPod tells of itself: the "key: value" lines of iPod_Control/Device/SysInfo
     /// (pszSerialNumber, FirewireGuid, ModelNumStr, visibleBuildID) and its drive's capacity. The
-    /// family is not in SysInfo and stays Unknown.
+    /// family follows from the model number.
     /// </summary>
     internal class StandardDeviceInfo : IDeviceInfo
     {
@@ -67,9 +68,32 @@ namespace LormeMex.IPodDevice.FileSystems
         public override long UniqueChipID { get; set; }
         public override string Version { get; set; }
 
+        /// <summary>
+        /// Apple's model numbers of each family, without their first letter (ModelNumStr "xB867" or
+        /// "MB867" is "B867").
+        /// </summary>
+        static readonly Dictionary<IPodFamily, string> models = new Dictionary<IPodFamily, string>
+        {
+            { IPodFamily.iPod_Shuffle_Gen1, "9724 9725" },
+            { IPodFamily.iPod_Shuffle_Gen2, "A564 A947 A949 A951 A953 B225 B518" },
+            { IPodFamily.iPod_Shuffle_Gen3, "B867 C164 C306 C323" },
+            { IPodFamily.iPod_Shuffle_Gen4, "C584 C585 C749 C750 C751 D778 D780" },
+            { IPodFamily.iPod_Nano_Gen3, "A978 A980 B249 B253 B257 B261 B453" },
+            { IPodFamily.iPod_Nano_Gen4, "B598 B903" },
+            { IPodFamily.iPod_Nano_Gen5, "C027 C031 C060 C062" },
+            { IPodFamily.iPod_Nano_Gen6, "C525 C526 C688 C694" },
+            { IPodFamily.iPod_Nano_Gen7, "D475 D476 D477 D478 D479 D480 D481 D744 E971" },
+            { IPodFamily.iPod_Classic, "B029 B145 B147 B150 B562 B565 C293 C297" }
+        };
+
         public override IPodFamily Family
         {
-            get { return IPodFamily.Unknown; }
+            get
+            {
+                string model = Value("ModelNumStr");
+                model = model.Length < 5 ? "" : model.Substring(1, 4).ToUpperInvariant();
+                return models.FirstOrDefault(m => m.Value.Split(' ').Contains(model)).Key;
+            }
         }
 
         public override int FamilyId

@@ -235,7 +235,7 @@ namespace LormeMex.Parsers.Purchases
                                     // The path is stored relative to the drive, so FileIsExist
                                     // only marks whether the media file is present. A missing file
                                     // still leaves FilePath set.
-                                    track.FilePath = Path.Combine("Purchases", (string)dictionary3["mediaAssetFilename"]);
+                                    track.FilePath = @"Purchases\" + (string)dictionary3["mediaAssetFilename"];
                                     if (_iPod.FileSystem.FileExists(Path.Combine(_iPod.FileSystem.DriveLetter, track.FilePath)))
                                     {
                                         track.FileIsExist = true;

@@ -6,7 +6,7 @@ namespace LormeMex.Parsers.iTunesDB
     public class NewTrack
     {
         public string FilePath { get; set; }
-        public string FileName { get; set; }
+        public string FileName { get { return FilePath == null ? null : System.IO.Path.GetFileName(FilePath); } }
         public string Title { get; set; }
         public string Album { get; set; }
         public string Artist { get; set; }

@@ -92,6 +92,10 @@ namespace LormeMex.Parsers.iTunesDB
                 {
                     title.Data = value;
                 }
+                if (_iPod != null && _iPod.ITunesDB != null)
+                {
+                    _iPod.ITunesDB.IsDirty = true;
+                }
             }
         }
 

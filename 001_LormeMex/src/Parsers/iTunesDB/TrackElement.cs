@@ -155,6 +155,10 @@ namespace LormeMex.Parsers.iTunesDB
             _header = ReadHeader(reader, "mhit");
             int mhodCount = GetInt(_header, 12);
             _mhods = new List<BaseMHODElement>();
+            foreach (int type in textTypes.Keys.Where(t => t != 2))
+            {
+                SetText(type, "");
+            }
             for (int i = 0; i < mhodCount; i++)
             {
                 BaseMHODElement mhod = MHODFactory.ReadMHOD(iPod, reader);

@@ -201,6 +201,12 @@ namespace LormeMex.Parsers.iTunesDB
             _tracks.Remove(track);
             _tracks.AllowRemove = false;
             _iPod.ITunesDB.IsDirty = true;
+            // Without AirSync nothing else removes the track's file from the device.
+            string file = track.FilePath == null ? null : Path.Combine(_iPod.FileSystem.DriveLetter, track.FilePath);
+            if (!_iPod.DeviceInfo.IsAirSync && file != null && _iPod.FileSystem.FileExists(file))
+            {
+                _iPod.FileSystem.DeleteFile(file);
+            }
             return true;
         }
 

@@ -80,6 +80,7 @@ namespace LormeMex.Transfer.MediaTrans
             if (_ipod.AthServiceInfo == null && !_ipod.CreateIOS5Service())
             {
                 OnSyncCigErrorMsgEvent(-1);
+                OnFileErrorMessageEvent("Common_id_36");
                 return false;
             }
             _ipod.SendSyncRequestEvent += OnSendSyncRequest;
@@ -204,6 +205,7 @@ namespace LormeMex.Transfer.MediaTrans
         private void OnSyncFailed(int errorCode)
         {
             OnSyncCigErrorMsgEvent(errorCode > 0 ? -2 : -1);
+            OnFileErrorMessageEvent(errorCode > 0 ? "Common_id_35" : "Common_id_36");
             Finish();
         }
 

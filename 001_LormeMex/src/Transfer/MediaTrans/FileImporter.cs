@@ -95,7 +95,7 @@ namespace LormeMex.Transfer.MediaTrans
                     // never gets a database entry.
                     CheckImportFileType(item.DBMediaType.ToString());
 
-                    CalculateFileSize(item.Length);
+                    CalculateFileSize(item.FilePath);
 
                     Track track = currPod.Tracks.Add(item, false, transTotalSize);
                     if (track != null)
@@ -171,7 +171,7 @@ namespace LormeMex.Transfer.MediaTrans
                             fileName = newitem.FileName;
 
                             CheckImportFileType(newitem.DBMediaType.ToString());
-                            CalculateFileSize(newitem.Length);
+                            CalculateFileSize(newitem.FilePath);
 
                             Track track = currPod.Tracks.Add(newitem, false, transTotalSize);
                             if (track != null)

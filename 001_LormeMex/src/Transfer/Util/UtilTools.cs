@@ -23,6 +23,16 @@ namespace LormeMex.Transfer.Util
         public static string Extension = "";
 
         /// <summary>
+        /// The year of MediaInfo's Recorded_Date, a year alone or a date.
+        /// </summary>
+        static uint RecordedYear(string recorded)
+        {
+            recorded = recorded.Replace("UTC", "").Trim();
+            uint year;
+            return uint.TryParse(recorded, out year) ? year : (uint)DateTime.Parse(recorded).Year;
+        }
+
+        /// <summary>
         /// Reads tags from the file through MediaInfo. Returns null when the library reports no
         /// version, which is taken to mean it could not be loaded, so callers must handle a null
         /// track.
@@ -55,12 +65,12 @@ namespace LormeMex.Transfer.Util
             newTrack.TrackNumber = !string.IsNullOrEmpty(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Track/Position")) ? Convert.ToUInt32(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Track/Position")) : 0;
             newTrack.AlbumArtist = Parsers.Helpers.CheckEncode(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Album/Performer"));
             newTrack.Composer = Parsers.Helpers.CheckEncode(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Composer"));
-            // Recorded_Date can hold a trailing "UTC" marker that DateTime.Parse rejects, so it is
-            // stripped first; e.g. "UTC 2009-05-01" parses to year 2009. Any parse failure,
-            // including a missing tag, leaves Year at 0.
+            // Recorded_Date is a year alone ("2011") or a date that can hold a "UTC" marker; e.g.
+            // "UTC 2009-05-01" gives year 2009. Any parse failure, including a missing tag, leaves
+            // Year at 0.
             try
             {
-                newTrack.Year = Convert.ToUInt32(DateTime.Parse(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Recorded_Date").Replace("UTC", "")).Year.ToString());
+                newTrack.Year = RecordedYear(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Recorded_Date"));
             }
             catch
             {
@@ -216,7 +226,7 @@ namespace LormeMex.Transfer.Util
             newTrack.Composer = Parsers.Helpers.CheckEncode(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Composer"));
             try
             {
-                newTrack.Year = Convert.ToUInt32(DateTime.Parse(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Recorded_Date").Replace("UTC", "")).Year.ToString());
+                newTrack.Year = RecordedYear(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Recorded_Date"));
             }
             catch
             {
@@ -281,7 +291,7 @@ namespace LormeMex.Transfer.Util
             newTrack.Composer = Parsers.Helpers.CheckEncode(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Composer"));
             try
             {
-                newTrack.Year = Convert.ToUInt32(DateTime.Parse(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Recorded_Date").Replace("UTC", "")).Year.ToString());
+                newTrack.Year = RecordedYear(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.General, 0, "Recorded_Date"));
             }
             catch
             {
