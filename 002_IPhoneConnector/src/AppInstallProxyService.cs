@@ -131,6 +131,7 @@ namespace IPhoneConnector
                 "CFBundleIdentifier",
                 "ApplicationType",
                 "CFBundleDisplayName",
+                "CFBundleName",
                 "CFBundleVersion",
                 "MinimumOSVersion",
                 "UIDeviceFamily",

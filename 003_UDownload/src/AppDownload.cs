@@ -341,11 +341,12 @@ namespace U.Download
         /// </summary>
         public void DeleteDownload()
         {
-            // The row is deleted first; any later error is swallowed, so the file may remain.
+            // The row is deleted first, then a running download is stopped (a stored record has
+            // none) and the file deleted; errors are swallowed.
             try
             {
                 SqlDownloadFileDataProvider.Instance().DownloadFileDelete(DowId);
-                DownloadModule.DeleteDownload();
+                DownloadModule?.DeleteDownload();
                 DeleteFile();
             }
             catch

@@ -1382,7 +1382,7 @@ namespace LormeMex.Applications
                         }
                     }
 
-                    if (ConfirmResult)
+                    if (StatusFlag && ConfirmResult)
                     {
                         var SIPhone = sourceIPhone._iPhone;
 
@@ -1398,6 +1398,10 @@ namespace LormeMex.Applications
                         // The source needs its container folders and both staging folders before
                         // it can pack and serve the archive.
                         CreateAppNeedDirectory(sourceIPod, AppKey, SIPhone);
+                        if (_ipod.FileSystem.DirectoryExists("/PublicStaging") == false)
+                        {
+                            _ipod.FileSystem.CreateDirectory("/PublicStaging");
+                        }
 
                         string appArchiverPath = string.Format("/ApplicationArchives/{0}.zip", AppKey);
                         // The installer is given the staged zip under a ".app" name in

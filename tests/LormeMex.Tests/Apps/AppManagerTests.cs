@@ -24,9 +24,9 @@ namespace LormeMex.Tests.Apps
             Directory.Delete(local, true);
         }
 
-        string Ipa(string version, bool metadata = true)
+        string Ipa(string version, bool metadata = true, string id = Game, params long[] families)
         {
-            string path = Path.Combine(local, "Game-" + version + (metadata ? "" : "-bare") + ".ipa");
+            string path = Path.Combine(local, id + "-" + version + (metadata ? "" : "-bare") + ".ipa");
             if (File.Exists(path))
             {
                 return path;
@@ -35,12 +35,12 @@ namespace LormeMex.Tests.Apps
             {
                 Dictionary<string, object> entries = new Dictionary<string, object>
                 {
-                    { "Payload/Game.app/Info.plist", PListReadWrite.writeXml(new Dictionary<string, object> { { "CFBundleIdentifier", Game }, { "CFBundleDisplayName", "Game" }, { "CFBundleVersion", version }, { "MinimumOSVersion", "6.0" }, { "UIDeviceFamily", new List<object> { 1L } } }) },
+                    { "Payload/Game.app/Info.plist", PListReadWrite.writeXml(new Dictionary<string, object> { { "CFBundleIdentifier", id }, { "CFBundleDisplayName", "Game" }, { "CFBundleVersion", version }, { "MinimumOSVersion", "6.0" }, { "UIDeviceFamily", families.Length > 0 ? families.Cast<object>().ToList() : new List<object> { 1L } } }) },
                     { "Payload/Game.app/Game", "binary" }
                 };
                 if (metadata)
                 {
-                    entries["iTunesMetadata.plist"] = PListReadWrite.writeXml(new Dictionary<string, object> { { "softwareVersionBundleId", Game }, { "itemName", "Game" }, { "bundleVersion", version } });
+                    entries["iTunesMetadata.plist"] = PListReadWrite.writeXml(new Dictionary<string, object> { { "softwareVersionBundleId", id }, { "itemName", "Game" }, { "bundleVersion", version } });
                 }
                 foreach (KeyValuePair<string, object> entry in entries)
                 {
@@ -71,14 +71,17 @@ namespace LormeMex.Tests.Apps
             {
                 PListReadWrite.writeXml(new Dictionary<string, object>
                 {
-                    { Game, new Dictionary<string, object> { { "CFBundleIdentifier", Game }, { "ApplicationType", "User" }, { "CFBundleDisplayName", "Game" }, { "CFBundleVersion", "2.1" }, { "StaticDiskUsage", 4096L }, { "DynamicDiskUsage", 512L } } }
+                    { Game, new Dictionary<string, object> { { "CFBundleIdentifier", Game }, { "ApplicationType", "User" }, { "CFBundleDisplayName", "Game" }, { "CFBundleVersion", "2.1" }, { "StaticDiskUsage", 4096L }, { "DynamicDiskUsage", 512L } } },
+                    { "com.example.metronome", new Dictionary<string, object> { { "CFBundleIdentifier", "com.example.metronome" }, { "ApplicationType", "User" }, { "CFBundleName", "Metronome" }, { "CFBundleVersion", "1.0" } } }
                 }, Path.Combine(device.Folder, "apps.plist"));
                 PListReadWrite.writeXml(new List<object> { new List<object>(), new List<object> { new List<object> { new Dictionary<string, object> { { "displayIdentifier", Game }, { "displayName", "My Game" } } } } },
                     Path.Combine(device.Folder, "iconstate.plist"));
 
-                ApplicationEntry game = Listed(IPod.GetConnectedIPod());
+                IPod pod = IPod.GetConnectedIPod();
+                ApplicationEntry game = Listed(pod);
 
                 Assert.Equal("My Game", game.AppName);
+                Assert.Equal("Metronome", pod.AppObject.LoadDeviceApps(true).Single(a => a.AppKey == "com.example.metronome").AppName);
                 Assert.Equal("2.1", game.Version);
                 Assert.Equal(4096L, game.AppSize);
                 Assert.Equal(512L, game.DocumentSize);
@@ -180,12 +183,38 @@ namespace LormeMex.Tests.Apps
                 IPod from = pods.Single(p => p.DeviceInfo.SerialNumber == "SERIAL111111");
                 IPod to = pods.Single(p => p.DeviceInfo.SerialNumber == "SERIAL222222");
                 Install(from.AppObject, Ipa("1.0"));
-                to.FileSystem.CreateDirectory("/PublicStaging");
 
                 Assert.True(to.AppObject.InstallAppBetweenIPod(ArchiveTypeEnum.ApplicationOnly, Listed(from), from));
 
                 Assert.Equal("1.0", Listed(to).Version);
                 Assert.NotNull(Listed(from));
+            }
+        }
+
+        [Fact]
+        public void AnIpadOnlyAppIsNotCopiedOntoAnIphoneAfterAnEarlierCopy()
+        {
+            Dictionary<string, object> ipad = DeviceFolder.Lockdown("IPAD11");
+            ipad["DeviceClass"] = "iPad";
+            ipad["ProductType"] = "iPad2,1";
+            using (DeviceFolder source = new DeviceFolder("1111111111111111111111111111111111111111", ipad))
+            using (DeviceFolder target = new DeviceFolder("2222222222222222222222222222222222222222", null, source.Root))
+            using (DeviceFolder.Listen())
+            {
+                List<IPod> pods = IPod.GetAllConnectedIPods(IPodLoadAction.NoSync);
+                IPod from = pods.Single(p => p.DeviceInfo.SerialNumber == "IPAD11");
+                AppManager apps = pods.Single(p => p.DeviceInfo.SerialNumber == "SERIAL222222").AppObject;
+                List<string> said = new List<string>();
+                apps.AppMessageEvent += (messId, parms) => said.Add(messId);
+                Install(from.AppObject, Ipa("1.0", true, Game, 1L, 2L));
+                Assert.True(from.AppObject.InstallApplication(ArchiveTypeEnum.All, new AppModel { AppName = "Pad", LocationPath = Ipa("1.0", true, "com.example.pad", 2L) }, false, false));
+                List<ApplicationEntry> onIpad = from.AppObject.LoadDeviceApps(true);
+
+                Assert.True(apps.InstallAppBetweenIPod(ArchiveTypeEnum.ApplicationOnly, onIpad.Single(a => a.AppKey == Game), from));
+                Assert.False(apps.InstallAppBetweenIPod(ArchiveTypeEnum.ApplicationOnly, onIpad.Single(a => a.AppKey == "com.example.pad"), from));
+
+                Assert.Contains("MSG_App_Not_Support_The_Device", said);
+                Assert.Equal(new[] { Game }, apps.LoadDeviceApps(true).Select(a => a.AppKey).Where(k => k.StartsWith("com.example")).ToArray());
             }
         }
 

@@ -59,6 +59,12 @@ namespace LormeMex.Tests.UDownload
             Assert.Equal("Fresh", record.DowName);
             Assert.Equal(served.Length, record.DowTotalBytes);
             Assert.Equal(server.BaseUrl + "img/fresh_60x60.png", record.DowImg);
+
+            reloaded.DeleteDownload("Fresh");
+            Assert.False(File.Exists(download.DowFileName));
+            AppDownloadTool again = new AppDownloadTool();
+            again.IniDownload();
+            Assert.Empty(again.List);
         }
 
         [Fact]

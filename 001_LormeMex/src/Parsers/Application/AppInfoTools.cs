@@ -36,9 +36,10 @@ namespace LormeMex.Parsers.Application
                 foreach (KeyValuePair<string, object> app in apps)
                 {
                     Dictionary<string, object> attributes = app.Value as Dictionary<string, object>;
-                    if (attributes != null && attributes.ContainsKey("CFBundleDisplayName"))
+                    object name = null;
+                    if (attributes != null && (attributes.TryGetValue("CFBundleDisplayName", out name) || attributes.TryGetValue("CFBundleName", out name)))
                     {
-                        _names[app.Key] = attributes["CFBundleDisplayName"] as string;
+                        _names[app.Key] = name as string;
                     }
                 }
             }
