@@ -44,10 +44,12 @@ namespace LormeMex
             // Comparing the enum name "OK" is the same as testing for HttpStatusCode.OK.
             if (response.StatusCode.ToString() != "OK")
             {
+                response.Close();
                 return "";
             }
             StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
             string responseText = reader.ReadToEnd();
+            response.Close();
             return responseText;
         }
 
@@ -72,8 +74,10 @@ namespace LormeMex
                 HttpWebResponse response = request.GetResponse() as HttpWebResponse;
                 if (response.StatusCode.ToString() != "OK")
                 {
+                    response.Close();
                     return false;
                 }
+                response.Close();
                 return true;
             }
             catch

@@ -130,21 +130,26 @@ namespace LormeMex.Tests.Backup
         public void VoicemailAndMessagesAreReadFromABackupFolder()
         {
             string db = Path.Combine(root, "voicemail.db");
-            TestDatabase.Create(db, "create table voicemail (ROWID integer primary key, remote_uid, date, token, sender, callback_num, duration, expiration, trashed_date, flags); insert into voicemail values (1, 12, 400000000, 'tok', '+4420', 5550, 31, 0, 0, 3);");
+            TestDatabase.Create(db, "create table voicemail (ROWID INTEGER PRIMARY KEY AUTOINCREMENT, remote_uid INTEGER, date INTEGER, token TEXT, sender TEXT, callback_num TEXT, duration INTEGER, expiration INTEGER, trashed_date INTEGER, flags INTEGER);"
+                + "insert into voicemail values (1, 12, 400000000, 'tok', '+442079460018', '+442079460018', 31, 0, 0, 3);");
             Add("HomeDomain", "Library/Voicemail/voicemail.db", File.ReadAllBytes(db), new FileInfo(db).Length);
             Add("HomeDomain", "Library/Voicemail/12.amr", Encoding.ASCII.GetBytes("#!AMR"), 5);
             string sms = Path.Combine(root, "sms.db");
             TestDatabase.Create(sms, "create table chat (ROWID integer primary key, guid, service_name, chat_identifier); create table handle (ROWID integer primary key, id);"
                 + "create table message (ROWID integer primary key, text, handle_id, subject, date, date_read, is_delivered, is_finished, cache_has_attachments, is_read, is_sent); create table chat_message_join (chat_id, message_id);"
-                + "insert into chat values (1, 'SMS;-;555', 'SMS', '555'); insert into handle values (1, '555'); insert into message values (1, 'hello', 1, null, 100, 0, 1, 1, 0, 1, 0); insert into chat_message_join values (1, 1);");
+                + "create table message_attachment_join (message_id, attachment_id); create table attachment (ROWID integer primary key, guid, created_date, start_date, filename, uti, mime_type, transfer_state, is_outgoing);"
+                + "insert into chat values (1, 'SMS;-;555', 'SMS', '555'); insert into handle values (1, '555'); insert into message values (1, 'hello', 1, null, 100, 0, 1, 1, 1, 1, 0); insert into chat_message_join values (1, 1);"
+                + "insert into message_attachment_join values (1, 5); insert into attachment values (5, 'at-5', 90, 90, '~/Library/SMS/Attachments/ab/at-5/IMG_0042.JPG', 'public.jpeg', 'image/jpeg', 5, 0);");
             Add("HomeDomain", "Library/SMS/sms.db", File.ReadAllBytes(sms), new FileInfo(sms).Length);
+            Add("MediaDomain", "Library/SMS/Attachments/ab/at-5/IMG_0042.JPG", new byte[] { 0xFF, 0xD8, 0xFF }, 3);
             ManifestPlist(new Dictionary<string, object>());
             LormeMex.Parsers.Information.Interface.IVoiceMail voicemail = LormeMex.Parsers.Information.Factory.InformationFactory.CreateVoiceMail();
             voicemail.BackupDevicePath = folder;
 
             VoiceMail message = voicemail.GetVoicemail(1).Single();
 
-            Assert.Equal("+4420", message.Sender);
+            Assert.Equal("+442079460018", message.Sender);
+            Assert.Equal("+442079460018", message.CallbackNum);
             Assert.Equal(5, message.FileSize);
             using (DeviceFolder device = new DeviceFolder(Udid))
             using (DeviceFolder.Listen())
@@ -153,7 +158,9 @@ namespace LormeMex.Tests.Backup
                 messages.ExtractMessageDataEvent += (id, parms) => { };
 
                 Assert.Equal(0, messages.GetDeviceMessageInfo(false));
-                Assert.Equal("hello", messages.SMSContactList.Single().MsgModelList.Single().MsgText);
+                MessageModel hello = messages.SMSContactList.Single().MsgModelList.Single();
+                Assert.Equal("hello", hello.MsgText);
+                Assert.True(hello.AttachmentList.Single().AttachDetailList.Single().IsImageFile);
             }
         }
     }

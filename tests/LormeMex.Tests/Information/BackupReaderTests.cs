@@ -99,7 +99,8 @@ namespace LormeMex.Tests.Information
             IBackupBookmark bookmarks = InformationFactory.CreateBackupBookmark();
             bookmarks.databasePath = Database("Bookmarks.db", "create table bookmarks (id integer primary key, parent, type, title, url, order_index); insert into bookmarks values (1, 0, 1, 'Reading', null, 0), (2, 1, 0, 'Example', 'https://example.org/', 0);");
             IBackupNote notes = InformationFactory.CreateBackupNote();
-            notes.databasePath = Database("notes.sqlite", "create table ZNOTE (Z_PK integer primary key, ZTITLE, ZAUTHOR, ZCREATIONDATE, ZMODIFICATIONDATE); create table ZNOTEBODY (ZOWNER, ZCONTENT); insert into ZNOTE values (7, 'List', null, 400000000, 400000060); insert into ZNOTEBODY values (7, 'milk');");
+            notes.databasePath = Database("notes.sqlite", "create table ZNOTE (Z_PK INTEGER PRIMARY KEY, ZTITLE VARCHAR, ZAUTHOR VARCHAR, ZCREATIONDATE TIMESTAMP, ZMODIFICATIONDATE TIMESTAMP); create table ZNOTEBODY (Z_PK INTEGER PRIMARY KEY, ZOWNER INTEGER, ZCONTENT VARCHAR);"
+                + "insert into ZNOTE values (7, 'List', null, 400000000.25, 400000060.5); insert into ZNOTEBODY values (1, 7, 'milk');");
 
             Bookmark[] read = bookmarks.QueryBookmarks().ToArray();
             Note note = notes.QueryNotes().Single();

@@ -141,14 +141,15 @@ namespace LormeMex.Tests.Information
             using (DeviceFolder.Listen())
             {
                 TestDatabase.Create(System.IO.Path.Combine(device.Folder, "root", "var", "mobile", "Library", "Voicemail", "voicemail.db"),
-                    "create table voicemail (ROWID integer primary key, remote_uid, date, token, sender, callback_num, duration, expiration, trashed_date, flags); insert into voicemail values (1, 12, 400000000, 'tok', '+4420', 5550, 31, 0, 0, 3);");
+                    "create table voicemail (ROWID INTEGER PRIMARY KEY AUTOINCREMENT, remote_uid INTEGER, date INTEGER, token TEXT, sender TEXT, callback_num TEXT, duration INTEGER, expiration INTEGER, trashed_date INTEGER, flags INTEGER);"
+                    + "insert into voicemail values (1, 12, 400000000, 'tok', '+14085551234', '+14085551234', 31, 0, 0, 3);");
                 device.Write("root/var/mobile/Library/Voicemail/12.amr", "#!AMR audio");
                 IVoiceMail voicemail = InformationFactory.CreateVoiceMail();
                 voicemail.devicePod = IPod.GetConnectedIPod();
 
                 VoiceMail message = voicemail.GetVoicemail(0).Single();
 
-                Assert.Equal("+4420", message.Sender);
+                Assert.Equal("+14085551234", message.CallbackNum);
                 Assert.Equal(31, message.Duration);
                 Assert.Equal(11, message.FileSize);
             }

@@ -64,7 +64,11 @@ namespace LormeMex.Tests.Windows
             using (LocalHttpServer server = new LocalHttpServer(Encoding.UTF8.GetBytes("héllo")))
             {
                 Assert.Equal("héllo", HtmlGet.GetHTML(server.BaseUrl + "page", "utf-8"));
-                Assert.Equal("héllo", HtmlGet.SendRequest("a=1&b=2", server.BaseUrl + "form"));
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.True(HtmlGet.SendRequestIs("a=" + i, server.BaseUrl + "form"));
+                    Assert.Equal("héllo", HtmlGet.SendRequest("a=" + i, server.BaseUrl + "form"));
+                }
             }
         }
     }

@@ -1496,7 +1496,7 @@ namespace LormeMex.Parsers.Information
                                         try
                                         {
                                             string[] stringArray = mbItem.Path.Split('/');
-                                            string fileName = stringArray[stringArray.Length - 1];
+                                            string fileName = stringArray[stringArray.Length - 1].ToLower();
                                             adm.FileName = fileName;
                                             tempDataPath = Path.Combine(attachmentPath, fileName);
                                             if (File.Exists(tempDataPath))

@@ -217,7 +217,7 @@ namespace LormeMex.Parsers.Information
                         // keep the model defaults. Convert throws on text that is not numeric.
                         if (reader["callback_num"] != null && !string.IsNullOrEmpty(reader["callback_num"].ToString()))
                         {
-                            model.CallbackNum = Convert.ToInt32(reader["callback_num"]);
+                            model.CallbackNum = reader["callback_num"].ToString();
                         }
                         if (reader["date"] != null && !string.IsNullOrEmpty(reader["date"].ToString()))
                         {

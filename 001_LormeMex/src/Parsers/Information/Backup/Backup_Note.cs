@@ -22,7 +22,7 @@ namespace LormeMex.Parsers.Information.Backup
         /// </summary>
         public List<Note> QueryNotes()
         {
-            return ReadRows("ZNOTE", "select n.Z_PK, n.ZTITLE, n.ZAUTHOR, n.ZCREATIONDATE, n.ZMODIFICATIONDATE, b.ZCONTENT from ZNOTE n left join ZNOTEBODY b on b.ZOWNER = n.Z_PK order by n.Z_PK", reader =>
+            return ReadRows("ZNOTE", "select n.Z_PK, n.ZTITLE, n.ZAUTHOR, cast(n.ZCREATIONDATE as real) as ZCREATIONDATE, cast(n.ZMODIFICATIONDATE as real) as ZMODIFICATIONDATE, b.ZCONTENT from ZNOTE n left join ZNOTEBODY b on b.ZOWNER = n.Z_PK order by n.Z_PK", reader =>
             {
                 Note note = new Note
                 {

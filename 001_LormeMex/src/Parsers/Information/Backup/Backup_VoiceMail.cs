@@ -67,7 +67,7 @@ namespace LormeMex.Parsers.Information.Backup
                     // at its default instead of calling Convert on DBNull, which would throw.
                     if (sqData["callback_num"] != null && !string.IsNullOrEmpty(sqData["callback_num"].ToString()))
                     {
-                        info.CallbackNum = Convert.ToInt32(sqData["callback_num"]);
+                        info.CallbackNum = sqData["callback_num"].ToString();
                     }
                     if (sqData["date"] != null && !string.IsNullOrEmpty(sqData["date"].ToString()))
                     {

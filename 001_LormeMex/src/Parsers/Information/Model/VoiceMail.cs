@@ -18,10 +18,7 @@ namespace LormeMex.Parsers.Information.Model
         private string _remoteUid = "";
         private string _sender = "";
         private string _token = "";
-        /// <summary>
-        /// Numeric fields start at 0, so 0 also means a value was never set.
-        /// </summary>
-        private int _callbackNum;
+        private string _callbackNum = "";
         /// <summary>
         /// Date, Expiration and TrashedDate are kept as raw doubles. This class applies no epoch or
         /// time-zone conversion.
@@ -35,7 +32,7 @@ namespace LormeMex.Parsers.Information.Model
         private long _fileSize;
         private double _trashedDate;
 
-        public int CallbackNum
+        public string CallbackNum
         {
 
 
