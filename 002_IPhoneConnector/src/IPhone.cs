@@ -577,8 +577,8 @@ namespace IPhoneConnector
         }
 
         /// <summary>
-        /// Copies a book (a file, or an EPUB folder with everything in it) to the same path on the
-        /// target device.
+        /// Copies a book (a file, or an EPUB folder with everything in it) into the target's /Books
+        /// folder under its own name, where a Books.plist entry names it by that name.
         /// </summary>
         public bool CopyBookToDeive(string bookPath, IPhone target)
         {
@@ -589,8 +589,8 @@ namespace IPhoneConnector
                 {
                     return false;
                 }
-                target.CreateDirectory(bookPath.Substring(0, Math.Max(bookPath.TrimEnd('/').LastIndexOf('/'), 0)) + "/");
-                CopyTree(info, target);
+                target.CreateDirectory("/Books/");
+                CopyTree(info, target, Join("/Books", bookPath.TrimEnd('/').Substring(bookPath.TrimEnd('/').LastIndexOf('/') + 1)));
                 return true;
             }
             catch (IOException)
@@ -599,19 +599,19 @@ namespace IPhoneConnector
             }
         }
 
-        void CopyTree(IPhoneFileInfo item, IPhone target)
+        void CopyTree(IPhoneFileInfo item, IPhone target, string targetPath)
         {
             if (item.Type == FileType.Folder)
             {
-                target.CreateDirectory(item.Path);
+                target.CreateDirectory(targetPath);
                 foreach (IPhoneFileInfo child in GetItemsInDirectory(item.Path, DirectoryItems.All))
                 {
-                    CopyTree(child, target);
+                    CopyTree(child, target, Join(targetPath, child.Name));
                 }
             }
             else
             {
-                target.CopyFileDeviceBetween(item.Path, item.Path, "/", "/", this);
+                target.CopyFileDeviceBetween(item.Path, targetPath, "/", "/", this);
             }
         }
 

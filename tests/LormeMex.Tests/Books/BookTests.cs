@@ -32,7 +32,10 @@ namespace LormeMex.Tests.Books
             device.Write("media/Books/walden.epub/META-INF/container.xml", "<container><rootfiles><rootfile full-path=\"content.opf\"/></rootfiles></container>");
             device.Write("media/Books/walden.epub/content.opf", "<package/>");
             device.Write("media/Books/manual.pdf", "%PDF-1.4 manual");
+            device.Write("media/Books/Purchases/bought.epub/mimetype", "application/epub+zip");
+            device.Write("media/Books/Purchases/bought.epub/OEBPS/Chapter1.xhtml", "<html><body>Call me Ishmael.</body></html>");
             PListReadWrite.writeBinary(new Dictionary<string, object> { { "Books", new List<object> { Book("Walden", "AAA1", "walden.epub"), Book("Manual", "BBB2", "manual.pdf") } } }, Path.Combine(device.Folder, "media", "Books", "Books.plist"));
+            PListReadWrite.writeBinary(new Dictionary<string, object> { { "Books", new List<object> { Book("Bought", "EEE5", "bought.epub") } } }, Path.Combine(device.Folder, "media", "Books", "Purchases", "Purchases.plist"));
             TestDatabase.Create(Path.Combine(device.Folder, "media", "Books", "Sync", "Database", "OutstandingAssets_4.sqlite"), "create table ZBCINSTALLEDASSET (ZCOMPUTEDSIZE, zpersistentid); insert into ZBCINSTALLEDASSET values (5000, 'AAA1');");
             TestDatabase.Create(Path.Combine(device.Folder, "containers", "com.apple.iBooks", "Documents", "BKLibrary_database", "iBooks_v10252011_2152.sqlite"),
                 "create table ZBKCOLLECTION (Z_PK integer primary key, ZTITLE, ZSERVERSYNCUNIQUEID, ZSORTKEY); create table ZBKBOOKINFO (ZTEMPORARYITEMIDENTIFIER, ZPLUGINASSETID, ZDATABASEKEY); create table ZBKCOLLECTIONMEMBER (ZDATABASEKEY, ZCOLLECTION);"
@@ -58,6 +61,7 @@ namespace LormeMex.Tests.Books
                 Track manual = books.BookTracks.Single(t => t.Title == "Manual");
                 Assert.Equal(MediaType.PDFBooks, manual.MediaType);
                 Assert.Equal(15, manual.BookSize);
+                Assert.Equal(20 + 42, books.BookTracks.Single(t => t.Title == "Bought").BookSize);
 
                 Assert.True(books.DeleteCollectionItem(2));
                 Assert.False(books.DeleteCollectionItem(99));
@@ -119,13 +123,18 @@ namespace LormeMex.Tests.Books
                 List<IPod> pods = IPod.GetAllConnectedIPods(IPodLoadAction.NoSync);
                 IPod from = pods.Single(p => p.DeviceInfo.SerialNumber == "SERIAL111111");
                 IPod to = pods.Single(p => p.DeviceInfo.SerialNumber == "SERIAL222222");
-                Track walden = new Track { Title = "Walden", PersistentID = "AAA1", FilePath = "/Books/walden.epub" };
+                IBookManager fromBooks = new IBookManager(from);
+                fromBooks.RefreshBooksData();
+                List<Track> chosen = fromBooks.BookTracks.Where(t => t.Title == "Walden" || t.Title == "Bought").ToList();
 
-                new BooksToDevice(from, to, new List<Track> { walden }).startProgress();
+                new BooksToDevice(from, to, chosen).startProgress();
 
                 Assert.Equal("<package/>", File.ReadAllText(Path.Combine(target.Folder, "media", "Books", "walden.epub", "content.opf")));
                 Dictionary<string, object> listed = (Dictionary<string, object>)PListReadWrite.readPlist(Path.Combine(target.Folder, "media", "Books", "Books.plist"));
-                Assert.Equal(new object[] { "CCC3", "AAA1" }, ((List<object>)listed["Books"]).Select(b => ((Dictionary<string, object>)b)["Persistent ID"]).ToArray());
+                Assert.Equal(new object[] { "CCC3", "AAA1", "EEE5" }, ((List<object>)listed["Books"]).Select(b => ((Dictionary<string, object>)b)["Persistent ID"]).ToArray());
+                IBookManager toBooks = new IBookManager(IPod.GetAllConnectedIPods(IPodLoadAction.NoSync).Single(p => p.DeviceInfo.SerialNumber == "SERIAL222222"));
+                toBooks.RefreshBooksData();
+                Assert.True(toBooks.BookTracks.Single(t => t.Title == "Bought").FileIsExist);
             }
         }
     }

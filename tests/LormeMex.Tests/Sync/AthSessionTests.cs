@@ -131,12 +131,13 @@ namespace LormeMex.Tests.Sync
             {
                 PListReadWrite.writeXml(new Dictionary<string, object> { { "libraryUUID", "LIB-1" } }, device.Write("media/Photos/Sync/CurrentLibraryUUID.plist", ""));
                 TestDatabase.Create(Path.Combine(device.Folder, "media", "PhotoData", "Photos.sqlite"),
-                    "create table Z_METADATA (Z_UUID); create table Z_PRIMARYKEY (Z_ENT, Z_NAME); create table ZGENERICALBUM (Z_PK integer primary key, Z_ENT, ZTITLE, ZUUID, ZKIND);"
-                    + "create table ZGENERICASSET (Z_PK integer primary key, ZUUID, ZMODIFICATIONDATE, ZDIRECTORY, ZFILENAME, ZSAVEDASSETTYPE, ZDATECREATED, ZADDITIONALATTRIBUTES);"
-                    + "create table ZADDITIONALASSETATTRIBUTES (Z_PK integer primary key, ZORIGINALFILENAME); create table Z_16ASSETS (Z_16ALBUMS INTEGER, Z_23ASSETS INTEGER);"
-                    + "insert into Z_METADATA values ('META-1'); insert into ZGENERICALBUM values (5, 2, 'Trip', 'ALBUM-5', 1550);"
-                    + "insert into ZGENERICASSET values (1, 'PHOTO-1', 10, 'Sync/100SYNCD', 'IMG_1.JPG', 3, 10, 1), (2, 'PHOTO-2', 20, 'Sync/100SYNCD', 'IMG_2.JPG', 3, 20, 2);"
-                    + "insert into ZADDITIONALASSETATTRIBUTES values (1, 'one.jpg'), (2, 'two.jpg'); insert into Z_16ASSETS values (5, 1), (5, 2);");
+                    "create table Z_METADATA (Z_UUID); create table Z_PRIMARYKEY (Z_ENT, Z_NAME);"
+                    + "create table ZGENERICALBUM (Z_PK integer primary key, Z_ENT, ZTITLE, ZUUID, ZKIND, ZCACHEDPHOTOSCOUNT, ZCACHEDVIDEOSCOUNT, ZCLOUDOWNERFIRSTNAME, ZCLOUDOWNERLASTNAME, ZCLOUDOWNERFULLNAME, ZCLOUDOWNERHASHEDPERSONID, ZTRASHEDSTATE default 0);"
+                    + "create table ZGENERICASSET (Z_PK integer primary key, ZUUID, ZMODIFICATIONDATE, ZDIRECTORY, ZFILENAME, ZSAVEDASSETTYPE, ZDATECREATED, ZADDITIONALATTRIBUTES, ZKIND default 0, ZAVALANCHEPICKTYPE default 0, ZKINDSUBTYPE default 0, ZAVALANCHEUUID, ZTRASHEDSTATE default 0, ZTRASHEDDATE);"
+                    + "create table ZADDITIONALASSETATTRIBUTES (Z_PK integer primary key, ZORIGINALFILENAME, ZORIGINALFILESIZE, ZORIGINALHEIGHT, ZORIGINALWIDTH); create table Z_16ASSETS (Z_16ALBUMS INTEGER, Z_23ASSETS INTEGER);"
+                    + "insert into Z_METADATA values ('META-1'); insert into ZGENERICALBUM (Z_PK, Z_ENT, ZTITLE, ZUUID, ZKIND) values (5, 2, 'Trip', 'ALBUM-5', 1550), (6, 2, 'Party', 'ALBUM-6', 1550);"
+                    + "insert into ZGENERICASSET (Z_PK, ZUUID, ZMODIFICATIONDATE, ZDIRECTORY, ZFILENAME, ZSAVEDASSETTYPE, ZDATECREATED, ZADDITIONALATTRIBUTES) values (1, 'PHOTO-1', 10, 'Sync/100SYNCD', 'IMG_1.JPG', 3, 10, 1), (2, 'PHOTO-2', 20, 'Sync/100SYNCD', 'IMG_2.JPG', 3, 20, 2), (3, 'PHOTO-3', 30, 'Sync/100SYNCD', 'IMG_3.JPG', 3, 30, 3);"
+                    + "insert into ZADDITIONALASSETATTRIBUTES (Z_PK, ZORIGINALFILENAME) values (1, 'one.jpg'), (2, 'two.jpg'), (3, 'three.jpg'); insert into Z_16ASSETS values (5, 1), (5, 2), (6, 3);");
                 IPod pod = IPod.GetConnectedIPod();
 
                 Assert.Contains("MSG_COM_Completed", Run(new LormeMex.Transfer.MediaOperate.DeletePhotos(pod, new LormeMex.Parsers.Photo.PhotoManager(), 5, new List<int> { 1 })));
@@ -145,6 +146,14 @@ namespace LormeMex.Tests.Sync
                 Assert.Contains("PHOTO-2", plist);
                 Assert.DoesNotContain("PHOTO-1", plist);
                 Assert.True(File.Exists(Path.Combine(device.Folder, "ath", "MetadataSyncFinished.plist")));
+
+                LormeMex.Parsers.Photo.PhotoManager photos = new LormeMex.Parsers.Photo.PhotoManager();
+                photos.LoadDevicePhotoData(pod);
+                photos.AllPhotos = photos.GetPhotoInfoByAlbum(photos.GetAlbum(6));
+                Assert.Contains("MSG_COM_Completed", Run(new LormeMex.Transfer.MediaOperate.DeletePhotos(pod, photos, new List<LormeMex.Parsers.Photo.NewPhotoAlbum> { photos.GetAlbum(6) })));
+                plist = PListReadWrite.writeXml(PListReadWrite.readPlist(Directory.GetFiles(Path.Combine(device.Folder, "media", "iTunes_Control", "Sync", "Photo")).Max()));
+                Assert.Contains("ALBUM-5", plist);
+                Assert.DoesNotContain("ALBUM-6", plist);
             }
         }
     }

@@ -67,10 +67,12 @@ namespace LormeMex.IPodDevice.FileSystems
         {
         }
 
+        /// <summary>
+        /// Whether the path is on the device, as a file or a folder (an EPUB is a folder there).
+        /// </summary>
         public override bool FileExists(string path)
         {
-            IPhoneFileInfo info = Phone.GetFileInfo(DevicePath(path));
-            return info != null && info.Type != FileType.Folder;
+            return Phone.GetFileInfo(DevicePath(path)) != null;
         }
 
         public override bool DirectoryExists(string path)

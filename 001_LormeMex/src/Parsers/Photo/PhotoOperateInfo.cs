@@ -38,6 +38,7 @@ namespace LormeMex.Parsers.Photo
 
         public void AddRemovePhotos(List<int> photoKeys, int albumKey)
         {
+            AlbumKey = albumKey;
             foreach (int photoKey in photoKeys)
             {
                 AddRemovePhotos(photoKey, albumKey);
