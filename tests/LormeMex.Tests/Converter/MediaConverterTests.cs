@@ -19,7 +19,7 @@ namespace LormeMex.Tests.Converter
 
         public MediaConverterTests()
         {
-            Environment.SetEnvironmentVariable("FFMPEG_PATH", "ffmpeg");
+            Environment.SetEnvironmentVariable("FFMPEG_PATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ffmpeg.static"));
         }
 
         public void Dispose()
@@ -32,6 +32,7 @@ namespace LormeMex.Tests.Converter
             public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
             public object[] Counts;
             public readonly System.Collections.Generic.List<string> Outputs = new System.Collections.Generic.List<string>();
+            public readonly System.Collections.Generic.List<string> Thumbnails = new System.Collections.Generic.List<string>();
             public readonly System.Collections.Generic.List<string> Logs = new System.Collections.Generic.List<string>();
             public int Progress;
         }
@@ -40,7 +41,7 @@ namespace LormeMex.Tests.Converter
         {
             Run run = new Run();
             MediaConverter.AllEncodeFinishedHandler all = (messId, parms) => { run.Counts = parms; run.Done.Set(); };
-            MediaConverter.EncodeFinishedHandler one = (ok, path, thumb, log) => { if (ok) run.Outputs.Add(path); else run.Logs.Add(log); };
+            MediaConverter.EncodeFinishedHandler one = (ok, path, thumb, log) => { if (ok) { run.Outputs.Add(path); run.Thumbnails.Add(thumb); } else run.Logs.Add(log); };
             MediaConverter.EncodeProgressHandler progress = (name, a, b, c, d, single, total) => run.Progress++;
             converter.AllEncodeFinishedEvent += all;
             converter.EncodeFinishedEvent += one;
@@ -84,7 +85,30 @@ namespace LormeMex.Tests.Converter
         }
 
         [Fact]
-        public void RingtoneAsksForAnEncoderThisFfmpegLacks()
+        public void AVideoIsConvertedToTheFamilysSizeWithAThumbnail()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                MediaConverter converter = MediaConverter.getInstence();
+                converter.LoadDeviceSupportEntity(IPod.GetConnectedIPod());
+                string clip = Path.Combine(folder, "Holiday Clip.MOV");
+                System.Diagnostics.Process ffmpeg = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ffmpeg", "-v quiet -y -f lavfi -i testsrc=duration=2:size=1280x720:rate=30 -f lavfi -i sine=duration=2 -c:v libx264 -pix_fmt yuv420p -c:a aac -shortest \"" + clip + "\"") { UseShellExecute = false });
+                ffmpeg.WaitForExit();
+
+                Run run = Convert(converter, folder, false, clip);
+
+                Assert.Equal(new object[] { 1, 0, 0 }, run.Counts);
+                MediaFile probed = MediaInfoTool.getInstence().GetMediaInfo(run.Outputs.Single());
+                Assert.Equal(MediaTypeEnum.Video, probed.MediaType);
+                Assert.Equal(MediaFormatEnum.AAC, probed.AudioFormat);
+                Assert.True(File.Exists(run.Thumbnails.Single()));
+                Assert.Equal(new[] { 1136, 636 }, new[] { probed.Width, probed.Height });
+            }
+        }
+
+        [Fact]
+        public void RingtoneIsCutAndEncodedAsAac()
         {
             using (DeviceFolder device = new DeviceFolder())
             using (DeviceFolder.Listen())
@@ -97,9 +121,12 @@ namespace LormeMex.Tests.Converter
 
                 Run run = Convert(converter, folder, true, wav);
 
-                Assert.Equal(new object[] { 0, 1, 0 }, run.Counts);
-                Assert.Contains("Unknown encoder 'libvo_aacenc'", run.Logs.Single());
-                Assert.Empty(Directory.GetFiles(Path.Combine(folder, "ConvertCache")));
+                Assert.Equal(new object[] { 1, 0, 0 }, run.Counts);
+                string tone = run.Outputs.Single();
+                Assert.Equal(".m4r", Path.GetExtension(tone));
+                MediaFile probed = MediaInfoTool.getInstence().GetMediaInfo(tone);
+                Assert.Equal(MediaFormatEnum.AAC, probed.AudioFormat);
+                Assert.InRange(probed.Duration.TotalSeconds, 24, 26);
                 File.Delete(wav);
             }
         }
