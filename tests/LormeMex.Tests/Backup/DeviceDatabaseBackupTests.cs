@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Threading;
+using System.Diagnostics;
+using LormeMex.Parsers.Information;
 using LormeMex.Parsers.Backup;
 using LormeMex.Parsers.iCloud;
 using LormeMex.Tests.Device;
@@ -51,6 +54,49 @@ namespace LormeMex.Tests.Backup
                 Assert.False(backup.PrepareBackUp());
                 Assert.False(new DeviceBackUp("no-such-device", PipeType.BackUp).PrepareBackUp());
                 Assert.Equal(new[] { "MSG_Backup_Host_Unavailable" }, errors.ToArray());
+            }
+        }
+
+        [Fact]
+        public void ADeviceBackupCompletesAgainstTheBackupHostAndItsMessagesAreRead()
+        {
+            using (DeviceFolder device = new DeviceFolder())
+            using (DeviceFolder.Listen())
+            {
+                TestDatabase.Create(Path.Combine(device.Folder, "root", "var", "mobile", "Library", "SMS", "sms.db"),
+                    "create table chat (ROWID INTEGER PRIMARY KEY AUTOINCREMENT, guid TEXT, service_name TEXT, chat_identifier TEXT); create table handle (ROWID INTEGER PRIMARY KEY AUTOINCREMENT, id TEXT);"
+                    + "create table message (ROWID INTEGER PRIMARY KEY AUTOINCREMENT, text TEXT, handle_id INTEGER, subject TEXT, date INTEGER, date_read INTEGER, is_delivered INTEGER, is_finished INTEGER, cache_has_attachments INTEGER, is_read INTEGER, is_sent INTEGER);"
+                    + "create table chat_message_join (chat_id INTEGER, message_id INTEGER);"
+                    + "insert into chat values (1, 'SMS;-;+14085551234', 'SMS', '+14085551234'); insert into handle values (1, '+14085551234');"
+                    + "insert into message values (1, 'See you at 6', 1, null, 440000000, 0, 1, 1, 0, 1, 0); insert into chat_message_join values (1, 1);");
+                device.Write("media/DCIM/100APPLE/IMG_0001.JPG", "jpeg");
+                string backups = Path.Combine(device.Root, "Backups");
+                Process host = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BackupHost.exe") + "\" \"" + backups + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                try
+                {
+                    Assert.Equal("ready", host.StandardOutput.ReadLine());
+                    MessageManager messages = new MessageManager(IPod.GetConnectedIPod(), backups);
+                    List<object> progress = new List<object>();
+                    messages.ExtractMessageDataEvent += (id, parms) => progress.Add(id + " " + parms[0]);
+                    List<bool> completed = new List<bool>();
+                    ManualResetEventSlim done = new ManualResetEventSlim();
+                    messages.BackupCompleteEvent += ok => { completed.Add(ok); done.Set(); };
+
+                    messages.BackupDeviceData();
+
+                    Assert.True(done.Wait(TimeSpan.FromSeconds(30)), "the backup did not end");
+                    Assert.Equal(new[] { true }, completed);
+                    Assert.Equal(new object[] { "Message_id_3 50", "Message_id_3 100" }, progress);
+                }
+                finally
+                {
+                    host.Kill();
+                }
+
+                MessageManager read = new MessageManager(IPod.GetConnectedIPod(), backups);
+                read.ExtractMessageDataEvent += (id, parms) => { };
+                Assert.Equal(0, read.GetDeviceMessageInfo(false));
+                Assert.Equal("See you at 6", read.SMSContactList.Single().MsgModelList.Single().MsgText);
             }
         }
 
