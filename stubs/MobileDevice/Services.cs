@@ -542,7 +542,7 @@ namespace IPhoneConnector
                     }
                     remapped[change.Key] = id;
                 }
-                records[id] = fields;
+                records[id] = change.Value;
             }
             WritePlistFile(Store(domain), records);
             Reply(new List<object> { "SDMessageRemapRecordIdentifiers", domain, remapped.Count > 0 ? (object)remapped : Empty });

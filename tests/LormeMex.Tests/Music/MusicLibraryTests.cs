@@ -7,7 +7,6 @@ using LormeMex.DataTypes;
 using LormeMex.Exceptions;
 using LormeMex.IPodDevice.FileSystems;
 using LormeMex.Parsers.iTunesDB;
-using LormeMex.Parsers.iTunesSD.Shuffle3Gen;
 using LormeMex.Tests.Device;
 using LormeMex.Transfer.Util;
 using Xunit;
