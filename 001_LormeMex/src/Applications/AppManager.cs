@@ -563,8 +563,8 @@ namespace LormeMex.Applications
         }
 
         /// <summary>
-        /// Reads only the first character of the device OS version as a digit. Example: "8.1" gives
-        /// 8, which returns true. A non-digit first character gives 0, which returns false.
+        /// Reads the major number of the device OS version. Example: "8.1" gives 8 and "10.3" gives
+        /// 10, which return true. A non-numeric major number gives 0, which returns false.
         /// </summary>
         private bool CheckDeviceIsOS8(IPod ipod)
         {
@@ -573,7 +573,7 @@ namespace LormeMex.Applications
 
             try
             {
-                iOsVersion = Convert.ToInt32(OsVersion[0].ToString());
+                iOsVersion = Convert.ToInt32(OsVersion.Split('.')[0]);
             }
             catch
             {
@@ -1105,7 +1105,7 @@ namespace LormeMex.Applications
 
             // An empty source list is loaded from the device once; after that the source manager's
             // cached DeviceApplist is reused.
-            if (SourceAppList.Count == 0)
+            if (SourceAppList == null || SourceAppList.Count == 0)
             {
                 var sourAppList = sourceIPhone.LoadDeviceApps(false);
                 SourceAppList = sourAppList;
@@ -1179,18 +1179,22 @@ namespace LormeMex.Applications
                                 LogMessager.WriteInfo("before1 closeAppConnection");
                                 sourceIPhone._iPhone.CloseAppConnection();
                                 _iPhone.CloseAppConnection();
-                            }
 
-                            LogMessager.WriteInfo("before2 closeAppConnection");
-                            SuccessResult = true;
-                            if (InstallSuccesEvent != null)
-                            {
-                                InstallSuccesEvent(SuccessResult);
+                                LogMessager.WriteInfo("before2 closeAppConnection");
+                                SuccessResult = true;
+                                if (InstallSuccesEvent != null)
+                                {
+                                    InstallSuccesEvent(SuccessResult);
+                                }
+                                SuccessResult = true;
+                                if (InstallSuccesEvent != null)
+                                {
+                                    InstallSuccesEvent(SuccessResult);
+                                }
                             }
-                            SuccessResult = true;
-                            if (InstallSuccesEvent != null)
+                            else
                             {
-                                InstallSuccesEvent(SuccessResult);
+                                SuccessResult = false;
                             }
                         }
                         else
@@ -1263,6 +1267,7 @@ namespace LormeMex.Applications
                         {
                             StatusFlag = false;
                             SuccessResult = false;
+                            ConfirmResult = false;
                             LogMessager.WriteInfo("Install App Is Cancels - 2.");
                         }
 
@@ -1339,6 +1344,7 @@ namespace LormeMex.Applications
                                 }
                                 catch
                                 {
+                                    ConfirmResult = false;
                                     LogMessager.WriteInfo("App version compare exception.");
                                 }
                             }
@@ -1729,16 +1735,20 @@ namespace LormeMex.Applications
                                         archiveType = ArchiveTypeEnum.ApplicationOnly;
                                     }
 
-                                    // With no handler attached, ConfirmResult keeps its previous
-                                    // value.
+                                    // With no handler attached, the install proceeds.
                                     if (AppCofirmMessageEvent != null)
                                     {
                                         ConfirmResult = AppCofirmMessageEvent("MSG_App_Exist_Recovery", AppName);
+                                    }
+                                    else
+                                    {
+                                        ConfirmResult = true;
                                     }
                                 }
                             }
                             catch (Exception ex)
                             {
+                                ConfirmResult = false;
                                 LogMessager.WriteInfo("Install Application Is Error. Exception:" + ex.Message);
                             }
                         }
@@ -1768,8 +1778,8 @@ namespace LormeMex.Applications
                 if (ConfirmResult)
                 {
                     string ducumentPath = "";
-                    // The documents are extracted here, but on this path nothing copies them to
-                    // the device.
+                    // The documents are extracted here and copied to the device after a full
+                    // install.
                     GetAppDocument(AppItem.LocationPath, ref currAppInfo, out ducumentPath);
 
                     if (_ipod.FileSystem.DirectoryExists("/PublicStaging") == false)
@@ -1789,6 +1799,10 @@ namespace LormeMex.Applications
                         if (resultInstall)
                         {
                             SuccessResult = true;
+                            if ((archiveType == ArchiveTypeEnum.All) && !string.IsNullOrEmpty(ducumentPath))
+                            {
+                                CopyDocumentToDevice(ducumentPath, AppKey);
+                            }
                         }
                         else
                         {
@@ -1801,6 +1815,17 @@ namespace LormeMex.Applications
                     {
                         OnAppMessageEvent("MSG_App_Install_Error", null);
                         SuccessResult = false;
+                    }
+
+                    try
+                    {
+                        if (!string.IsNullOrEmpty(ducumentPath) && Directory.Exists(ducumentPath))
+                        {
+                            Directory.Delete(ducumentPath, true);
+                        }
+                    }
+                    catch
+                    {
                     }
                 }
                 else
@@ -1937,10 +1962,15 @@ namespace LormeMex.Applications
                                     {
                                         ConfirmResult = AppCofirmMessageEvent("MSG_App_Exist_Recovery", AppName);
                                     }
+                                    else
+                                    {
+                                        ConfirmResult = true;
+                                    }
                                 }
                             }
                             catch (Exception ex)
                             {
+                                ConfirmResult = false;
                                 LogMessager.WriteInfo("Install Application Is Error. Exception:" + ex.Message);
                             }
                         }
@@ -1992,6 +2022,10 @@ namespace LormeMex.Applications
                         if (resultInstall)
                         {
                             SuccessResult = true;
+                            if ((archiveType == ArchiveTypeEnum.All) && !string.IsNullOrEmpty(ducumentPath))
+                            {
+                                CopyDocumentToDevice(ducumentPath, AppKey);
+                            }
                         }
                         else
                         {
@@ -2003,6 +2037,17 @@ namespace LormeMex.Applications
                     {
                         OnAppMessageEvent("MSG_App_Install_Error", null);
                         SuccessResult = false;
+                    }
+
+                    try
+                    {
+                        if (!string.IsNullOrEmpty(ducumentPath) && Directory.Exists(ducumentPath))
+                        {
+                            Directory.Delete(ducumentPath, true);
+                        }
+                    }
+                    catch
+                    {
                     }
                 }
                 else

@@ -148,6 +148,7 @@ namespace LormeMex.Tests.Apps
                 Assert.Null(Listed(pod));
                 Assert.True(Install(pod.AppObject, ipa));
                 Assert.NotNull(Listed(pod));
+                Assert.Equal("save.dat", pod.AppObject.GetAppDirectory(Game, "/Documents").Single().Name);
 
                 string missing;
                 Assert.False(pod.AppObject.BackupApplication(ArchiveTypeEnum.All, "com.example.missing", "Missing", local, out missing, false));
