@@ -68,12 +68,15 @@ namespace LormeMex.Tests.Converter
                 MediaConverter converter = MediaConverter.getInstence();
                 converter.LoadDeviceSupportEntity(IPod.GetConnectedIPod());
                 string wav = MediaInfoToolTests.WriteWav(3, 2, 44100);
+                string twin = Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "twin")).FullName, Path.GetFileName(wav));
+                File.Copy(wav, twin);
 
-                Run run = Convert(converter, folder, false, wav);
+                Run run = Convert(converter, folder, false, wav, twin);
 
-                Assert.Equal(new object[] { 1, 0, 0 }, run.Counts);
+                Assert.Equal(new object[] { 2, 0, 0 }, run.Counts);
                 Assert.True(run.Progress > 0);
-                string output = run.Outputs.Single();
+                Assert.Equal(2, run.Outputs.Distinct().Count(File.Exists));
+                string output = run.Outputs[0];
                 Assert.Equal(".m4a", Path.GetExtension(output));
                 MediaFile probed = MediaInfoTool.getInstence().GetMediaInfo(output);
                 Assert.Equal(MediaTypeEnum.Audio, probed.MediaType);

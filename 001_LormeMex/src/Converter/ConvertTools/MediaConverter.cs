@@ -476,7 +476,12 @@ namespace LormeMex.Converter.ConvertTools
                 {
                     // The whole duration is added before encoding starts, which the progress
                     // handler relies on when it subtracts the part still left.
-                    CurrCompleteDatetime = CurrCompleteDatetime + Convert.ToInt64(mediaFile.Duration.TotalSeconds);
+                    double Path_Seconds = mediaFile.Duration.TotalSeconds;
+                    if (IsRingtone && mediaFile.ConvertLength > 0 && mediaFile.ConvertLength < Path_Seconds)
+                    {
+                        Path_Seconds = mediaFile.ConvertLength;
+                    }
+                    CurrCompleteDatetime = CurrCompleteDatetime + Convert.ToInt64(Path_Seconds);
                 }
                 ConvEnc.FFmpegPath = "ffmpeg.static.exe";
                 Path_FileName = System.IO.Path.GetFileNameWithoutExtension(mediaFile.Path);
@@ -497,8 +502,14 @@ namespace LormeMex.Converter.ConvertTools
                 {
                     Directory.CreateDirectory(ConvertTempPath);
                 }
-                // Files with the same base name from different folders map to the same output
-                // path.
+                // Files with the same base name from different folders get a numbered suffix so
+                // each output path is distinct.
+                string Path_BaseName = Path_FileName;
+                int Path_Index = 1;
+                while (OutputPathList.Any(p => string.Equals(p, Path.Combine(ConvertTempPath, Path_FileName + (IsRingtone ? ".m4r" : Path_Extension)), StringComparison.OrdinalIgnoreCase)))
+                {
+                    Path_FileName = Path_BaseName + "(" + Path_Index++ + ")";
+                }
                 Path_OutPutFile = Path.Combine(ConvertTempPath, Path_FileName + Path_Extension);
                 ConvEnc.EncodeVideoAsync(mediaFile, Path_Parms, Path_OutPutFile, 4, Path_OutParms);
 
@@ -515,6 +526,8 @@ namespace LormeMex.Converter.ConvertTools
         {
             VelraLixTools.SysLog.LogMessager.WriteDebug("ConvertMedia method enter");
             this.ConvertTempPath = FolderPath;
+            ConvEnc.OnEncodeProgress -= new EncodeProgressEventHandler(ConvEnc_OnEncodeProgress);
+            ConvEnc.OnEncodeFinished -= new EncodeFinishedEventHandler(ConvEnc_OnEncodeFinished);
             ConvEnc.OnEncodeProgress += new EncodeProgressEventHandler(ConvEnc_OnEncodeProgress);
             ConvEnc.OnEncodeFinished += new EncodeFinishedEventHandler(ConvEnc_OnEncodeFinished);
             MediaFile deQueue = null;
