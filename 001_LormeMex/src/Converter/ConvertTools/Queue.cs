@@ -62,12 +62,12 @@ namespace LormeMex.Converter.ConvertTools
             }
             else
             {
+                this.rear.next = new Node<T>();
                 // Reached when head has been cleared while rear is still set.
                 if (this.head == null)
                 {
-                    this.head = this.rear;
+                    this.head = this.rear.next;
                 }
-                this.rear.next = new Node<T>();
                 this.rear.next.data = data;
                 this.length++;
                 this.rear = this.rear.next;
