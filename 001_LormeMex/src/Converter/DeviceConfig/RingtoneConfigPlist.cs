@@ -65,7 +65,7 @@ namespace LormeMex.Converter.DeviceConfig
 		public RingtoneConfigPlist(IPod pod)
 		{
 			this.ipod = pod;
-			// With no device, paths stay empty and nothing is read.
+			// With no device, the device path stays empty, the local path uses the temp folder and nothing is read.
 			if (this.ipod != null)
 			{
 				this.configDevicePath = Path.Combine(this.ipod.FileSystem.IPodControlPath, this.DeviceConfigPath);
@@ -84,6 +84,12 @@ namespace LormeMex.Converter.DeviceConfig
 				this.configLocalPath = Path.Combine(this.configLocalPath, this.ConfigName);
 				// Directories must exist first so the device file can be copied to the local path.
 				this.ParseConfigFile();
+			}
+			else
+			{
+				this.configLocalPath = Path.Combine(Path.GetTempPath(), this.DeviceConfigPath);
+				Directory.CreateDirectory(this.configLocalPath);
+				this.configLocalPath = Path.Combine(this.configLocalPath, this.ConfigName);
 			}
 		}
 
