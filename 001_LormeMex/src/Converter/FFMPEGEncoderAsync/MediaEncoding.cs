@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using LormeMex.Converter.MediaEntity;
 
@@ -125,17 +126,17 @@ namespace LormeMex.Converter.FFMPEGEncoderAsync {
 		
 		private static string RingtoneHighQuality(double startSec, double length) {
 			// -ss and -t are in seconds, so start 15 with length 45 cuts from 0:15 to 1:00.
-			string str = string.Format("-y -vn -ab {0} -ss {1} -t {2} -acodec libvo_aacenc ", HQAudioBitrate, startSec, length);
+			string str = string.Format(CultureInfo.InvariantCulture, "-y -vn -ab {0} -ss {1} -t {2} -acodec libvo_aacenc ", HQAudioBitrate, startSec, length);
 			return str;
 		}
 		
 		private static string RingtoneLLowQuality(double startSec, double length) {
-			string str = string.Format("-y -vn -ab {0} -ar {1} -ss {2} -t {3} -acodec libvo_aacenc ", LLQAudioBitrate, LQAudioSamplingFrequency, startSec, length);
+			string str = string.Format(CultureInfo.InvariantCulture, "-y -vn -ab {0} -ar {1} -ss {2} -t {3} -acodec libvo_aacenc ", LLQAudioBitrate, LQAudioSamplingFrequency, startSec, length);
 			return str;
 		}
 		
 		private static string RingtoneLowQuality(double startSec, double length) {
-			string str = string.Format("-y -vn -ab {0} -ar {1} -ss {2} -t {3} -acodec libvo_aacenc ", LQAudioBitrate, LQAudioSamplingFrequency, startSec, length);
+			string str = string.Format(CultureInfo.InvariantCulture, "-y -vn -ab {0} -ar {1} -ss {2} -t {3} -acodec libvo_aacenc ", LQAudioBitrate, LQAudioSamplingFrequency, startSec, length);
 			return str;
 		}
 	}
