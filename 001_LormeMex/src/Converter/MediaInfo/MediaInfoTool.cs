@@ -109,10 +109,10 @@ namespace LormeMex.Converter.MediaInfo
                  }
                  else
                  {
-                     file.MediaType = MediaTypeEnum.Unknown;
+                     file.AudioFormat = MediaFormatEnum.Unknown;
                  }
                  file.RawVideoFormat = "";
-                 data = MediaType.Get(StreamKind.Video, 0, "Format");
+                 data = MediaType.Get(StreamKind.Video, 0, "Format").ToLower();
                  if (!string.IsNullOrEmpty(data))
                  {
                      if (data.Contains("h264"))
@@ -182,7 +182,7 @@ namespace LormeMex.Converter.MediaInfo
                      file.SamplingRate = 44100;
                  }
 
-                 data = MediaType.Get(StreamKind.Audio, 0, "PixelAspectRatio");
+                 data = MediaType.Get(StreamKind.Video, 0, "PixelAspectRatio");
                  if (!string.IsNullOrEmpty(data))
                  {
                      file.SAR = string.Format("{0}:{1}", data, 1);
@@ -191,7 +191,7 @@ namespace LormeMex.Converter.MediaInfo
                  {
                      file.SAR = "";
                  }
-                 data = MediaType.Get(StreamKind.Audio, 0, "DisplayAspectRatio");
+                 data = MediaType.Get(StreamKind.Video, 0, "DisplayAspectRatio");
                  if (!string.IsNullOrEmpty(data))
                  {
                      file.DAR = string.Format("{0}:{1}", data, 1);
