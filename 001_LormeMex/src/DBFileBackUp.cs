@@ -335,9 +335,9 @@ namespace LormeMex
                 // place as the rest of the tree.
                 string folderPath = (iPod.FileSystem.ITunesFolderPath.StartsWith("/")) ? iPod.FileSystem.ITunesFolderPath : iPod.FileSystem.ITunesFolderPath.Replace(iPod.FileSystem.DriveLetter, "");
 
-                // This check uses the path without the drive prefix, unlike the source path built
+                // This check uses the full path with the drive prefix, like the source path built
                 // further down from iTunesFiledPath.
-                if (iPod.FileSystem.DirectoryExists(Path.Combine(folderPath, "iTunes Library.itlp")))
+                if (iPod.FileSystem.DirectoryExists(Path.Combine(iTunesFiledPath, "iTunes Library.itlp")))
                 {
                     string formatTime = DateTime.Now.ToString("yyyy-MM-dd");
 
