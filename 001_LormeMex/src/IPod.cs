@@ -689,6 +689,8 @@ namespace LormeMex
 			if (!deviceInfo.Equals(IntPtr.Zero))
 			{
 			    var cfGrappaData = iTunesAPI.CFDictionaryGetValue((void*)deviceInfo, iTunesAPI.StringToCFString("Grappa"));
+			    if (cfGrappaData.Equals(IntPtr.Zero) || iTunesAPI.CFDataGetLength((void*)cfGrappaData) < 83)
+			        return null;
 			    var grappaDataPtr = (IntPtr)iTunesAPI.CFDataGetBytePtr((void*)cfGrappaData);
 
 			    // Exactly 83 bytes are copied from the Grappa data.
@@ -811,13 +813,15 @@ namespace LormeMex
             try
             {
                 string deviceVersion = this.DeviceInfo.Version;
-                // Only the first character of the version is read, so "10.3" counts as 1 and goes
-                // down the iOS 4 branch. A missing or non-numeric version is treated as 5.
+                // The leading digits of the version are read, so "10.3" counts as 10. A missing
+                // or non-numeric version is treated as 5.
                 int ipodVersion = 5;
                 if (!string.IsNullOrEmpty(deviceVersion) && char.IsNumber(deviceVersion[0]))
                 {
-                    char firstDigit = deviceVersion[0];
-                    ipodVersion = Convert.ToInt32(firstDigit.ToString());
+                    int digitCount = 0;
+                    while (digitCount < deviceVersion.Length && char.IsDigit(deviceVersion[digitCount]))
+                        digitCount++;
+                    ipodVersion = Convert.ToInt32(deviceVersion.Substring(0, digitCount));
                 }
                 if (ipodVersion > 4)
                 {              
@@ -1355,6 +1359,8 @@ namespace LormeMex
                 }
             }
             isMisicDBLoading = true;
+            try
+            {
             this.ParseCDB();
             this.ParsePurchasesData();
             this.RefreshArtWork(true);
@@ -1419,12 +1425,15 @@ namespace LormeMex
                 _idGenerator = new IdGenerator(this);
             }
             catch (Exception ex) { SysLog.LogMessager.WriteInfo("Init IdGenerator Exception:" + ex.Message); }
-
+            }
+            finally
+            {
             // The flag is cleared before the event is set so that waiters see the load as
             // finished.
             isMisicDBLoading = false;
 
             musicDBEvent.Set();
+            }
         }
 
         /// <summary>
