@@ -412,10 +412,10 @@ namespace LormeMex.IPodDevice.FileSystems
 			{
 				bool isSupportRingtone;
 
-				// new Version throws if Version is null or not a dotted number such as "4.1";
-				// unlike NeedHashABChkSum there is no null check here. The comparison is strict,
+				// new Version throws if Version is not a dotted number such as "4.1";
+				// as in NeedHashABChkSum, a null Version gives false. The comparison is strict,
 				// so "4.0" itself gives false while "4.0.1" gives true.
-				bool flag = this.IsIosDevice && (this.Family == IPodFamily.iPad_1 || this.Family == IPodFamily.iPad_2 || this.Family == IPodFamily.The_New_iPad || this.Family == IPodFamily.iPad_4 || this.Family == IPodFamily.iPad_Air || this.Family == IPodFamily.iPad_Air2 || this.Family == IPodFamily.iPad_mini || this.Family == IPodFamily.iPad_mini_2 || this.Family == IPodFamily.iPad_mini_3 || this.Family == IPodFamily.iPhone_3GS || this.Family == IPodFamily.iPhone_4 || this.Family == IPodFamily.iPhone_4S || this.Family == IPodFamily.iPhone_5 || this.Family == IPodFamily.iPhone_5C || this.Family == IPodFamily.iPhone_5S || this.Family == IPodFamily.iPod_Touch_4 || this.Family == IPodFamily.iPod_Touch_5 || this.Family == IPodFamily.iPhone_6 || this.Family == IPodFamily.iPhone_6_Plus) && new Version(this.Version) > new Version("4.0");
+				bool flag = this.IsIosDevice && (this.Family == IPodFamily.iPad_1 || this.Family == IPodFamily.iPad_2 || this.Family == IPodFamily.The_New_iPad || this.Family == IPodFamily.iPad_4 || this.Family == IPodFamily.iPad_Air || this.Family == IPodFamily.iPad_Air2 || this.Family == IPodFamily.iPad_mini || this.Family == IPodFamily.iPad_mini_2 || this.Family == IPodFamily.iPad_mini_3 || this.Family == IPodFamily.iPhone_3GS || this.Family == IPodFamily.iPhone_4 || this.Family == IPodFamily.iPhone_4S || this.Family == IPodFamily.iPhone_5 || this.Family == IPodFamily.iPhone_5C || this.Family == IPodFamily.iPhone_5S || this.Family == IPodFamily.iPod_Touch_4 || this.Family == IPodFamily.iPod_Touch_5 || this.Family == IPodFamily.iPhone_6 || this.Family == IPodFamily.iPhone_6_Plus) && this.Version != null && new Version(this.Version) > new Version("4.0");
 				if (!flag)
 				{
 					isSupportRingtone = false;
