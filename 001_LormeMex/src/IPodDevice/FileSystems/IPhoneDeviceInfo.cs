@@ -302,7 +302,7 @@ namespace LormeMex.IPodDevice.FileSystems
             // case-sensitive text "Activated" counts as activated.
             if (deviceInfoFromCtrlPipe.ContainsKey("ActivationState"))
             {
-                if (deviceInfoFromCtrlPipe["ActivationState"].ToString() == "Activated")
+                if (deviceInfoFromCtrlPipe["ActivationState"] == "Activated")
                 {
                     ActivationState = true;
                 }
