@@ -200,7 +200,14 @@ namespace LormeMex.Parsers.Application
                         iphone.CloseAppIconconnect();
                     }
                 }
-                return AppendAppIconStatePlist(AppSyncs, AppIconStatePath);
+                try
+                {
+                    return AppendAppIconStatePlist(AppSyncs, AppIconStatePath);
+                }
+                finally
+                {
+                    this.SbIconStatePath = "";
+                }
             }
             else
             {
