@@ -156,7 +156,7 @@ namespace LormeMex.Parsers
                         {
                             // With several matching rows, the size from the last row read is the
                             // one kept.
-                            size = rdr["ZCOMPUTEDSIZE"] == null ? 0 : long.Parse(rdr["ZCOMPUTEDSIZE"].ToString());
+                            size = rdr["ZCOMPUTEDSIZE"] == DBNull.Value ? 0 : long.Parse(rdr["ZCOMPUTEDSIZE"].ToString());
                         }
                     }
                     // The file size is measured on the device only when the database gives no size
@@ -198,10 +198,10 @@ namespace LormeMex.Parsers
                 return null;
             }
             byte[] artworkData = null;
-            // The cached file is looked up through the device file system, using a path built from
-            // the local temp folder.
+            // The cached file is looked up through the device file system, using the device
+            // thumbnails folder.
             var fileName = bookTrack.PersistentID + ".png";
-            var artworkFilePath = Path.Combine(itemArtworkPath, fileName);
+            var artworkFilePath = devideArtworkPath + "/" + fileName;
             if (_ipod.FileSystem.FileExists(artworkFilePath))
             {
                 artworkData = ReadDeviceFileToBytes(artworkFilePath);
@@ -539,18 +539,28 @@ namespace LormeMex.Parsers
                             {
                                 if (this._ipod.iPhoneObject.AppConnection(_iBookAppkey))
                                 {
-                                    if (this._ipod.iPhoneObject.ItemExists("/Documents/BKLibrary_database/iBooks_v10252011_2152.sqlite-shm"))
-                                        this._ipod.iPhoneObject.DeleteFile("/Documents/BKLibrary_database/iBooks_v10252011_2152.sqlite-shm");
-                                    if (this._ipod.iPhoneObject.ItemExists("/Documents/BKLibrary_database/iBooks_v10252011_2152.sqlite-wal"))
-                                        this._ipod.iPhoneObject.DeleteFile("/Documents/BKLibrary_database/iBooks_v10252011_2152.sqlite-wal");
+                                    try
+                                    {
+                                        if (this._ipod.iPhoneObject.ItemExists("/Documents/BKLibrary_database/iBooks_v10252011_2152.sqlite-shm"))
+                                            this._ipod.iPhoneObject.DeleteFile("/Documents/BKLibrary_database/iBooks_v10252011_2152.sqlite-shm");
+                                        if (this._ipod.iPhoneObject.ItemExists("/Documents/BKLibrary_database/iBooks_v10252011_2152.sqlite-wal"))
+                                            this._ipod.iPhoneObject.DeleteFile("/Documents/BKLibrary_database/iBooks_v10252011_2152.sqlite-wal");
 
-                                    if (this._ipod.iPhoneObject.ItemExists(_iBookAppSqliteDbOnDevice))
-                                        this._ipod.iPhoneObject.DeleteFile(_iBookAppSqliteDbOnDevice);
-                                    this._ipod.iPhoneObject.CopyFileToDevice(this._iBookAppSqliteDbOnPc, _iBookAppSqliteDbOnDevice);
-                                    this._ipod.iPhoneObject.CloseAppConnection();
+                                        if (this._ipod.iPhoneObject.ItemExists(_iBookAppSqliteDbOnDevice))
+                                            this._ipod.iPhoneObject.DeleteFile(_iBookAppSqliteDbOnDevice);
+                                        this._ipod.iPhoneObject.CopyFileToDevice(this._iBookAppSqliteDbOnPc, _iBookAppSqliteDbOnDevice);
+                                    }
+                                    finally
+                                    {
+                                        this._ipod.iPhoneObject.CloseAppConnection();
+                                    }
                                 }
-                                // This returns the status even when the app connection failed to
-                                // open and the device copy was never replaced.
+                                else
+                                {
+                                    status = false;
+                                }
+                                // This returns false when the app connection failed to open and
+                                // the device copy was never replaced.
                                 return status;
                             }
                             catch (IOException ex)
@@ -1018,7 +1028,7 @@ namespace LormeMex.Parsers
             foreach (var track in BookTracks)
             {
                 var fileName = track.PersistentID + ".png";
-                var localArtWorkFilePath = Path.Combine(devideArtworkPath, fileName);
+                var localArtWorkFilePath = devideArtworkPath + "/" + fileName;
                 if (_ipod.FileSystem.FileExists(localArtWorkFilePath))
                 {
                     track.ArtworkByteData = ReadDeviceFileToBytes(localArtWorkFilePath);
@@ -1035,12 +1045,12 @@ namespace LormeMex.Parsers
                     if (filePath.ToLower().EndsWith(".epub"))
                     {
                         //read iTunesArtwork
-                        var artworkpath = Path.Combine(filePath, "iTunesArtwork");
+                        var artworkpath = filePath + "/iTunesArtwork";
                         // For an EPUB, iTunesArtwork is tried first and cover.jpg second; when
                         // neither exists the book keeps no artwork. PDFs get no artwork here.
                         if (!_ipod.FileSystem.FileExists(artworkpath))
                         {
-                            artworkpath = Path.Combine(filePath, "cover.jpg");
+                            artworkpath = filePath + "/cover.jpg";
                             if (!_ipod.FileSystem.FileExists(artworkpath))
                             {
                                 continue;
@@ -1500,9 +1510,8 @@ namespace LormeMex.Parsers
             {
                 return;
             }
-            // The indexer throws KeyNotFoundException when the plist has no "Books" key; only a
-            // value that is present but null is treated as empty.
-            List<object> listObject = plistDict["Books"] == null ? null : (List<object>)plistDict["Books"];
+            // A plist with no "Books" key, or with a null value there, is treated as empty.
+            List<object> listObject = !plistDict.ContainsKey("Books") || plistDict["Books"] == null ? null : (List<object>)plistDict["Books"];
             if (listObject == null || listObject.Count == 0)
             {
                 return;
