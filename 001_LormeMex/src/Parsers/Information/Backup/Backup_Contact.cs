@@ -262,7 +262,7 @@ namespace LormeMex.Parsers.Information.Backup
                                         // timestamp and converted by GetDateTimeFromTimeStamp2001.
                                         // Otherwise the date entity is still added, just without a
                                         // Value.
-                                        if (var_Reader["value"] != null)
+                                        if (var_Reader["value"] != DBNull.Value)
                                         {
                                             Double timestamp2001 = Convert.ToDouble(var_Reader["value"]);
                                             dateEntity.Value = this.GetDateTimeFromTimeStamp2001(timestamp2001);
