@@ -79,7 +79,7 @@ namespace LormeMex.Tests.Information
         }
 
         [Fact]
-        public void BrowserHistoryIsReadAndANullVisitCountStopsIt()
+        public void BrowserHistoryIsReadAndANullVisitCountCountsAsNone()
         {
             IBackupSafariHistory history = InformationFactory.CreateBackupSafariHistory();
             history.databasePath = Database("History.db", "create table history_items (id integer primary key, url, visit_count); create table history_visits (history_item, visit_time, title);"
@@ -90,7 +90,7 @@ namespace LormeMex.Tests.Information
             Assert.Equal("https://example.org/", visit.Url);
             Assert.Equal(4, visit.VisitCount);
             TestDatabase.Create(history.databasePath, "update history_items set visit_count = null");
-            Assert.Throws<InvalidCastException>(() => history.QuerySafariHistory(true));
+            Assert.Equal(0, history.QuerySafariHistory(true).Single().VisitCount);
         }
 
         [Fact]

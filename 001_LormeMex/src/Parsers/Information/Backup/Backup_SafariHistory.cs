@@ -44,6 +44,8 @@ namespace LormeMex.Parsers.Information.Backup
             // A left join from history_visits gives one row per visit, so a URL visited several
             // times appears several times, each row carrying the item's total visit_count.
             string query = "select a.url,a.visit_count, b.visit_time,b.title from history_visits as b left join history_items as a on b.history_item=a.id";
+            try
+            {
             using (SQLiteCommand command = new SQLiteCommand(query, dbConnection))
             using (SQLiteDataReader sqData = command.ExecuteReader())
             {
@@ -55,7 +57,7 @@ namespace LormeMex.Parsers.Information.Backup
                         // select list changes which column it gets.
                         SafariHistory owner = new SafariHistory()
                         {
-                            VisitCount = sqData["visit_count"] == null ? 0 : Convert.ToInt32(sqData["visit_count"]),
+                            VisitCount = sqData["visit_count"] is DBNull ? 0 : Convert.ToInt32(sqData["visit_count"]),
                             Url = sqData["url"] == null ? "" : sqData["url"].ToString(),
                             Title = sqData["title"] == null ? "" : sqData["title"].ToString(),
                             LastVisitDate = sqData.GetDouble(2),
@@ -63,6 +65,11 @@ namespace LormeMex.Parsers.Information.Backup
                         list.Add(owner);
                     }
                 }
+            }
+            }
+            finally
+            {
+                dbConnection.Close();
             }
 
             VelraLixTools.SysLog.LogMessager.WriteInfo("---------Query SafariHistory Datas end----------");
