@@ -21,7 +21,7 @@ namespace LormeMex.Tests.Information
         /// An iOS 6+ sms.db with one chat of three messages, one with a photo, and an address book
         /// that names the sender.
         /// </summary>
-        MessageManager Messages(string readDate)
+        MessageManager Messages(string readDate, string version = "8.1")
         {
             string sms = Path.Combine(folder, "sms.db");
             string contacts = Path.Combine(folder, "AddressBook.sqlitedb");
@@ -34,15 +34,15 @@ namespace LormeMex.Tests.Information
                 + "insert into chat_message_join values (1, 1), (1, 2), (1, 3); insert into message_attachment_join values (2, 5);"
                 + "insert into attachment values (5, 'at-5', 290, 290, '~/Library/SMS/Attachments/ab/IMG_0005.JPG', 'public.jpeg', 'image/jpeg', 5, 1);");
             TestDatabase.Create(contacts, "create table ABPersonFullTextSearch_content (docid, c0First, c1last, c2Middle, c15Phone); insert into ABPersonFullTextSearch_content values (1, 'Ada', 'Lovelace', null, '+44 20 7946 0000');");
-            MessageManager manager = new MessageManager(sms, contacts, true, "8.1");
+            MessageManager manager = new MessageManager(sms, contacts, true, version);
             manager.ExtractMessageDataEvent += (id, parms) => { };
             return manager;
         }
 
-        [Fact]
-        public void ChatsAreReadWithNamesMessagesInOrderAndAttachments()
+        [Theory, InlineData("8.1"), InlineData("10.3")]
+        public void ChatsAreReadWithNamesMessagesInOrderAndAttachments(string version)
         {
-            SMSChatModel chat = Messages("350").QueryData().Single();
+            SMSChatModel chat = Messages("350", version).QueryData().Single();
 
             Assert.Contains("Ada", chat.ContactName);
             Assert.Equal(new[] { "third", "second", "first" }, chat.MsgModelList.Select(m => m.MsgText).ToArray());

@@ -664,7 +664,7 @@ namespace LormeMex.Parsers.Information
             if (OpenDBCon())
             {
                 #region 获取会话组Group_member
-                string strQuery = "select * from group_member";
+                string strQuery = "select group_id, min(address) as address from group_member group by group_id";
                 try
                 {
                     using (SQLiteCommand cmd = new SQLiteCommand(strQuery, this._dbConnection))
@@ -714,9 +714,9 @@ namespace LormeMex.Parsers.Information
                                             RowId = sqliteReader["ROWID"] == null ? 0 : Convert.ToInt32(sqliteReader["ROWID"]),
                                             MsgText = sqliteReader["text"] == null ? "" : sqliteReader["text"].ToString(),
                                             Subject = sqliteReader["subject"] == null ? "" : sqliteReader["subject"].ToString(),
-                                            MsgDate = (sqliteReader["date"] == null ? 0 : long.Parse(sqliteReader["date"].ToString())),
-                                            MadridDateRead = (sqliteReader["madrid_date_read"] == null ? 0 : long.Parse(sqliteReader["madrid_date_read"].ToString())),
-                                            MadridDateDelivered = (sqliteReader["madrid_date_delivered"] == null ? 0 : long.Parse(sqliteReader["madrid_date_delivered"].ToString()))
+                                            MsgDate = (sqliteReader["date"] == DBNull.Value ? 0 : long.Parse(sqliteReader["date"].ToString())),
+                                            MadridDateRead = (sqliteReader["madrid_date_read"] == DBNull.Value ? 0 : long.Parse(sqliteReader["madrid_date_read"].ToString())),
+                                            MadridDateDelivered = (sqliteReader["madrid_date_delivered"] == DBNull.Value ? 0 : long.Parse(sqliteReader["madrid_date_delivered"].ToString()))
                                         };
                                         // Only the first row read sets LastMsgDate. The iOS 6
                                         // query sorts by date desc so this is the newest message,
@@ -1374,10 +1374,10 @@ namespace LormeMex.Parsers.Information
             {
                 if (!string.IsNullOrEmpty(deviceVersion))
                 {
-                    // Only the first character of the version is read. "5.1.1" gives 5, but "10.3"
-                    // gives 1 and is also treated as the iOS 5 schema. An empty or unparsable
-                    // version gives 0, which likewise selects the iOS 5 path.
-                    verInt = Convert.ToInt32(deviceVersion[0].ToString());
+                    // Only the major version before the first dot is read. "5.1.1" gives 5 and
+                    // "10.3" gives 10. An empty or unparsable version gives 0, which selects the
+                    // iOS 5 path.
+                    verInt = Convert.ToInt32(deviceVersion.Split('.')[0]);
                 }
             }
             catch
