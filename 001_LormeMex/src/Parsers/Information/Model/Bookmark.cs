@@ -143,7 +143,7 @@ namespace LormeMex.Parsers.Information.Model
             // Folder-aware instances start at position 100, while the parameterless constructor
             // leaves 0.
             this._position = 100;
-            this._isFolder = isFolder;
+            this.IsFolder = isFolder;
         }
 
         /// <summary>
