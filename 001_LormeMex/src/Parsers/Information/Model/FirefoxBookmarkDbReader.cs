@@ -42,17 +42,15 @@ namespace LormeMex.Parsers.Information.Model
                             {
                                 FirefoxDBBookmark item = new FirefoxDBBookmark();
                                 item.Key = reader.GetInt32(0);
-                                // GetString throws on a NULL title; the exception is not a
-                                // SQLiteException, so it is not caught here and goes to the
-                                // caller.
-                                item.Name = reader.GetString(1);
+                                // A NULL title is read as an empty string.
+                                item.Name = reader.IsDBNull(1) ? "" : reader.GetString(1);
                                 item.IsFolder = true;
                                 list.Add(item);
                             }
                         }
                     }
                     // type=1 rows are bookmarks; the left join gives a NULL url when no moz_places
-                    // row matches, and GetString would then throw.
+                    // row matches, and it is then read as an empty string.
                     using (SQLiteCommand command2 = new SQLiteCommand("select b.id,b.title,p.url from moz_bookmarks as b left join moz_places as p on b.fk=p.id where b.type=1 and b.parent=" + id, connection))
                     {
                         using (SQLiteDataReader reader2 = command2.ExecuteReader())
@@ -61,9 +59,9 @@ namespace LormeMex.Parsers.Information.Model
                             {
                                 FirefoxDBBookmark item2 = new FirefoxDBBookmark();
                                 item2.Key = reader2.GetInt32(0);
-                                item2.Name = reader2.GetString(1);
+                                item2.Name = reader2.IsDBNull(1) ? "" : reader2.GetString(1);
                                 item2.IsFolder = false;
-                                item2.Url = reader2.GetString(2);
+                                item2.Url = reader2.IsDBNull(2) ? "" : reader2.GetString(2);
                                 list.Add(item2);
                             }
                         }
