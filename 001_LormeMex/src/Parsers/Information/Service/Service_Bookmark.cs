@@ -203,12 +203,28 @@ namespace LormeMex.Parsers.Information.Service
                 do
                 {
                     dictFromPhone = SendMessageGetReply(mobieSync.SendMsg, true);
+                    if (dictFromPhone != null && dictFromPhone[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges")
+                    {
+                        Dictionary<string, object> moreRecords = GetDictionaryFromReply(dictFromPhone);
+                        if (moreRecords != null)
+                        {
+                            if (dictConverted == null)
+                            {
+                                dictConverted = new Dictionary<string, object>();
+                            }
+                            foreach (KeyValuePair<string, object> kvp in moreRecords)
+                            {
+                                dictConverted[kvp.Key] = kvp.Value;
+                            }
+                            AllBookmarksDict = dictConverted;
+                        }
+                    }
                 } while (dictFromPhone != null && dictFromPhone[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges");
 
                 EndSession(ServiceParameter.BookmarkDomain);
 
-                // Only the records from the first reply are converted. Later replies in the loop
-                // are not merged.
+                // Records from the first reply and from later replies in the loop are converted
+                // together.
                 books = ConvertDictionaryToBookmarks(dictConverted);
             }
             CloseMobileSync();

@@ -50,6 +50,15 @@ namespace LormeMex.Parsers.Information.Service
                 do
                 {
                     reply = SendMessageGetReply(mobieSync.SendMsg, true);
+                    Dictionary<string, object> more = reply != null && reply[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges" ? GetDictionaryFromReply(reply) : null;
+                    if (more != null)
+                    {
+                        records = records ?? new Dictionary<string, object>();
+                        foreach (KeyValuePair<string, object> record in more)
+                        {
+                            records[record.Key] = record.Value;
+                        }
+                    }
                 } while (reply != null && reply[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges");
                 EndSession(ServiceParameter.NoteDomain);
                 notes = ConvertDictionaryToNotes(records);
