@@ -101,7 +101,8 @@ namespace LormeMex.Tests.Information
             using (DeviceFolder device = new DeviceFolder())
             using (DeviceFolder.Listen())
             {
-                VelraLixTools.Plist.PListReadWrite.writeXml(new Dictionary<string, object> { { "cal-1", new Dictionary<string, object> { { "com.apple.syncservices.RecordEntityName", "com.apple.calendars.Calendar" }, { "title", "Home" } } } }, device.Write("mobilesync/com.apple.Calendars.plist", ""));
+                VelraLixTools.Plist.PListReadWrite.writeXml(new Dictionary<string, object> { { "cal-0", new Dictionary<string, object> { { "com.apple.syncservices.RecordEntityName", "com.apple.calendars.Calendar" }, { "title", "Work" } } },
+                    { "cal-1", new Dictionary<string, object> { { "com.apple.syncservices.RecordEntityName", "com.apple.calendars.Calendar" }, { "title", "Home" } } } }, device.Write("mobilesync/com.apple.Calendars.plist", ""));
                 IServiceCalendar calendars = InformationFactory.CreateServiceCalendar();
                 calendars.devicePod = IPod.GetConnectedIPod();
                 CalendarEvent walk = new CalendarEvent { Key = "Event/1", RecordEntityName = "com.apple.calendars.Event", Summary = "Walk", Location = "Kew", CalendarBelong = new List<string> { "cal-1" } };

@@ -246,6 +246,7 @@ namespace LormeMex.Parsers.Information.Service
         { 
             List<CalendarEvent> events = new List<CalendarEvent>();
             Dictionary<string, object> dictionary = new Dictionary<string, object>();
+            Dictionary<string, object> allCalendarEvents = new Dictionary<string, object>();
             using (Dictionary<string, object>.Enumerator enumerator = calendarConverted.GetEnumerator())
             {
                 while (enumerator.MoveNext())
@@ -255,18 +256,25 @@ namespace LormeMex.Parsers.Information.Service
                     if (flag1)
                     {
                         dictionary = (Dictionary<string, object>)item.Value; //取出Calendar的字典，继续深入解析
+                        Dictionary<string, object> calendarEvents = dictionary.ContainsKey("com.apple.calendars.Event") ? (Dictionary<string, object>)dictionary["com.apple.calendars.Event"] : null;
+                        if (calendarEvents != null)
+                        {
+                            foreach (KeyValuePair<string, object> eventEntry in calendarEvents)
+                            {
+                                allCalendarEvents[eventEntry.Key] = eventEntry.Value;
+                            }
+                        }
                     }
-                    break;
                 }
             }
 
             Dictionary<string, object> dictCalendarEvent = null;
-            bool flag = dictionary.ContainsKey("com.apple.calendars.Event");
+            bool flag = allCalendarEvents.Count > 0;
             if (flag)
             {
-                dictCalendarEvent = (Dictionary<string, object>)dictionary["com.apple.calendars.Event"];
+                dictCalendarEvent = allCalendarEvents;
             }
-            // A missing or empty event group makes this method return null, not an empty list.
+            // When no calendar holds an event, this method returns null, not an empty list.
             // Callers have to check for null.
             bool flagNull = dictCalendarEvent != null ? dictCalendarEvent.Count != 0 : false;
             bool flag2 = !flagNull;
@@ -360,8 +368,8 @@ namespace LormeMex.Parsers.Information.Service
                                             }
                                         case "com.apple.calendars.Recurrence":
                                             {
-                                                // Any recurrence key leaves a non-null Recurrent
-                                                // even when its value is null.
+                                                // A recurrence key whose value is null leaves a
+                                                // non-null Recurrent.
                                                 // ConvertCalendarEventToDictionary will then
                                                 // serialize it and needs an Owner entry to do so.
                                                 calendarEvent.Recurrence = new Recurrent();
@@ -369,7 +377,17 @@ namespace LormeMex.Parsers.Information.Service
                                                 bool flag4 = calendarEventRecurrentsDict != null;
                                                 if (flag4)
                                                 {
-                                                    calendarEvent.Recurrence = this.ConvertDictionaryToRecurrent(calendarEventRecurrentsDict);
+                                                    Dictionary<string, object> ownedRecurrentsDict = new Dictionary<string, object>();
+                                                    foreach (KeyValuePair<string, object> recurrentItem in calendarEventRecurrentsDict)
+                                                    {
+                                                        Dictionary<string, object> recurrentBody = recurrentItem.Value as Dictionary<string, object>;
+                                                        List<object> recurrentOwner = (recurrentBody != null && recurrentBody.ContainsKey("owner")) ? recurrentBody["owner"] as List<object> : null;
+                                                        if (recurrentOwner != null && recurrentOwner.Contains(item.Key))
+                                                        {
+                                                            ownedRecurrentsDict.Add(recurrentItem.Key, recurrentItem.Value);
+                                                        }
+                                                    }
+                                                    calendarEvent.Recurrence = ownedRecurrentsDict.Count > 0 ? this.ConvertDictionaryToRecurrent(ownedRecurrentsDict) : null;
                                                 }
                                                 break;
                                             }
@@ -501,7 +519,7 @@ namespace LormeMex.Parsers.Information.Service
             }
             // The sync connection is closed on both paths, whether or not it opened.
             this.CloseMobileSync();
-            bool result = true;
+            bool result = flag;
             return result;
         }
 
@@ -526,7 +544,7 @@ namespace LormeMex.Parsers.Information.Service
                 LogMessager.WriteInfo("Open Calendars Mobile Sycn Service Is Error.");
             }
             this.CloseMobileSync();
-            bool result = true;
+            bool result = flag;
             return result;
         }
 
@@ -562,9 +580,9 @@ namespace LormeMex.Parsers.Information.Service
                 LogMessager.WriteInfo("Open Calendars Mobile Sycn Service Is Error.");
             }
             this.CloseMobileSync();
-            // This method returns true whenever AllCalendars is non-null, even if the sync service
-            // failed to open. Insert and delete likewise always return true.
-            bool result = true;
+            // This method returns false when AllCalendars is null or the sync service failed to
+            // open. Insert and delete likewise return whether the service opened.
+            bool result = flag;
             return result;
         }
 
@@ -688,12 +706,15 @@ namespace LormeMex.Parsers.Information.Service
                                     {
                                         calendarNames = (List<object>)dictEvent["calendar"];
                                     }
-                                    // calendarNames stays null when the event has no "calendar"
-                                    // key, and then the foreach throws. Every calendar name listed
-                                    // must also already be a key of AllCalendarsDic from the first
-                                    // reply, or the indexer below throws KeyNotFoundException.
-                                    foreach (string calendarName in calendarNames)
+                                    // An event with no "calendar" key is not filed, and a calendar
+                                    // name that is not a key of AllCalendarsDic from the first
+                                    // reply is skipped.
+                                    foreach (string calendarName in calendarNames ?? new List<object>())
                                     {
+                                        if (!this.AllCalendarsDic.ContainsKey(calendarName))
+                                        {
+                                            continue;
+                                        }
                                         Dictionary<string, object> dictCalendarRoot = (Dictionary<string, object>)this.AllCalendarsDic[calendarName];
                                         bool flag4 = dictCalendarRoot.ContainsKey(recordEntityName);
                                         if (flag4)
@@ -735,13 +756,11 @@ namespace LormeMex.Parsers.Information.Service
                                             {
                                                 calendarMarkCurrentRootDict = null;
                                             }
-                                            // The first calendar without an event group stops the
-                                            // scan for all calendars that follow it, not only the
-                                            // current one. Its order depends on dictionary
-                                            // enumeration.
+                                            // A calendar without an event group is skipped, and the
+                                            // scan goes on with the calendars that follow it.
                                             if (calendarMarkCurrentRootDict == null)
                                             {
-                                                break;
+                                                continue;
                                             }
                                             // The event keys are snapshotted before the loop
                                             // because calendarTempDict may be changed inside it.
@@ -803,8 +822,8 @@ namespace LormeMex.Parsers.Information.Service
                 // conversion. The parse below reads only the collected dictionary, not the device.
                 this.EndSession(ServiceParameter.CalendarsDomain);
                 obj = this.SendMessageGetReply(this.mobieSync.SendMsg, false);
-                // ConvertDictionaryToEventCalenders reads only the first calendar in
-                // AllCalendarsDic, so events filed under any other calendar are not returned.
+                // ConvertDictionaryToEventCalenders reads every calendar in AllCalendarsDic and
+                // returns each event once.
                 result = this.ConvertDictionaryToEventCalenders(this.AllCalendarsDic);
             }
             else
@@ -840,28 +859,29 @@ namespace LormeMex.Parsers.Information.Service
                         }
                     }
                 }
-                obj = this.SendMessageGetReply(this.mobieSync.SendMsg, true);
-                // The count is the number of records in the first change batch only, not in later
-                // batches.
-                flag = !(obj != null && obj[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges");
-                if (!flag)
+                // The count covers every change batch, and only event records are counted, not
+                // alarms or recurrences.
+                while (true)
                 {
+                    obj = this.SendMessageGetReply(this.mobieSync.SendMsg, true);
+                    flag = !(obj != null && obj[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges");
+                    if (flag)
+                    {
+                        break;
+                    }
                     Dictionary<string, object> dictReply = this.GetDictionaryFromReply(obj);
                     flag = dictReply != null;
                     if (flag)
                     {
-                        // Every record in the batch is counted, so alarms and recurrences are
-                        // counted along with events.
-                        count = dictReply.Count;
+                        foreach (KeyValuePair<string, object> record in dictReply)
+                        {
+                            Dictionary<string, object> recordDict = record.Value as Dictionary<string, object>;
+                            if (recordDict != null && recordDict.ContainsKey(CALENDARS_ENTITY_NAME) && Convert.ToString(recordDict[CALENDARS_ENTITY_NAME]) == DOMAIN_CALENDARS_EVENT)
+                            {
+                                count++;
+                            }
+                        }
                     }
-                    else
-                    {
-                        count = 0;
-                    }
-                }
-                else
-                {
-                    count = 0;
                 }
                 this.EndSession(ServiceParameter.CalendarsDomain);
             }
