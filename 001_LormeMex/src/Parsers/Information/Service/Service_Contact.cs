@@ -1092,8 +1092,11 @@ namespace LormeMex.Parsers.Information.Service
                     }
                     // A temporary key of "2147483647" (int.MaxValue) is used for the new contact.
                     // The device's reply maps it to the real key, which then replaces it.
+                    string originalKey = contacts[i].Key;
                     contacts[i].Key = int.MaxValue.ToString();
                     List<Object> reply = PostSingleDomainPlistInContact(DOMAIN_CONTACT,null,contacts[i]);//发送数据
+                    // The caller's key is kept unless the reply below supplies the real one.
+                    contacts[i].Key = originalKey;
                            
                     if (reply != null)
                     {
