@@ -66,7 +66,15 @@ namespace LormeMex.Parsers.Information
                     return false;
                 }
                 // The first record whose path ends in ".db" is taken as the voicemail database.
+                if (!this._fileRecords.Exists(f => f.Path.EndsWith(".db")))
+                {
+                    return false;
+                }
                 MBFileRecord record = this._fileRecords.Find(f => f.Path.EndsWith(".db"));
+                if (string.IsNullOrEmpty(record.key))
+                {
+                    return false;
+                }
                 string tempPath = this.GetVoiceMailTempPath();
                 if (string.IsNullOrEmpty(tempPath))
                 {
