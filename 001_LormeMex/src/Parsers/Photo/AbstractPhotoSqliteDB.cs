@@ -43,6 +43,8 @@ namespace LormeMex.Parsers.Photo
             // -1.
             int num = -1;
             PhotoAlbum album = null;
+            try
+            {
             using (SQLiteCommand command = new SQLiteCommand(CreateAllAlbumSql(), _photoLibraryConnection))
             {
                 using (SQLiteDataReader reader = command.ExecuteReader())
@@ -94,7 +96,7 @@ namespace LormeMex.Parsers.Photo
                             item.Directory = reader.GetString(10);
                             item.Filename = reader.GetString(11);
                             item.Duration = reader.GetDouble(12);
-                            item.RecordModDate = reader.GetFloat(13);
+                            item.RecordModDate = reader.GetDouble(13);
                             item.FileSize = reader.GetInt64(14);
                             item.IsZDB = reader.GetBoolean(15);
                             album.AddPhoto(item);
@@ -108,7 +110,11 @@ namespace LormeMex.Parsers.Photo
                     }
                 }
             }
-            closeDB();
+            }
+            finally
+            {
+                closeDB();
+            }
             return list;
         }
     }

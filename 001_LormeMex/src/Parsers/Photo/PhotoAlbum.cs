@@ -37,7 +37,7 @@ namespace LormeMex.Parsers.Photo
         public string Directory { get; set; }
         public string Filename { get; set; }
         public double Duration { get; set; }
-        public float RecordModDate { get; set; }
+        public double RecordModDate { get; set; }
         public long FileSize { get; set; }
         public bool IsZDB { get; set; }
 
