@@ -403,7 +403,7 @@ namespace LormeMex.Parsers.Photo
                                 string title = (reader0["ZTITLE"] == DBNull.Value ? "" : (string)reader0["ZTITLE"]);
                                 item0.AlbumKind = (reader0["ZKIND"] == DBNull.Value ? 0 : Convert.ToInt32(reader0["ZKIND"]));
                                 SetAlbumType(item0, title);
-                                if (new System.Version(_iosVersion) >= new System.Version("7.0"))
+                                if (isRead && new System.Version(_iosVersion) >= new System.Version("7.0"))
                                 {
                                     CheckicloudShareInfo(item0, reader0);
                                 }
@@ -514,7 +514,7 @@ namespace LormeMex.Parsers.Photo
                         command.CommandText = "select ZAVALANCHEUUID,ZDATECREATED from ZGENERICASSET where (ZAVALANCHEPICKTYPE=20 OR ZAVALANCHEPICKTYPE=2) AND ZTRASHEDDATE IS NULL";
                         using (System.Data.SQLite.SQLiteDataReader read = command.ExecuteReader())
                         {
-                            int index = 1;
+                            int index = 0;
                             int burstKind = -4;
                             while (read.Read())
                             {
@@ -632,7 +632,7 @@ namespace LormeMex.Parsers.Photo
                         case "4":
                             {
                                 queryString = @"select b.primarykey,title,recordModDate,filename,directory,width,height" + columUUID + @" from PhotoAlbumToPhotoJoin as a,Photo as b 
-                                    where a.right = b.primarykey order by recordModDate";
+                                    where a.right = b.primarykey and a.left = @albumKey order by recordModDate";
                                 break;
                             }
                         case "5":
@@ -728,7 +728,7 @@ namespace LormeMex.Parsers.Photo
                     // branch.
                     if (photoAlbum.Key > 0 && photoAlbum.AlbumType != AlbumTypeEnum.PhotoLibrary)
                     {
-                        if (new System.Version(_iosVersion) > new System.Version("4.0"))
+                        if (new System.Version(_iosVersion) >= new System.Version("5.0"))
                         {
                             try
                             {
@@ -789,7 +789,7 @@ namespace LormeMex.Parsers.Photo
                         }
                         else
                         {
-                            // Versions 4.0 and below have no ZGENERICASSET columns, so rows are
+                            // Versions below 5.0 have no ZGENERICASSET columns, so rows are
                             // read with the older reader whose column 2 is recordModDate.
                             using (System.Data.SQLite.SQLiteCommand command = new System.Data.SQLite.SQLiteCommand(queryString, _photoConnection))
                             {
@@ -1080,6 +1080,8 @@ namespace LormeMex.Parsers.Photo
         {
             _ipod = pod;
             _iosVersion = pod.DeviceInfo.Version;
+            MyAlbumCount = 0;
+            ShareAlbumCount = 0;
             PhotoAlbumList.Clear();
             AllPhotos.Clear();
             CopyPhotoDbFromDevice();
