@@ -51,7 +51,8 @@ namespace LormeMex.Parsers.Photo {
             // First get the pixel data from the original image, using the cropped size.
             // We use the "Stride" of this cropped pixmap, which is the width in bytes, as
             // is the custom with in graphics processing.
-            int bits = sourceBitmap.Format.BitsPerPixel;
+            BitmapSource bgraSource = new FormatConvertedBitmap( sourceBitmap, PixelFormats.Bgra32, null, 0 );
+            int bits = bgraSource.Format.BitsPerPixel;
             int width = cropedSquareSourceRect.Width;
             // Bytes per row of the crop. At 32 bits per pixel and 768 pixels wide this is 3072.
             int stride = bits * width / 8;
@@ -59,13 +60,13 @@ namespace LormeMex.Parsers.Photo {
             // Exactly Height rows of stride bytes, the size CopyPixels needs for the crop.
             byte[] pixelData = new byte[cropedSquareSourceRect.Height * stride];
 
-            sourceBitmap.CopyPixels(cropedSquareSourceRect, pixelData, stride, 0);
+            bgraSource.CopyPixels(cropedSquareSourceRect, pixelData, stride, 0);
             if ( pixelData == null || stride == 0 ) {
                 return null;
             }
 
-            // The copied bytes are read back as Bgra32. The source must use 32 bits per pixel in
-            // that order for the stride and colours to match.
+            // The copied bytes are read back as Bgra32. The source is converted to that format
+            // above, so the stride and colours match.
             BitmapFrame scaledCropBitmap = 
                 BitmapFrame.Create( 
                  BitmapSource.Create( cropedSquareSourceRect.Width,
