@@ -200,6 +200,8 @@ namespace LormeMex.Parsers.Recordings
             {
                 //开启同步
                 _ipod.StartSync();
+                try
+                {
                 //生成SQL条件
                 string deleteWhereSql = CreateDeleteWhereSql(Dic_Z_PK);
                 using (SQLiteConnection conn = new SQLiteConnection("Data Source=" + DestinationPath + ";Version=3;"))
@@ -212,13 +214,19 @@ namespace LormeMex.Parsers.Recordings
                     }
                     var ipodDBPath = _ipod.FileSystem.DriveLetter + "Recordings/Recordings.db";
                     // The -shm and -wal files are copied under new names while the connection is
-                    // still open, then those copies are sent to the device. The copy fails if a
-                    // "1" file from an earlier run is still there, and only the log files are sent
+                    // still open, then those copies are sent to the device. A "1" file from an
+                    // earlier run is overwritten, and only the log files are sent
                     // back, not Recordings.db itself.
-                    File.Copy(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-shm"), Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-shm1"));
-                    File.Copy(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-wal"), Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-wal1"));
-                    _ipod.FileSystem.CopyFileToDevice(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-shm1"), _ipod.FileSystem.DriveLetter + "Recordings/Recordings.db-shm");
-                    _ipod.FileSystem.CopyFileToDevice(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-wal1"), _ipod.FileSystem.DriveLetter + "Recordings/Recordings.db-wal");
+                    if (File.Exists(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-shm")))
+                    {
+                        File.Copy(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-shm"), Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-shm1"), true);
+                        _ipod.FileSystem.CopyFileToDevice(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-shm1"), _ipod.FileSystem.DriveLetter + "Recordings/Recordings.db-shm");
+                    }
+                    if (File.Exists(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-wal")))
+                    {
+                        File.Copy(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-wal"), Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-wal1"), true);
+                        _ipod.FileSystem.CopyFileToDevice(Path.Combine(_ipod.Session.TempFilesPath, "Recordings.db-wal1"), _ipod.FileSystem.DriveLetter + "Recordings/Recordings.db-wal");
+                    }
                     conn.Close();
                     // Failing to remove the temporary copies is ignored, because the device
                     // already has them.
@@ -239,8 +247,12 @@ namespace LormeMex.Parsers.Recordings
                         DeleteFile(Dic_Z_PK);
                     }
                 }
+                }
+                finally
+                {
                 //关闭同步
                 _ipod.EndSync();
+                }
             }
             return recordingDeleteCount;
         }
