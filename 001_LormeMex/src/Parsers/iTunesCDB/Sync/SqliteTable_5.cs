@@ -105,14 +105,14 @@ namespace LormeMex.Parsers.iTunesCDB.Sync
             int nVersion = 0;
             try
             {
-                nVersion = Convert.ToInt32(strVersion[0].ToString());
+                nVersion = Convert.ToInt32(strVersion.Split('.')[0]);
             }
             catch
             {
                 nVersion = 0;
             }
 
-            // High means a leading digit of 8 or 9; callers then read album_artist and album
+            // High means a major version of 8 or later; callers then read album_artist and album
             // without artwork_cache_id and take the max artwork id from the artwork table instead
             // of artwork_info.
             if (nVersion > 7)
@@ -608,8 +608,8 @@ namespace LormeMex.Parsers.iTunesCDB.Sync
             _albums = new List<AlbumEntry>();
             _artists = new List<Entry>();
             _albumArtists = new List<Entry>();
-            // The device version is judged by its first character only, so "10.x" reads as 1 and
-            // counts as low; a non-digit first character also gives 0, which counts as low.
+            // The device version is judged by its major number, so "10.x" counts as high; an
+            // unreadable major number gives 0, which counts as low.
             bool bIos8hadHighVersion = CheckIosIsHighVersion();
             ReadDataBasePID();
 
@@ -737,17 +737,17 @@ namespace LormeMex.Parsers.iTunesCDB.Sync
                                         LogMessager.WriteInfo("artworkCacheId not exist");
                                         artworkCacheId = 0;
                                     }
-                                    // representative_item_pid is read with GetInt64 outside any
-                                    // try, so a null here throws and ends the whole album read in
-                                    // the outer catch.
-                                    representPid = albumReader.GetInt64(4);
+                                    // A null representative_item_pid leaves the pid at 0.
+                                    if (!albumReader.IsDBNull(4))
+                                        representPid = albumReader.GetInt64(4);
                                 }
                                 else
                                 {
 
                                     // On high versions the query has no artwork_cache_id, so the
                                     // representative pid moves to column 3.
-                                    representPid = albumReader.GetInt64(3);
+                                    if (!albumReader.IsDBNull(3))
+                                        representPid = albumReader.GetInt64(3);
                                 }
                                 if (!albumReader.IsDBNull(2))
                                 {
