@@ -225,11 +225,16 @@ namespace LormeMex.Parsers.iTunesCDB.Sync
                                 }
                             }
                         }
-                        // Every new photo is added to every album collected in existAlbumDict,
-                        // whatever sync entry the photo came from.
+                        // Every new photo is added to the subclass 5 albums in existAlbumDict and
+                        // to the device album that its own sync entry points at.
                         for (int j = 0; j < existAlbumDict.Count; j++)
                         {
                             Dictionary<string, object> existAlbum = existAlbumDict[j];
+                            bool isSubclass5 = existAlbum.ContainsKey("subclass") && existAlbum["subclass"].ToString() == "5";
+                            if (!isSubclass5 && existAlbum.ContainsKey("albumKey") && existAlbum["albumKey"].ToString() != photo.AlbumKey.ToString())
+                            {
+                                continue;
+                            }
                             if (existAlbum.ContainsKey("assetUUIDs"))
                             {
                                 List<object> ListUUIDs = existAlbum["assetUUIDs"] as List<object>;
@@ -267,15 +272,14 @@ namespace LormeMex.Parsers.iTunesCDB.Sync
         }
 
         /// <summary>
-        /// Decides the device flag from the leading character of the version string. Any parse
-        /// failure leaves the flag false.
+        /// Decides the device flag from the major number of the version string. Any parse failure
+        /// leaves the flag false.
         /// </summary>
         private void CheckDeviceIsNewSystem()
         {
             try
             {
-                char ch = _ipod.DeviceInfo.Version[0];
-                if (Convert.ToInt32(ch.ToString()) >= 7)
+                if (Convert.ToInt32(_ipod.DeviceInfo.Version.Split('.')[0]) >= 7)
                 {
                     _isHighiOS = true;
                 }
@@ -473,7 +477,7 @@ namespace LormeMex.Parsers.iTunesCDB.Sync
                         dictionary.Add("isVideo", false);
                         dictionary.Add("latitude", double.PositiveInfinity);
                         dictionary.Add("longitude", double.PositiveInfinity);
-                        if (_isHighiOS)
+                        if (_isHighiOS && !string.IsNullOrEmpty(item.FileName))
                         {
                             dictionary.Add("originalFileName", item.FileName);
                         }
@@ -1193,7 +1197,7 @@ namespace LormeMex.Parsers.iTunesCDB.Sync
             string systemVersion = this._ipod.DeviceInfo.Version;
             try
             {
-                if (Convert.ToInt32(systemVersion[0]) >= 7)
+                if (Convert.ToInt32(systemVersion.Split('.')[0]) >= 7)
                 {
                     flag = true;
                 }
