@@ -10,9 +10,9 @@ namespace LormeMex.Parsers.iTunesDB
 		#region IComparer[Track] implementation
 		public int Compare (Track x, Track y)
 		{
-			// A null album on x counts as empty, while any string sorts after a null album on y;
+			// A null album counts as empty on either side;
 			// titles behave the same.
-			int cp = (x.Album ?? string.Empty).CompareTo(y.Album);
+			int cp = (x.Album ?? string.Empty).CompareTo(y.Album ?? string.Empty);
 			if (cp != 0)
 			{
 				return cp;
@@ -24,7 +24,7 @@ namespace LormeMex.Parsers.iTunesDB
 				return cp;
 			}
 
-			return (x.Title ?? string.Empty).CompareTo(y.Title);
+			return (x.Title ?? string.Empty).CompareTo(y.Title ?? string.Empty);
 		}
 		#endregion
 
