@@ -38,8 +38,7 @@ namespace LormeMex.Parsers.iTunesSD.Shuffle3Gen
                         && t.MediaType != MediaType.VideoPodcast) > 0))
                     {
                         _pll.Add(p);
-                        // Counts the playlists added in this pass only; the value goes into the
-                        // header.
+                        // Counts the playlists added in this pass only.
                         _normaltrackcnt++;
                     }
                 }
@@ -152,7 +151,9 @@ namespace LormeMex.Parsers.iTunesSD.Shuffle3Gen
             writer.Write((byte)0);
             writer.Write((byte)0);
             writer.Write((short)0);
-            writer.Write(_normaltrackcnt);
+            writer.Write(_iPod.Tracks.Count(t => t.MediaType != MediaType.Audiobook
+                && t.MediaType != MediaType.Podcast
+                && t.MediaType != MediaType.VideoPodcast));
             writer.Write(_offsetHths);
             writer.Write(_offsetHphs);
             writer.Write(0);
