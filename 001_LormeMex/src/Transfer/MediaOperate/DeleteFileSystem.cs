@@ -79,12 +79,12 @@ namespace LormeMex.Transfer.MediaOperate
             // when it is finally deleted.
             if (!threadBreak)
             {
-                List<IPhoneFileInfo> entries = null;
+                List<IPhoneFileInfo> entries = new List<IPhoneFileInfo>();
                 if (iphone != null)
                 {
                     entries = iphone.GetItemsInDirectory(delPath, DirectoryItems.All);
                 }
-                // entries is assigned only when iphone is set.
+                // entries is filled only when iphone is set, and stays empty otherwise.
                 foreach (IPhoneFileInfo info in entries)
                 {
                     if (info.Type == IPhoneConnector.FileType.File)
@@ -107,7 +107,14 @@ namespace LormeMex.Transfer.MediaOperate
                     this.OnProcedureMessageEvent("MSG_iBook_Delete", info3.Name);
                 }
                 // The folder path is made absolute from the root before the folder is deleted.
-                iphone.DeleteFolder(iphone.FullPath(@"/", delPath));
+                if (iphone != null)
+                {
+                    iphone.DeleteFolder(iphone.FullPath(@"/", delPath));
+                }
+                else
+                {
+                    FileSystem.DeleteItem(delPath);
+                }
             }
         }
         #endregion 函数
