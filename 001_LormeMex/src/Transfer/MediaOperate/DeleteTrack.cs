@@ -36,7 +36,7 @@ namespace LormeMex.Transfer.MediaOperate
                     DelPRMtrackList = DelTracks;
                     _airsync = new AirSync(pod, DelPRMtrackList, SyncCtrType.DelFile,MediaType);
                     // In this path the database edits and the completion event come from these
-                    // handlers rather than from DoProcedure.
+                    // handlers once the transfer has started.
                     _airsync.SyncDeleteItemsEvent +=
                         new AirSync.SyncDeleteItemsHandler(OnSyncDeleteItemsEvent);
                     _airsync.SyncFinishedEvent +=
@@ -51,6 +51,7 @@ namespace LormeMex.Transfer.MediaOperate
                     else
                     {
                         LogMessager.WriteInfo("AirSync Prepare Data Is Error.");
+                        OnProcedureCompeleteEvent("MSG_COM_Completed");
                     }
                 }
                 else
