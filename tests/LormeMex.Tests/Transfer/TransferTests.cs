@@ -257,6 +257,7 @@ namespace LormeMex.Tests.Transfer
                 device.Write("media/Taken/keep.txt", "keep");
 
                 Assert.Contains("MSG_NewFolder_Success", Run(new NewFolderFileSystem(serial, "/Notes", "Notes", false)));
+                Assert.Equal(new[] { "error MSG_NewFolder_Failed_Exist" }, Run(new NewFolderFileSystem(serial, "/Taken", "Taken", false)));
                 device.Write("media/Notes/a.txt", "a");
                 Assert.Contains("MSG_NewFolder_Success", Run(new RenameFileSystem(serial, "/Notes", "/Papers", "Papers", false)));
                 Assert.True(File.Exists(OnDevice(device, "Papers/a.txt")));

@@ -52,11 +52,13 @@ namespace LormeMex.Transfer.MediaOperate
                     LogMessager.WriteInfo("Creating new folder failed. unknown reason.");
                     // The name only fills the message text; the directory created is path.
                     base.OnProcedureErrorEvent("MSG_NewFolder_Failed_UnKnown", new object[] { this.name });
+                    return;
                 }
             }
             else
             {
                 base.OnProcedureErrorEvent("MSG_NewFolder_Failed_Exist", new object[] { this.name });
+                return;
             }
             base.OnProcedureCompeleteEvent("MSG_NewFolder_Success", new object[] { this.name });
         }
