@@ -145,6 +145,8 @@ namespace LormeMex.Transfer.MediaOperate
             // to the device.
             if (isPass)
                 SaveDataToDevice();
+            else
+                pod.EndSync();
         }
 
         protected override bool InitProcedure()
@@ -259,9 +261,12 @@ namespace LormeMex.Transfer.MediaOperate
                 }
                 else
                 {
-                    // If preparation fails, only a log line is written and no completion event is
-                    // raised.
+                    // If preparation fails, the handlers are detached and an error event is raised.
                     LogMessager.WriteInfo("AirSync Prepare Data Is Error.");
+                    _airsync.FileErrorMessageEvent -= airsync_FileErrorMessageEvent;
+                    _airsync.FileProgressMessageEvent -= airsync_FileProgressMessageEvent;
+                    _airsync.SyncFinishedEvent -= OnSyncFinishedEvent;
+                    OnProcedureErrorEvent("MSG_SystemError_Unknown_Error");
                 }
             }
             else
