@@ -492,14 +492,18 @@ namespace LormeMex.Transfer.MediaTrans
 			}
 			catch (BaseCalrivioTransLibException ex)
 			{
-				// Exceptions are logged and the sync ended but never rethrown, so callers of
-				// startProgress cannot tell a failure from success.
+				// Exceptions are logged, listeners are told the transfer stopped and completed, and
+				// the sync ended; nothing is rethrown to callers of startProgress.
 				VelraLixTools.SysLog.LogMessager.WriteInfo(string.Format("StackTrace:{0}---Message:{1}", ex.StackTrace, ex.Message));
+				OnFileProgressMessageEvent("MSG_COM_Transfer_Stopped");//Transfer was stopped!
+				OnFileProgressCompleteEvent("MSG_COM_Transfer_Completed", false, null);
 				this.EndSync();
 			}
 			catch (Exception ex)
 			{
 				VelraLixTools.SysLog.LogMessager.WriteInfo(string.Format("StackTrace:{0}---Message:{1}", ex.StackTrace, ex.Message));
+				OnFileProgressMessageEvent("MSG_COM_Transfer_Stopped");//Transfer was stopped!
+				OnFileProgressCompleteEvent("MSG_COM_Transfer_Completed", false, null);
 				this.EndSync();
 			}
 
