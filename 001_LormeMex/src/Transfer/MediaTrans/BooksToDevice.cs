@@ -270,6 +270,7 @@ namespace LormeMex.Transfer.MediaTrans
             CopyBookPlistToTemp(true);
             ReadBookPlist();
             CopyBookPlistToTemp(false);
+            bool targetCopied = !string.IsNullOrEmpty(this._tlocalPath);
             object rootDic = null;
             List<object> bookdcdic = null;
             if (File.Exists(this._tlocalPath))
@@ -294,7 +295,7 @@ namespace LormeMex.Transfer.MediaTrans
                     bookdcdic = dictRootdc["Books"] as List<object>;
                 }
             }
-            else
+            if (bookdcdic == null)
             {
                 bookdcdic = new List<object>();
             }
@@ -365,9 +366,10 @@ namespace LormeMex.Transfer.MediaTrans
             {
                 LogMessager.Write(string.Format("StackTrace:{0}---Message:{1}", ex.StackTrace, ex.Message), LogMessager.LogMessageType.Error);
             }
-            // The device catalogue is replaced only when a local file exists at the output path.
+            // The device catalogue is replaced only when its copy from the device did not throw
+            // and a local file exists at the output path.
             // The old one is deleted first, and then the merged file is copied over.
-            if (File.Exists(this._tlocalPath))
+            if (targetCopied && File.Exists(this._tlocalPath))
             {
                 _targetIpod.FileSystem.DeleteFile(this._bookPlist);
                 _targetIpod.FileSystem.CopyFileToDevice(this._tlocalPath, this._bookPlist);
