@@ -235,7 +235,7 @@ namespace LormeMex.Transfer.MediaTrans
                 string ext = Path.GetExtension(iBook.FullPath);
                 // The target is the book name plus the source extension. Two books with the same
                 // name and extension map to the same target path.
-                string fileName = iBook.Name + ext;
+                string fileName = DirectoryNameValidater.CorrectFileName(iBook.Name) + ext;
                 transInfo.TargetPath = Path.Combine(targetPath, fileName);
                 transInfo.FileName = fileName;
 
