@@ -146,9 +146,8 @@ namespace LormeMex.Transfer.Util.Photo
                 if (cuttype == "H")
                 {
                     // For "H" a centred square of side equal to the source height is taken
-                    // horizontally, e.g. a 400x300 source gives originX 50; this holds only when
-                    // formatWidth and formatHeigth equal the source height.
-                    originX = (originalImage.Width - newHeight) / 2;
+                    // horizontally, e.g. a 400x300 source gives originX 50.
+                    originX = (originalImage.Width - originalImage.Height) / 2;
                     originY = 0;
                     cutWidth = originalImage.Height;
                     // height is reused as the source rectangle height: source height times the
@@ -158,7 +157,7 @@ namespace LormeMex.Transfer.Util.Photo
                 else
                 {
                     originX = 0;
-                    originY = (originalImage.Height - newWidth) / 2;
+                    originY = (originalImage.Height - originalImage.Width) / 2;
                     cutWidth = originalImage.Width;
                     height = originalImage.Width * newHeight / newWidth;
                 }
