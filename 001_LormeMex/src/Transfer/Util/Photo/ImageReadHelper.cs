@@ -22,8 +22,8 @@ namespace LormeMex.Transfer.Util.Photo
                 return mImage;
 
             // This open is outside the try block, so a failure here propagates to the caller
-            // instead of being logged. A file refused for read-write access is one example.
-            FileStream fileStream = new FileStream(ImagePath, FileMode.Open, FileAccess.ReadWrite);
+            // instead of being logged. A file that cannot be opened for reading is one example.
+            FileStream fileStream = new FileStream(ImagePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             if (fileStream == null)
                 return mImage;
 
@@ -54,6 +54,7 @@ namespace LormeMex.Transfer.Util.Photo
                             try
                             {
                                 // A decode failure is swallowed and leaves mImage null.
+                                stream.Position = 0;
                                 mImage = Image.FromStream(stream);
                             }
                             catch (Exception e)
@@ -85,6 +86,7 @@ namespace LormeMex.Transfer.Util.Photo
                     using (MemoryStream stream = new MemoryStream(buf))
                     {
                         stream.Write(buf, 0, buf.Length);
+                        stream.Position = 0;
                         mImage = Image.FromStream(stream);
                         stream.Close();
                     }
