@@ -41,7 +41,7 @@ namespace LormeMex.Transfer.Util.Photo
 
             try
             {
-                using (MemoryStream stream = new MemoryStream(imgData))
+                MemoryStream stream = new MemoryStream(imgData);
                 {
                     image = Image.FromStream(stream);
                 }
@@ -98,7 +98,7 @@ namespace LormeMex.Transfer.Util.Photo
 
             try
             {
-                using (MemoryStream stream = new MemoryStream(imgData))
+                MemoryStream stream = new MemoryStream(imgData);
                 {
                     image = Image.FromStream(stream);
                 }
