@@ -66,10 +66,8 @@ namespace LormeMex.Transfer.Util.Photo
             // instead of an exception.
             try
             {
-                using (var ms = new MemoryStream(imgData))
-                {
-                    mediaImage = System.Drawing.Image.FromStream(ms);
-                }
+                var ms = new MemoryStream(imgData);
+                mediaImage = System.Drawing.Image.FromStream(ms);
             }
             catch (Exception eee)
             {
@@ -152,10 +150,8 @@ namespace LormeMex.Transfer.Util.Photo
             System.Drawing.Image mediaImage = null;
             try
             {
-                using (var ms = new MemoryStream(imgData))
-                {
-                    mediaImage = System.Drawing.Image.FromStream(ms);
-                }
+                var ms = new MemoryStream(imgData);
+                mediaImage = System.Drawing.Image.FromStream(ms);
             }
             catch (Exception eee)
             {
@@ -217,10 +213,8 @@ namespace LormeMex.Transfer.Util.Photo
             System.Drawing.Image mediaImage = null;
             try
             {
-                using (var ms = new MemoryStream(imgData))
-                {
-                    mediaImage = System.Drawing.Image.FromStream(ms);
-                }
+                var ms = new MemoryStream(imgData);
+                mediaImage = System.Drawing.Image.FromStream(ms);
             }
             catch (Exception eee)
             {
@@ -282,10 +276,8 @@ namespace LormeMex.Transfer.Util.Photo
             System.Drawing.Image mediaImage = null;
             try
             {
-                using (var ms = new MemoryStream(imgData))
-                {
-                    mediaImage = System.Drawing.Image.FromStream(ms);
-                }
+                var ms = new MemoryStream(imgData);
+                mediaImage = System.Drawing.Image.FromStream(ms);
             }
             catch (Exception eee)
             {
@@ -347,10 +339,8 @@ namespace LormeMex.Transfer.Util.Photo
             System.Drawing.Image mediaImage = null;
             try
             {
-                using (var ms = new MemoryStream(imgData))
-                {
-                    mediaImage = System.Drawing.Image.FromStream(ms);
-                }
+                var ms = new MemoryStream(imgData);
+                mediaImage = System.Drawing.Image.FromStream(ms);
             }
             catch (Exception eee)
             {
@@ -424,6 +414,7 @@ namespace LormeMex.Transfer.Util.Photo
                 Int32 neww = im.Width * f_heigth / im.Width;
                 Int32 newh = f_heigth;
                 img = iPadSuchAsScalingImage(im, neww, newh);
+                im.Dispose();
             }
 
             return img;
