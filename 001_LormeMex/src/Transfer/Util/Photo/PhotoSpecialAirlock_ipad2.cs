@@ -43,9 +43,9 @@ namespace LormeMex.Transfer.Util.Photo
             Image image = null;
             try
             {
-                using (MemoryStream stream = new MemoryStream(imgData))
+                MemoryStream stream = new MemoryStream(imgData);
                 {
-                    // The stream is disposed as soon as FromStream returns, while GDI+ may still
+                    // The stream stays open after FromStream returns, since GDI+ may still
                     // read from it for an image built this way.
                     image = Image.FromStream(stream);
                 }
@@ -112,7 +112,7 @@ namespace LormeMex.Transfer.Util.Photo
             Image image = null;
             try
             {
-                using (MemoryStream stream = new MemoryStream(imgData))
+                MemoryStream stream = new MemoryStream(imgData);
                 {
                     image = Image.FromStream(stream);
                 }
@@ -169,7 +169,7 @@ namespace LormeMex.Transfer.Util.Photo
             Image image = null;
             try
             {
-                using (MemoryStream stream = new MemoryStream(imgData))
+                MemoryStream stream = new MemoryStream(imgData);
                 {
                     image = Image.FromStream(stream);
                 }
@@ -226,7 +226,7 @@ namespace LormeMex.Transfer.Util.Photo
             Image image = null;
             try
             {
-                using (MemoryStream stream = new MemoryStream(imgData))
+                MemoryStream stream = new MemoryStream(imgData);
                 {
                     image = Image.FromStream(stream);
                 }
@@ -286,7 +286,7 @@ namespace LormeMex.Transfer.Util.Photo
             Image image = null;
             try
             {
-                using (MemoryStream stream = new MemoryStream(imgData))
+                MemoryStream stream = new MemoryStream(imgData);
                 {
                     image = Image.FromStream(stream);
                 }
