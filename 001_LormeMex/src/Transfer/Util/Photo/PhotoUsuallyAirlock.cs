@@ -33,10 +33,8 @@ namespace LormeMex.Transfer.Util.Photo
             Image image = null;
             try
             {
-                using (MemoryStream stream = new MemoryStream(imgData))
-                {
-                    image = Image.FromStream(stream);
-                }
+                MemoryStream stream = new MemoryStream(imgData);
+                image = Image.FromStream(stream);
             }
             catch (Exception ex)
             {
@@ -251,8 +249,10 @@ namespace LormeMex.Transfer.Util.Photo
             bitmap.Dispose();
             if (File.Exists(text))
             {
-                Image originalImage2 = Image.FromFile(text);
-                result = SuchAsScalingImage(originalImage2, f_width, f_heigth, IsFill);
+                using (Image originalImage2 = Image.FromFile(text))
+                {
+                    result = SuchAsScalingImage(originalImage2, f_width, f_heigth, IsFill);
+                }
             }
             return result;
         }
