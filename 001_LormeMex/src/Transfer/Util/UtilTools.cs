@@ -22,6 +22,8 @@ namespace LormeMex.Transfer.Util
         /// </summary>
         public static string Extension = "";
 
+        private static readonly Random IdRandom = new Random();
+
         /// <summary>
         /// The year of MediaInfo's Recorded_Date, a year alone or a date.
         /// </summary>
@@ -94,11 +96,11 @@ namespace LormeMex.Transfer.Util
                 newTrack.IsVideo = ((((Int32)_MediaInfo.MediaKind) & 2) == 2);
             }
             // With no Title tag the file name minus its last extension is used. A name with no dot
-            // makes LastIndexOf return -1 and Substring throw.
+            // is used whole, and an empty path gives an empty title.
             if (string.IsNullOrEmpty(newTrack.Title))
             {
-                name = new FileInfo(newTrack.FilePath).Name;
-                newTrack.Title = name.Substring(0, name.LastIndexOf('.'));
+                name = Path.GetFileName(newTrack.FilePath);
+                newTrack.Title = Path.GetFileNameWithoutExtension(name);
             }
             newTrack.SampleRate = !string.IsNullOrEmpty(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.Audio, 0, "SamplingRate")) ? Convert.ToInt32(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.Audio, 0, "SamplingRate")) : 0;
             newTrack.AudioChannels = !string.IsNullOrEmpty(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.Audio, 0, "Channels")) ? Convert.ToInt32(_MediaInfo.Get(VelraLixTools.MediaInfo.StreamKind.Audio, 0, "Channels")) : 0;
@@ -552,10 +554,12 @@ namespace LormeMex.Transfer.Util
             string strId = "";
             Random random = null;
 
-            // Seeded only by the current millisecond (0 to 999), so calls within the same
-            // millisecond, or with equal millisecond values, return the same id.
-            random = new Random(DateTime.Now.Millisecond);
-            strId = random.Next().ToString();
+            // One shared generator is used, so successive calls draw different values.
+            random = IdRandom;
+            lock (random)
+            {
+                strId = random.Next().ToString();
+            }
             // Longer values are cut to their first 8 digits, e.g. 1234567890 becomes "12345678";
             // shorter ones are zero-padded, e.g. 4567 becomes "00004567".
             if (strId.Length > 8)
