@@ -121,7 +121,13 @@ namespace LormeMex.Transfer.Util
             {
                 PListReadWrite.writeBinary(GlobaliBookPlistDic, CachePath);
             }
-            catch { return result2; }
+            catch
+            {
+                //Plist写入本机缓存失败,恢复原始备份
+                if (pod.FileSystem.FileExists(DeviceiBookPlistPath + "_Backup"))
+                    pod.FileSystem.Rename(DeviceiBookPlistPath + "_Backup", DeviceiBookPlistPath);
+                return result2;
+            }
 
             //如能成功生成并写入Plist,将此复制到IPod磁盘 
             if (File.Exists(CachePath))
