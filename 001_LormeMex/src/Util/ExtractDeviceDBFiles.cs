@@ -83,10 +83,10 @@ namespace LormeMex.Util
                 }
             }
 
-            // Keys stay device paths; values are now local target paths.
-            DBPaths = newDBPaths;
 			if (inCopyFolder == true)
 			{
+                // Keys stay device paths; values are now local target paths.
+                DBPaths = newDBPaths;
 				// An IOException here is only logged, and any other exception propagates.
 				// StartExtract later clears NativeDbPath if the main copy is missing or empty.
 				try
@@ -236,7 +236,7 @@ namespace LormeMex.Util
                 return;
             }
             GetDBFilePath();
-            if (DBPaths != null)
+            if (DBPaths != null && DBPaths.Count > 0)
             {
                 _deviceName = _ipod.DeviceInfo.DeviceName;
                 // Only the main database's presence decides whether anything is copied.
