@@ -28,7 +28,7 @@ namespace LormeMex.Util
         private Dictionary<long, long> artworkDict = new Dictionary<long, long>();
 
         /// <summary>
-        /// Holds the first digit of the device version. It stays 8 when the version is empty or
+        /// Holds the leading number (major version) of the device version. It stays 8 when the version is empty or
         /// does not start with a digit.
         /// </summary>
         private int versionchat = 8;
@@ -179,11 +179,11 @@ namespace LormeMex.Util
 
         private void GetDeviceVersion()
         {
-            // Only the first character is read, so "10.3" gives 1, not 10.
+            // All leading digits are read, so "10.3" gives 10.
             string version = this._ipod.DeviceInfo.Version;
             if (!string.IsNullOrEmpty(version) && char.IsNumber(version[0]))
             {
-                this.versionchat = Convert.ToInt32(version[0].ToString());
+                this.versionchat = Convert.ToInt32(new string(version.TakeWhile(c => char.IsDigit(c)).ToArray()));
             }
         }
 
