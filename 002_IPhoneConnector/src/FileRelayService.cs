@@ -164,6 +164,14 @@ namespace IPhoneConnector
                             return false;
                         }
                     }
+                    else
+                    {
+                        return false;
+                    }
+                }
+                else
+                {
+                    return false;
                 }
                 return true;
             }
