@@ -153,7 +153,7 @@ namespace IPhoneConnector
                     {
                         messageList.Add(message[count]);
                     }
-                    if (length != msgLength)
+                    if (length > 0 && length != msgLength)
                     {
                         msgLength -= length;
                         message = new byte[msgLength];
@@ -295,11 +295,15 @@ namespace IPhoneConnector
                 domainName
             });
             var IsListContainsTrue = false;
-            // This loops with no limit. If the device never sends false, or every reply comes back
-            // null, the loop never ends.
+            // This loops with no limit. If the device never sends false, the loop never ends; a
+            // null reply ends it.
             while (!IsListContainsTrue)
             {
                 replyDictionary = SendMessageGetReply(message);
+                if (replyDictionary == null)
+                {
+                    break;
+                }
 
                 if ((replyDictionary != null))
                 {
@@ -377,6 +381,10 @@ namespace IPhoneConnector
                 while (!IsListContainsTrue)
                 {
                     replyDictionary = SendMessageGetReply(message);
+                    if (replyDictionary == null)
+                    {
+                        break;
+                    }
 
                     if ((replyDictionary != null))
                     {
@@ -458,6 +466,10 @@ namespace IPhoneConnector
             while (!IsListContainsTrue)
             {
                 replyDictionary = SendMessageGetReply(message);
+                if (replyDictionary == null)
+                {
+                    break;
+                }
 
                 if ((replyDictionary != null))
                 {
