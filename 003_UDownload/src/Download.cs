@@ -216,6 +216,14 @@ namespace U.Download
                 catch (SystemException er)
                 {
                     ULogger.Debug("OpenDownload方法出现错误" + er.Message);
+                    if (State != DownloadState.Suspended)
+                    {
+                        State = DownloadState.Failure;
+                        if (DownloadStateChange != null)
+                        {
+                            DownloadStateChange(State, TheCurrentDownloadByte, TheCurrentTotalByte);
+                        }
+                    }
                     if (so != null)
                     {
                         so.Close();
