@@ -25,26 +25,23 @@ namespace LormeMex.Converter.ConvertTools
         /// </summary>
         public T DeQueue()
         {
-            T local;
+            T data;
             if (this.length <= 0)
             {
                 this.rear = (this.head = null);
-                T local2;
-                local2 = default(T);
-                local = local2;
+                data = default(T);
             }
             else
             {
-                T data = this.head.data;
+                data = this.head.data;
                 this.head = this.head.next;
                 this.length--;
                 if (this.head == null)
                 {
                     this.rear = null;
                 }
-                local = data;
             }
-            return local;
+            return data;
         }
 
         public void Dispose()
@@ -88,9 +85,7 @@ namespace LormeMex.Converter.ConvertTools
         {
             get
             {
-                int local;
-                local = this.length;
-                return local;
+                return this.length;
             }
         }
     }
