@@ -27,8 +27,7 @@ namespace LormeMex.Converter.DeviceConfig
 		{
 			get
 			{
-				bool allSkip = this._allSkip;
-				return allSkip;
+				return this._allSkip;
 			}
 			set
 			{
@@ -40,8 +39,7 @@ namespace LormeMex.Converter.DeviceConfig
 		{
 			get
 			{
-				RingtoneSizeEnum convertSize = this._convertSize;
-				return convertSize;
+				return this._convertSize;
 			}
 			set
 			{
@@ -53,8 +51,7 @@ namespace LormeMex.Converter.DeviceConfig
 		{
 			get
 			{
-				double startSecond = this._startSecond;
-				return startSecond;
+				return this._startSecond;
 			}
 			set
 			{
@@ -69,15 +66,13 @@ namespace LormeMex.Converter.DeviceConfig
 			if (this.ipod != null)
 			{
 				this.configDevicePath = Path.Combine(this.ipod.FileSystem.IPodControlPath, this.DeviceConfigPath);
-				bool flag = !this.ipod.FileSystem.DirectoryExists(this.configDevicePath);
-				if (flag)
+				if (!this.ipod.FileSystem.DirectoryExists(this.configDevicePath))
 				{
 					this.ipod.FileSystem.CreateDirectory(this.configDevicePath);
 				}
 				this.configDevicePath = Path.Combine(this.configDevicePath, this.ConfigName);
 				this.configLocalPath = Path.Combine(this.ipod.Session.TempFilesPath, this.DeviceConfigPath);
-				bool flag2 = !Directory.Exists(this.configLocalPath);
-				if (flag2)
+				if (!Directory.Exists(this.configLocalPath))
 				{
 					Directory.CreateDirectory(this.configLocalPath);
 				}
@@ -109,17 +104,14 @@ namespace LormeMex.Converter.DeviceConfig
 			dictionary2.Add("AllSkip", KeepSkip);
 			dictionary.Add("RingtoneConvertConfig", dictionary2);
 			PListReadWrite.writeBinary(dictionary, this.configLocalPath);
-			bool flag = this.ipod != null;
-			if (flag)
+			if (this.ipod != null)
 			{
 				FileInfo fileInfo = new FileInfo(this.configLocalPath);
 				// The device copy is replaced only when the local write produced a non-empty file,
 				// so a failed write never deletes the existing device settings.
-				bool flag2 = fileInfo.Exists && fileInfo.Length > 0L;
-				if (flag2)
+				if (fileInfo.Exists && fileInfo.Length > 0L)
 				{
-					bool flag3 = this.ipod.FileSystem.FileExists(this.configDevicePath);
-					if (flag3)
+					if (this.ipod.FileSystem.FileExists(this.configDevicePath))
 					{
 						// The old device file is deleted before copying, so the copy never has to
 						// overwrite it.
@@ -143,8 +135,7 @@ namespace LormeMex.Converter.DeviceConfig
 		private void ParseConfigFile()
 		{
 			// A missing device file leaves the field defaults: start 0.0, Sec40, no skip.
-			bool flag = !this.ipod.FileSystem.FileExists(this.configDevicePath);
-			if (!flag)
+			if (this.ipod.FileSystem.FileExists(this.configDevicePath))
 			{
 				this.ipod.FileSystem.CopyFileFromDevice(this.configDevicePath, this.configLocalPath);
 				try
@@ -153,20 +144,16 @@ namespace LormeMex.Converter.DeviceConfig
 					// values were already read.
 					Dictionary<string, object> dictionary = (Dictionary<string, object>)PListReadWrite.readPlist(this.configLocalPath);
 					Dictionary<string, object> dictionary2 = null;
-					bool flag2 = dictionary != null && dictionary.Count > 0;
-					if (flag2)
+					if (dictionary != null && dictionary.Count > 0)
 					{
-						flag2 = dictionary.ContainsKey("RingtoneConvertConfig");
-						if (flag2)
+						if (dictionary.ContainsKey("RingtoneConvertConfig"))
 						{
 							dictionary2 = (Dictionary<string, object>)dictionary["RingtoneConvertConfig"];
 						}
-						flag2 = (dictionary2 != null && dictionary2.Count > 0);
-						if (flag2)
+						if (dictionary2 != null && dictionary2.Count > 0)
 						{
 							string text = "";
-							flag2 = dictionary2.ContainsKey("StartTime");
-							if (flag2)
+							if (dictionary2.ContainsKey("StartTime"))
 							{
 								try
 								{
@@ -178,29 +165,25 @@ namespace LormeMex.Converter.DeviceConfig
 								{
 								}
 							}
-							flag2 = dictionary2.ContainsKey("RingtoneSize");
-							if (flag2)
+							if (dictionary2.ContainsKey("RingtoneSize"))
 							{
 								// Matched by substring on the lowercased text, so any value
 								// containing "sec40", "sec25" or "secrest" is accepted; anything
 								// else falls back to Sec40.
 								text = dictionary2["RingtoneSize"].ToString().ToLower();
-								flag2 = text.Contains("sec40");
-								if (flag2)
+								if (text.Contains("sec40"))
 								{
 									this.ConvertSize = RingtoneSizeEnum.Sec40;
 								}
 								else
 								{
-									flag2 = text.Contains("sec25");
-									if (flag2)
+									if (text.Contains("sec25"))
 									{
 										this.ConvertSize = RingtoneSizeEnum.Sec25;
 									}
 									else
 									{
-										flag2 = text.Contains("secrest");
-										if (flag2)
+										if (text.Contains("secrest"))
 										{
 											this.ConvertSize = RingtoneSizeEnum.SecRest;
 										}
@@ -215,8 +198,7 @@ namespace LormeMex.Converter.DeviceConfig
 							{
 								this.ConvertSize = RingtoneSizeEnum.Sec40;
 							}
-							flag2 = dictionary2.ContainsKey("AllSkip");
-							if (flag2)
+							if (dictionary2.ContainsKey("AllSkip"))
 							{
 								try
 								{
