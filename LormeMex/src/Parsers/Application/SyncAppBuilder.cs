@@ -187,8 +187,7 @@ namespace LormeMex.Parsers.Application
             {
                 // The null check after IsNullOrEmpty is always true at that point, so only the
                 // file-exists test matters there.
-                bool flag2 = string.IsNullOrEmpty(this.SbIconStatePath) || (this.SbIconStatePath != null && !File.Exists(this.SbIconStatePath));
-                if (flag2)
+                if (string.IsNullOrEmpty(this.SbIconStatePath) || (this.SbIconStatePath != null && !File.Exists(this.SbIconStatePath)))
                 {
                     IPhone iphone = _ipod.iPhoneObject;
                     // If the springboard connection fails, SbIconStatePath stays as it was, and

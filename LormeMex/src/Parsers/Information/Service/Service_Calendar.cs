@@ -66,26 +66,22 @@ namespace LormeMex.Parsers.Information.Service
                 { 
                     DisplayAlarm displayAlarm = enumerator.Current;
                     Dictionary<string, object> dictPlist2 = new Dictionary<string, object>();
-                    bool flag1 = !string.IsNullOrEmpty(displayAlarm.RecordEntityName);
-                    if (flag1)
+                    if (!string.IsNullOrEmpty(displayAlarm.RecordEntityName))
                     {
                         dictPlist2.Add("com.apple.syncservices.RecordEntityName", displayAlarm.RecordEntityName);
                     }
-                    flag1 = !string.IsNullOrEmpty(displayAlarm.Description);
-                    if (flag1)
+                    if (!string.IsNullOrEmpty(displayAlarm.Description))
                     {
                         dictPlist2.Add("description", displayAlarm.Description);
                     }
                     // A trigger duration of zero is left out entirely, so an alarm at exactly the
                     // event time loses its duration on write.
-                    flag1 = displayAlarm.TriggerDuration != 0L;
-                    if (flag1)
+                    if (displayAlarm.TriggerDuration != 0L)
                     {
                         dictPlist2.Add("triggerduration", displayAlarm.TriggerDuration);
                     }
                     // Only the first owner is sent back, even if parsing had collected several.
-                    flag1 = displayAlarm.Owner.Count > 0;
-                    if (flag1)
+                    if (displayAlarm.Owner.Count > 0)
                     {
                         List<object> list = new List<object>();
                         list.Add(displayAlarm.Owner[0]);
@@ -114,13 +110,11 @@ namespace LormeMex.Parsers.Information.Service
                 {
                     CalendarEvent calendarEvent = enumerator.Current;
                     Dictionary<string, object> dictPlist = new Dictionary<string, object>();
-                    bool flag = !string.IsNullOrEmpty(calendarEvent.Description);
-                    if (flag)
+                    if (!string.IsNullOrEmpty(calendarEvent.Description))
                     {
                         dictPlist.Add("description", calendarEvent.Description);
                     }
-                    flag = !string.IsNullOrEmpty(calendarEvent.Url);
-                    if (flag)
+                    if (!string.IsNullOrEmpty(calendarEvent.Url))
                     {
                         dictPlist.Add("url", calendarEvent.Url);
                     }
@@ -128,39 +122,33 @@ namespace LormeMex.Parsers.Information.Service
                     // Start and end dates are always written, even when they hold DateTime default
                     // values. Optional strings are written only when they are non-empty.
                     dictPlist.Add("start date", calendarEvent.TimeStarted);
-                    flag = !string.IsNullOrEmpty(calendarEvent.RecordEntityName);
-                    if (flag)
+                    if (!string.IsNullOrEmpty(calendarEvent.RecordEntityName))
                     {
                         dictPlist.Add("com.apple.syncservices.RecordEntityName", calendarEvent.RecordEntityName);
                     }
-                    flag = !string.IsNullOrEmpty(calendarEvent.Summary);
-                    if (flag)
+                    if (!string.IsNullOrEmpty(calendarEvent.Summary))
                     {
                         dictPlist.Add("summary", calendarEvent.Summary);
                     }
-                    flag = !string.IsNullOrEmpty(calendarEvent.Location);
-                    if (flag)
+                    if (!string.IsNullOrEmpty(calendarEvent.Location))
                     {
                         dictPlist.Add("location", calendarEvent.Location);
                     }
                     DateTime timeEnded = calendarEvent.TimeEnded;
                     dictPlist.Add("end date", calendarEvent.TimeEnded);
-                    flag = calendarEvent.CalendarBelong.Count > 0;
-                    if (flag)
+                    if (calendarEvent.CalendarBelong.Count > 0)
                     {
                         List<object> list = new List<object>();
                         list.Add(calendarEvent.CalendarBelong[0]);
                         List<object> list2 = list;
                         dictPlist.Add("calendar", list2);
                     }
-                    flag = calendarEvent.Alarms.Count > 0;
-                    if (flag)
+                    if (calendarEvent.Alarms.Count > 0)
                     {
                         Dictionary<string, object> dictPlistAlarm = this.ConvertAlarmsToDictionary(calendarEvent.Alarms);
                         dictPlist.Add("com.apple.calendars.DisplayAlarm", dictPlistAlarm);
                     }
-                    flag = calendarEvent.Recurrence != null;
-                    if (flag)
+                    if (calendarEvent.Recurrence != null)
                     {
                         Dictionary<string, object> dictPlistRecurrent = this.ConvertRecurrentToDictionary(calendarEvent.Recurrence);
                         dictPlist.Add("com.apple.calendars.Recurrence", dictPlistRecurrent);
@@ -212,8 +200,7 @@ namespace LormeMex.Parsers.Information.Service
                                     case "owner":
                                         {
                                             List<object> listOwner = (dic[str] != null) ? ((List<object>)dic[str]) : null;
-                                            bool flag2 = listOwner != null;
-                                            if (flag2)
+                                            if (listOwner != null)
                                             {
                                                 using (List<object>.Enumerator enumerator2 = listOwner.GetEnumerator())
                                                 {
@@ -252,8 +239,7 @@ namespace LormeMex.Parsers.Information.Service
                 while (enumerator.MoveNext())
                 {
                     KeyValuePair<string, object> item = enumerator.Current;
-                    bool flag1 = item.Value != null;
-                    if (flag1)
+                    if (item.Value != null)
                     {
                         dictionary = (Dictionary<string, object>)item.Value; //取出Calendar的字典，继续深入解析
                         Dictionary<string, object> calendarEvents = dictionary.ContainsKey("com.apple.calendars.Event") ? (Dictionary<string, object>)dictionary["com.apple.calendars.Event"] : null;
@@ -269,8 +255,7 @@ namespace LormeMex.Parsers.Information.Service
             }
 
             Dictionary<string, object> dictCalendarEvent = null;
-            bool flag = allCalendarEvents.Count > 0;
-            if (flag)
+            if (allCalendarEvents.Count > 0)
             {
                 dictCalendarEvent = allCalendarEvents;
             }
@@ -293,8 +278,7 @@ namespace LormeMex.Parsers.Information.Service
                         KeyValuePair<string, object> item = enumerator2.Current;
                         calendarEvent.Key = item.Key;
                         Dictionary<string, object> calendarEventItemDict = new Dictionary<string, object>();
-                        bool flag1 = item.Value != null ? item.Value is Dictionary<string, object> : false;
-                        if (flag1)
+                        if (item.Value != null ? item.Value is Dictionary<string, object> : false)
                         {
                             calendarEventItemDict = (Dictionary<string, object>)item.Value;
                             using (Dictionary<string, object>.KeyCollection.Enumerator enumerator3 = calendarEventItemDict.Keys.GetEnumerator())
@@ -330,8 +314,7 @@ namespace LormeMex.Parsers.Information.Service
                                         case "calendar":
                                             {
                                                 List<object> calendarBelong = (calendarEventItemDict[str] != null) ? ((List<object>)calendarEventItemDict[str]) : null;
-                                                bool flag4 = calendarBelong != null;
-                                                if (flag4)
+                                                if (calendarBelong != null)
                                                 {
                                                     using (List<object>.Enumerator enumerator4 = calendarBelong.GetEnumerator())
                                                     {
@@ -348,12 +331,10 @@ namespace LormeMex.Parsers.Information.Service
                                         case "com.apple.calendars.DisplayAlarm":
                                             {
                                                 Dictionary<string, object> calendarEventAlarmsDict = (calendarEventItemDict[str] != null) ? ((Dictionary<string, object>)calendarEventItemDict[str]) : null;
-                                                bool flag4 = calendarEventAlarmsDict != null;
-                                                if (flag4)
+                                                if (calendarEventAlarmsDict != null)
                                                 {
                                                     List<DisplayAlarm> calendarEventAlarms = this.ConvertDictionaryToAlarm(calendarEventAlarmsDict);
-                                                    bool flag3 = calendarEventAlarms != null;
-                                                    if (flag3)
+                                                    if (calendarEventAlarms != null)
                                                     {
                                                         // Only alarms whose owner list contains this event's
                                                         // key are kept, so an alarm stored under an event it
@@ -374,8 +355,7 @@ namespace LormeMex.Parsers.Information.Service
                                                 // serialize it and needs an Owner entry to do so.
                                                 calendarEvent.Recurrence = new Recurrent();
                                                 Dictionary<string, object> calendarEventRecurrentsDict = (calendarEventItemDict[str] != null) ? ((Dictionary<string, object>)calendarEventItemDict[str]) : null;
-                                                bool flag4 = calendarEventRecurrentsDict != null;
-                                                if (flag4)
+                                                if (calendarEventRecurrentsDict != null)
                                                 {
                                                     Dictionary<string, object> ownedRecurrentsDict = new Dictionary<string, object>();
                                                     foreach (KeyValuePair<string, object> recurrentItem in calendarEventRecurrentsDict)
@@ -415,8 +395,7 @@ namespace LormeMex.Parsers.Information.Service
                     // last one enumerated wins.
                     recurrent.Key = keyValuePair.Key;
                     Dictionary<string, object> dict = new Dictionary<string, object>();
-                    bool flag1 = keyValuePair.Value != null ? keyValuePair.Value is Dictionary<string, object> : false;
-                    if (flag1)
+                    if (keyValuePair.Value != null ? keyValuePair.Value is Dictionary<string, object> : false)
                     {
                         dict = (Dictionary<string, object>)keyValuePair.Value;
                         using (Dictionary<string, object>.KeyCollection.Enumerator enumerator2 = dict.Keys.GetEnumerator())
@@ -441,8 +420,7 @@ namespace LormeMex.Parsers.Information.Service
                                     case "owner":
                                         {
                                             List<object> owner = (dict[str] != null) ? ((List<object>)dict[str]) : null;
-                                            bool flag = owner != null;
-                                            if (flag)
+                                            if (owner != null)
                                             {
                                                 using (List<object>.Enumerator enumerator3 = owner.GetEnumerator())
                                                 {
@@ -469,18 +447,15 @@ namespace LormeMex.Parsers.Information.Service
         {
             Dictionary<string, object> dictPlist = new Dictionary<string, object>();
             Dictionary<string, object> recurrentPlist = new Dictionary<string, object>();
-            bool flag = !string.IsNullOrEmpty(recurrent.Frequency);
-            if (flag)
+            if (!string.IsNullOrEmpty(recurrent.Frequency))
             {
                 recurrentPlist.Add("frequency", recurrent.Frequency);
             }
-            flag = recurrent.Interval != 0L;
-            if (flag)
+            if (recurrent.Interval != 0L)
             {
                 recurrentPlist.Add("interval", recurrent.Interval);
             }
-            flag = !string.IsNullOrEmpty(recurrent.RecordEntityName);
-            if (flag)
+            if (!string.IsNullOrEmpty(recurrent.RecordEntityName))
             {
                 recurrentPlist.Add("com.apple.syncservices.RecordEntityName", recurrent.RecordEntityName);
             }
@@ -642,8 +617,7 @@ namespace LormeMex.Parsers.Information.Service
             {
                 this.AllCalendarsDic.Clear();
             }
-            flag = this.OpenMobileSync();
-            if (flag)
+            if (this.OpenMobileSync())
             {
                 List<object> obj = this.StartQuerySession(ServiceParameter.CalendarsDomain);
                 Dictionary<string, object> dictCalendars = this.GetDictionaryFromReply(obj);
@@ -676,8 +650,7 @@ namespace LormeMex.Parsers.Information.Service
                 while (true)
                 {
                     obj = this.SendMessageGetReply(this.mobieSync.SendMsg, true);
-                    flag = !(obj != null && obj[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges");
-                    if (flag)
+                    if (!(obj != null && obj[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges"))
                     {
                         break;
                     }
@@ -697,8 +670,7 @@ namespace LormeMex.Parsers.Information.Service
                                 {
                                     recordEntityName = dictEvent["com.apple.syncservices.RecordEntityName"].ToString();
                                 }
-                                bool flag2 = recordEntityName == "com.apple.calendars.Event";
-                                if (flag2)
+                                if (recordEntityName == "com.apple.calendars.Event")
                                 {
                                     List<object> calendarNames = null;
                                     var checkName = dictEvent.ContainsKey("calendar");
@@ -716,8 +688,7 @@ namespace LormeMex.Parsers.Information.Service
                                             continue;
                                         }
                                         Dictionary<string, object> dictCalendarRoot = (Dictionary<string, object>)this.AllCalendarsDic[calendarName];
-                                        bool flag4 = dictCalendarRoot.ContainsKey(recordEntityName);
-                                        if (flag4)
+                                        if (dictCalendarRoot.ContainsKey(recordEntityName))
                                         {
                                             subCalendarsItemDict = (Dictionary<string, object>)dictCalendarRoot[recordEntityName];
                                         }
@@ -781,18 +752,15 @@ namespace LormeMex.Parsers.Information.Service
                                                 {
                                                     string calendarBookMark = enumerator6.Current;
                                                     Dictionary<string, object> calendarTempDict = (Dictionary<string, object>)calendarMarkCurrentRootDict[calendarBookMark];
-                                                    bool flag5 = calendarTempDict != null;
-                                                    if (flag5)
+                                                    if (calendarTempDict != null)
                                                     {
-                                                        bool flag6 = calendarTempDict.ContainsKey(recordEntityName);
-                                                        if (flag6)
+                                                        if (calendarTempDict.ContainsKey(recordEntityName))
                                                         {
                                                             Dictionary<string, object> entityItemsDict = (Dictionary<string, object>)calendarTempDict[recordEntityName];
                                                             // A record that arrives again in a later batch
                                                             // overwrites the earlier copy instead of being added
                                                             // twice.
-                                                            bool flag7 = !entityItemsDict.ContainsKey(keyValuePair.Key);
-                                                            if (flag7)
+                                                            if (!entityItemsDict.ContainsKey(keyValuePair.Key))
                                                             {
                                                                 entityItemsDict.Add(keyValuePair.Key, dictReply[keyValuePair.Key]);
                                                             }
@@ -841,19 +809,16 @@ namespace LormeMex.Parsers.Information.Service
         public int QueryCalendarsCount()
         {
             int count = 0;
-            bool flag = this.OpenMobileSync();
-            if (flag)
+            if (this.OpenMobileSync())
             {
                 List<object> obj = this.StartQuerySession(ServiceParameter.CalendarsDomain);
-                flag = obj != null;
-                if (flag)
+                if (obj != null)
                 {
                     foreach (object replyItem in obj)
                     {
                         // This type check has no effect: the loop only continues, and the first
                         // reply is not used in the count.
-                        flag = typeof(Dictionary<string, object>).IsAssignableFrom(replyItem.GetType());
-                        if (flag)
+                        if (typeof(Dictionary<string, object>).IsAssignableFrom(replyItem.GetType()))
                         {
                             continue;
                         }
@@ -864,14 +829,12 @@ namespace LormeMex.Parsers.Information.Service
                 while (true)
                 {
                     obj = this.SendMessageGetReply(this.mobieSync.SendMsg, true);
-                    flag = !(obj != null && obj[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges");
-                    if (flag)
+                    if (!(obj != null && obj[0].ToString().Trim() != "SDMessageDeviceReadyToReceiveChanges"))
                     {
                         break;
                     }
                     Dictionary<string, object> dictReply = this.GetDictionaryFromReply(obj);
-                    flag = dictReply != null;
-                    if (flag)
+                    if (dictReply != null)
                     {
                         foreach (KeyValuePair<string, object> record in dictReply)
                         {
