@@ -476,12 +476,12 @@ namespace LormeMex.Converter.ConvertTools
                 {
                     // The whole duration is added before encoding starts, which the progress
                     // handler relies on when it subtracts the part still left.
-                    double Path_Seconds = mediaFile.Duration.TotalSeconds;
-                    if (IsRingtone && mediaFile.ConvertLength > 0 && mediaFile.ConvertLength < Path_Seconds)
+                    double mediaSeconds = mediaFile.Duration.TotalSeconds;
+                    if (IsRingtone && mediaFile.ConvertLength > 0 && mediaFile.ConvertLength < mediaSeconds)
                     {
-                        Path_Seconds = mediaFile.ConvertLength;
+                        mediaSeconds = mediaFile.ConvertLength;
                     }
-                    CurrCompleteDatetime = CurrCompleteDatetime + Convert.ToInt64(Path_Seconds);
+                    CurrCompleteDatetime = CurrCompleteDatetime + Convert.ToInt64(mediaSeconds);
                 }
                 ConvEnc.FFmpegPath = "ffmpeg.static.exe";
                 Path_FileName = System.IO.Path.GetFileNameWithoutExtension(mediaFile.Path);

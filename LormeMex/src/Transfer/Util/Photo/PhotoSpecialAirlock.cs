@@ -42,9 +42,7 @@ namespace LormeMex.Transfer.Util.Photo
             try
             {
                 MemoryStream stream = new MemoryStream(imgData);
-                {
-                    image = Image.FromStream(stream);
-                }
+                image = Image.FromStream(stream);
             }
             catch (Exception ex)
             {
@@ -99,9 +97,7 @@ namespace LormeMex.Transfer.Util.Photo
             try
             {
                 MemoryStream stream = new MemoryStream(imgData);
-                {
-                    image = Image.FromStream(stream);
-                }
+                image = Image.FromStream(stream);
             }
             catch (Exception ex)
             {

@@ -44,11 +44,9 @@ namespace LormeMex.Transfer.Util.Photo
             try
             {
                 MemoryStream stream = new MemoryStream(imgData);
-                {
-                    // The stream stays open after FromStream returns, since GDI+ may still
-                    // read from it for an image built this way.
-                    image = Image.FromStream(stream);
-                }
+                // The stream stays open after FromStream returns, since GDI+ may still
+                // read from it for an image built this way.
+                image = Image.FromStream(stream);
             }
             catch (Exception ex)
             {
@@ -113,9 +111,7 @@ namespace LormeMex.Transfer.Util.Photo
             try
             {
                 MemoryStream stream = new MemoryStream(imgData);
-                {
-                    image = Image.FromStream(stream);
-                }
+                image = Image.FromStream(stream);
             }
             catch (Exception ex)
             {
@@ -170,9 +166,7 @@ namespace LormeMex.Transfer.Util.Photo
             try
             {
                 MemoryStream stream = new MemoryStream(imgData);
-                {
-                    image = Image.FromStream(stream);
-                }
+                image = Image.FromStream(stream);
             }
             catch (Exception ex)
             {
@@ -227,9 +221,7 @@ namespace LormeMex.Transfer.Util.Photo
             try
             {
                 MemoryStream stream = new MemoryStream(imgData);
-                {
-                    image = Image.FromStream(stream);
-                }
+                image = Image.FromStream(stream);
             }
             catch (Exception ex)
             {
@@ -287,9 +279,7 @@ namespace LormeMex.Transfer.Util.Photo
             try
             {
                 MemoryStream stream = new MemoryStream(imgData);
-                {
-                    image = Image.FromStream(stream);
-                }
+                image = Image.FromStream(stream);
             }
             catch (Exception ex)
             {
