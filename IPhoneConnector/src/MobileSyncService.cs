@@ -294,10 +294,10 @@ namespace IPhoneConnector
                 "SDMessageAcknowledgeChangesFromDevice",
                 domainName
             });
-            var IsListContainsTrue = false;
+            var IsListContainsFalse = false;
             // This loops with no limit. If the device never sends false, the loop never ends; a
             // null reply ends it.
-            while (!IsListContainsTrue)
+            while (!IsListContainsFalse)
             {
                 replyDictionary = SendMessageGetReply(message);
                 if (replyDictionary == null)
@@ -313,7 +313,7 @@ namespace IPhoneConnector
                             (typeof (bool).IsAssignableFrom(item.GetType())) &&
                             !(bool) (item))
                         {
-                            IsListContainsTrue = true;
+                            IsListContainsFalse = true;
                         }
                     }
                 }
@@ -377,8 +377,8 @@ namespace IPhoneConnector
                     "SDMessageAcknowledgeChangesFromDevice",
                     domainName
                 });
-                var IsListContainsTrue = false;
-                while (!IsListContainsTrue)
+                var IsListContainsFalse = false;
+                while (!IsListContainsFalse)
                 {
                     replyDictionary = SendMessageGetReply(message);
                     if (replyDictionary == null)
@@ -394,7 +394,7 @@ namespace IPhoneConnector
                                 (typeof (bool).IsAssignableFrom(item.GetType())) &&
                                 !(bool) (item))
                             {
-                                IsListContainsTrue = true;
+                                IsListContainsFalse = true;
                             }
                         }
                     }
@@ -462,8 +462,8 @@ namespace IPhoneConnector
                 "SDMessageAcknowledgeChangesFromDevice",
                 domainName
             });
-            var IsListContainsTrue = false;
-            while (!IsListContainsTrue)
+            var IsListContainsFalse = false;
+            while (!IsListContainsFalse)
             {
                 replyDictionary = SendMessageGetReply(message);
                 if (replyDictionary == null)
@@ -479,7 +479,7 @@ namespace IPhoneConnector
                             (typeof (bool).IsAssignableFrom(item.GetType())) &&
                             !(bool) (item))
                         {
-                            IsListContainsTrue = true;
+                            IsListContainsFalse = true;
                         }
                     }
                 }
