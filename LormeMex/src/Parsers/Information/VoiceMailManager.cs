@@ -65,11 +65,8 @@ namespace LormeMex.Parsers.Information
                 {
                     return false;
                 }
-                // The first record whose path ends in ".db" is taken as the voicemail database.
-                if (!this._fileRecords.Exists(f => f.Path.EndsWith(".db")))
-                {
-                    return false;
-                }
+                // The first record whose path ends in ".db" is taken as the voicemail database; with
+                // none, Find gives an empty record with no key.
                 MBFileRecord record = this._fileRecords.Find(f => f.Path.EndsWith(".db"));
                 if (string.IsNullOrEmpty(record.key))
                 {
