@@ -282,13 +282,28 @@ namespace LormeMex.Tests.Transfer
                 device.Write("media/Books/walden.epub/mimetype", "application/epub+zip");
                 device.Write("media/Books/walden.epub/META-INF/container.xml", "<container/>");
                 string zip = Path.Combine(local, "walden.zip");
+                File.WriteAllBytes(zip, new byte[100000]);
                 DeviceZipClass zipper = new DeviceZipClass(pod);
 
                 zipper.CompressDeviceFolderFiles("/Books/walden.epub", zip);
                 zipper.DecompressFileToDevice("/Books/copy.epub", zip);
 
+                Assert.Equal(2, new ICSharpCode.SharpZipLib.Zip.ZipFile(zip).Count);
                 Assert.Equal("application/epub+zip", File.ReadAllText(OnDevice(device, "Books/copy.epub/mimetype")));
                 Assert.Equal("<container/>", File.ReadAllText(OnDevice(device, "Books/copy.epub/META-INF/container.xml")));
+
+                string crafted = Path.Combine(local, "crafted.zip");
+                using (ICSharpCode.SharpZipLib.Zip.ZipOutputStream output = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(crafted)))
+                {
+                    output.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("OEBPS/"));
+                    output.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("../../escaped.txt"));
+                    output.WriteByte(1);
+                    output.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("OEBPS/text.txt"));
+                    output.WriteByte(2);
+                }
+                zipper.DecompressFileToDevice("/Books/crafted.epub", crafted);
+                Assert.Equal(new byte[] { 2 }, File.ReadAllBytes(OnDevice(device, "Books/crafted.epub/OEBPS/text.txt")));
+                Assert.Empty(Directory.GetFiles(device.Root, "escaped.txt", SearchOption.AllDirectories));
             }
         }
 

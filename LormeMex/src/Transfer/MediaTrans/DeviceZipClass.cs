@@ -72,7 +72,7 @@ namespace LormeMex.Transfer.MediaTrans
             //GetFilesCount
             GetFolderFilesCount(sourcePath);
 
-            System.IO.Stream sostream = System.IO.File.Open(zipedFileName, System.IO.FileMode.OpenOrCreate);
+            System.IO.Stream sostream = System.IO.File.Open(zipedFileName, System.IO.FileMode.Create);
 
             _zipOutputStream = new ZipOutputStream(sostream);
 
@@ -205,6 +205,7 @@ namespace LormeMex.Transfer.MediaTrans
                     catch (System.IO.IOException ex)
                     {
                         VelraLixTools.SysLog.LogMessager.WriteInfo("Decompress error:" + ex.ToString());
+                        throw;
                     }
 
                 }
@@ -224,6 +225,12 @@ namespace LormeMex.Transfer.MediaTrans
             }
             while (thesEntry != null)// 循环文件,和目录。
             {
+                // An entry that climbs out of the folder through ".." is skipped.
+                if (thesEntry.Name.Replace("\\", "/").Split('/').Contains(".."))
+                {
+                    thesEntry = _zipInputStream.GetNextEntry();
+                    continue;
+                }
                 string directoryName = System.IO.Path.GetDirectoryName(thesEntry.Name);//not include file name,it wull be empty directory.
                 string deviceDirectoryName = decompressFolderName +"/"+ directoryName.Replace("\\", "/");
                 if (!_ipod.iPhoneObject.ItemExists(deviceDirectoryName))
@@ -233,7 +240,10 @@ namespace LormeMex.Transfer.MediaTrans
                 //create file.
                 string fileName = System.IO.Path.GetFileName(thesEntry.Name);
                 string deviceFullFileName = deviceDirectoryName + "/" + fileName;
-                DecompressSingleFile(deviceFullFileName);
+                if (thesEntry.IsFile)
+                {
+                    DecompressSingleFile(deviceFullFileName);
+                }
                 thesEntry = _zipInputStream.GetNextEntry();
             }
 
