@@ -262,7 +262,8 @@ namespace LormeMex.Tests.Transfer
                 Assert.Contains("MSG_NewFolder_Success", Run(new RenameFileSystem(serial, "/Notes", "/Papers", "Papers", false)));
                 Assert.True(File.Exists(OnDevice(device, "Papers/a.txt")));
 
-                Assert.Equal(new[] { "MSG_NewFolder_Success" }, Run(new RenameFileSystem(serial, "/Papers", "/Taken", "Taken", false)));
+                Assert.Equal(new[] { "error MSG_NewFolder_Failed_Exist" }, Run(new RenameFileSystem(serial, "/Papers", "/Taken", "Taken", false)));
+                Assert.Equal(new[] { "error MSG_NewFolder_Failed_UnKnown" }, Run(new RenameFileSystem(serial, "/Gone", "/Else", "Else", false)));
                 Assert.True(File.Exists(OnDevice(device, "Papers/a.txt")));
                 Assert.True(File.Exists(OnDevice(device, "Taken/keep.txt")));
 

@@ -63,12 +63,19 @@ namespace LormeMex.Transfer.MediaOperate
                     catch (Exception)
                     {
                         OnProcedureErrorEvent("MSG_NewFolder_Failed_UnKnown", new object[] { this.newname });
+                        return;
                     }
+                }
+                else
+                {
+                    OnProcedureErrorEvent("MSG_NewFolder_Failed_Exist", new object[] { this.newname });
+                    return;
                 }
             }
             else
             {
-                OnProcedureErrorEvent("MSG_NewFolder_Failed_Exist", new object[] { this.newname });
+                OnProcedureErrorEvent("MSG_NewFolder_Failed_UnKnown", new object[] { this.newname });
+                return;
             }
             OnProcedureCompeleteEvent("MSG_NewFolder_Success", new object[] { this.newname });
         }
