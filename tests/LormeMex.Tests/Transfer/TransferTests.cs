@@ -95,6 +95,20 @@ namespace LormeMex.Tests.Transfer
         }
 
         [Fact]
+        public void ARingtoneStaysWhenItsPlistCannotBeWrittenAfterTheSave()
+        {
+            using (DeviceFolder device = new DeviceFolder(lockdown: Ios4("OLD4")))
+            using (DeviceFolder.Listen())
+            {
+                Directory.CreateDirectory(OnDevice(device, "iTunes_Control/iTunes/Ringtones.plist"));
+
+                new FileImporter(IPod.GetConnectedIPod(), SyncCtrType.AddFile, Nodes.Category_Ringtone, new List<NewTrack> { LocalFile("Bell", ".m4r", MediaType.Ringtone) }).startProgress();
+
+                Assert.True(File.Exists(OnDevice(device, IPod.GetConnectedIPod().Tracks.Single().FilePath)));
+            }
+        }
+
+        [Fact]
         public void ImportSkipsADuplicateByNameAndRefusesFilesLargerThanTheFreeSpace()
         {
             Dictionary<string, object> lockdown = Ios4("SMALL4");
@@ -146,12 +160,13 @@ namespace LormeMex.Tests.Transfer
                 IPod from = pods.Single(p => p.DeviceInfo.SerialNumber == "FROM1");
                 IPod to = pods.Single(p => p.DeviceInfo.SerialNumber == "TO2");
                 Track song = from.Tracks.Add(LocalFile("Song", ".mp3", MediaType.Audio), false, 3000);
+                Track lost = from.Tracks.Add(LocalFile("Lost", ".mp3", MediaType.Audio), false, 3000);
                 from.FileSystem.CopyFileToDevice(Path.Combine(local, "Song.mp3"), from.FileSystem.DriveLetter + song.FilePath);
                 from.SaveChanges();
                 Playlist trip = from.Playlists.Add("Trip");
                 trip.AddTrack(song);
 
-                Dictionary<string, object> data = new Dictionary<string, object> { { "playlist", new List<Playlist> { trip } }, { "media", new List<Track> { song } } };
+                Dictionary<string, object> data = new Dictionary<string, object> { { "playlist", new List<Playlist> { trip } }, { "media", new List<Track> { song, lost } } };
                 new FileImporter(from, to, SyncCtrType.AddFile, Nodes.Category_Music, data).startProgress();
 
                 IPod reloaded = IPod.GetAllConnectedIPods(IPodLoadAction.NoSync).Single(p => p.DeviceInfo.SerialNumber == "TO2");

@@ -603,6 +603,7 @@ namespace LormeMex.Transfer.MediaTrans
                         else
                         {
                             LogMessager.WriteInfo("between device error:source file not exist:" + track.SrcFilePath);
+                            throw new System.IO.FileNotFoundException("between device error:source file not exist:" + track.SrcFilePath);
                         }
 
                     }
@@ -617,6 +618,7 @@ namespace LormeMex.Transfer.MediaTrans
                         else
                         {
                             LogMessager.WriteInfo("import file to device error:source file not exist:" + track.SrcFilePath);
+                            throw new System.IO.FileNotFoundException("import file to device error:source file not exist:" + track.SrcFilePath);
                         }
                     }
                     // Only tracks that reach this line count as copied. A copy that throws goes to
@@ -634,6 +636,7 @@ namespace LormeMex.Transfer.MediaTrans
                 OnFileTotalProgressMessageEvent("MSG_COM_Total_Progress", new object[] { CurrentItem, TotalItem });
             }
             bool isSaved = false;
+            bool isDbSaved = false;
 
             OnFileProgressMessageEvent("MSG_COM_Update_DataBase", null);
             try
@@ -647,6 +650,7 @@ namespace LormeMex.Transfer.MediaTrans
                     if (_successTracks.Count > 0)
                     {
                         currPod.SaveChanges();
+                        isDbSaved = true;
 
                         //娌迗梓醴
                         if (OperateTypeDict.ContainsKey(MediaType.Ringtone.ToString()))
@@ -661,8 +665,9 @@ namespace LormeMex.Transfer.MediaTrans
                     // skipped.
                     ResetImportData(true);
                 }
-                // isSaved stays false only when an exception is thrown. In that case
-                // ResetImportData deletes the copied files and reports them as failed.
+                // isSaved stays false only when an exception is thrown. If that happens before the
+                // database is saved, ResetImportData deletes the copied files and reports them as
+                // failed; after the save the files stay, as the saved database lists them.
                 isSaved = true;
 
             }
@@ -677,7 +682,7 @@ namespace LormeMex.Transfer.MediaTrans
                 LogMessager.Write(string.Format("StackTrace:{0}---Message:{1}", ex.StackTrace, ex.Message), LogMessager.LogMessageType.Error);
             }
 
-            if (!isSaved)
+            if (!isSaved && !isDbSaved)
             {
                 ResetImportData(false);
             }
