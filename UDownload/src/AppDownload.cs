@@ -233,13 +233,13 @@ namespace U.Download
 
             DownloadModule.DownloadStateChange = (ar, TheCurrentDownloadByte, TheCurrentTotalByte) =>
             {
-                // Failure and Success both count as finished, store percent 100 and raise
-                // DownloadEnd.
+                // Failure and Success both raise DownloadEnd; only Success counts as finished and
+                // stores percent 100, so a failed download keeps its place and can be resumed.
                 if (ar == DownloadState.Failure || ar == DownloadState.Success)
                 {
-                    DowIsEnd = 1;
-                    SqlDownloadFileDataProvider.Instance().DownloadFileUpdateIsEnd(DowId, 1);
-                    SqlDownloadFileDataProvider.Instance().DownloadFileUpdatePerCent(DowId, 100);
+                    DowIsEnd = ar == DownloadState.Success ? 1 : 0;
+                    SqlDownloadFileDataProvider.Instance().DownloadFileUpdateIsEnd(DowId, DowIsEnd);
+                    SqlDownloadFileDataProvider.Instance().DownloadFileUpdatePerCent(DowId, DowIsEnd == 1 ? 100 : DowPerCent);
                     // On Success the transfer passes the total size in this argument, or 0 when
                     // the file was already complete.
                     SqlDownloadFileDataProvider.Instance().DownloadFileUpdateloadedByte(DowId, TheCurrentDownloadByte);
@@ -353,7 +353,7 @@ namespace U.Download
             { }
         }
 
-        void DeleteFile()
+        void DeleteFile(int tries = 10)
         {
             if (File.Exists(DowFileName))
             {
@@ -363,8 +363,13 @@ namespace U.Download
                 }
                 catch
                 {
-                    // Retries with no limit or delay while the file stays locked.
-                    DeleteFile();
+                    // Retries a few times, a tenth of a second apart, while the file stays locked;
+                    // then the file is left.
+                    if (tries > 1)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                        DeleteFile(tries - 1);
+                    }
                 }
             }
         }

@@ -86,6 +86,21 @@ namespace LormeMex.Tests.UDownload
         }
 
         [Fact]
+        public void AFailedDownloadIsKeptUnfinishedToBeResumed()
+        {
+            AppDownload download = new AppDownloadTool().CreateAppDownload(7001, null);
+            download.DowPerCent = 40;
+            download.DownloadModule.DownloadStateChange(DownloadState.Failure, 120000, served.Length);
+
+            AppDownloadTool reloaded = new AppDownloadTool();
+            reloaded.IniDownload();
+            AppDownload record = reloaded.List.Single(d => d.DowId == download.DowId);
+            Assert.Equal(0, record.DowIsEnd);
+            Assert.Equal(40, record.DowPerCent);
+            Assert.Equal(120000, record.TotalDownloadedByte);
+        }
+
+        [Fact]
         public void UnknownAppIdStartsNothingAndStoresNothing()
         {
             AppDownloadTool tool = new AppDownloadTool();
