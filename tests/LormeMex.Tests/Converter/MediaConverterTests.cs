@@ -98,6 +98,7 @@ namespace LormeMex.Tests.Converter
                 string clip = Path.Combine(folder, "Holiday Clip.MOV");
                 System.Diagnostics.Process ffmpeg = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ffmpeg", "-v quiet -y -f lavfi -i testsrc=duration=2:size=1280x720:rate=30 -f lavfi -i sine=duration=2 -c:v libx264 -pix_fmt yuv420p -c:a aac -shortest \"" + clip + "\"") { UseShellExecute = false });
                 ffmpeg.WaitForExit();
+                Assert.Equal("1.778:1", MediaInfoTool.getInstence().GetMediaInfo(clip).DAR);
 
                 Run run = Convert(converter, folder, false, clip);
 

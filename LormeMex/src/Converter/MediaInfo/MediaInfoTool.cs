@@ -201,15 +201,11 @@ namespace LormeMex.Converter.MediaInfo
                      file.DAR = "";
                  }
 
-                 data = MediaType.Get(StreamKind.Image, 0, ":Height");
+                 data = MediaType.Get(StreamKind.Image, 0, "Height");
                  if (!string.IsNullOrEmpty(data))
                  {
-                     file.DAR = string.Format("{0}:{1}", data, 1);
+                     file.Height = Convert.ToInt32(data);
                  }
-                 else
-                 {
-                     file.DAR = "";
-                 }               
 
                  // By default the conversion range covers the whole file, from 0 to the full
                  // duration in seconds.
