@@ -53,9 +53,11 @@ namespace LormeMex.Transfer.Util.Photo
                         {
                             try
                             {
-                                // A decode failure is swallowed and leaves mImage null.
+                                // A decode failure is swallowed and leaves mImage null. The image
+                                // reads its stream as long as it lives, so it gets one that is not
+                                // closed here.
                                 stream.Position = 0;
-                                mImage = Image.FromStream(stream);
+                                mImage = Image.FromStream(new MemoryStream(stream.ToArray()));
                             }
                             catch (Exception e)
                             {
@@ -87,7 +89,7 @@ namespace LormeMex.Transfer.Util.Photo
                     {
                         stream.Write(buf, 0, buf.Length);
                         stream.Position = 0;
-                        mImage = Image.FromStream(stream);
+                        mImage = Image.FromStream(new MemoryStream(buf));
                         stream.Close();
                     }
                     return mImage;
