@@ -320,6 +320,9 @@ namespace LormeMex.Tests.Transfer
                 zipper.DecompressFileToDevice("/Books/crafted.epub", crafted);
                 Assert.Equal(new byte[] { 2 }, File.ReadAllBytes(OnDevice(device, "Books/crafted.epub/OEBPS/text.txt")));
                 Assert.Empty(Directory.GetFiles(device.Root, "escaped.txt", SearchOption.AllDirectories));
+
+                zipper.CompressDeviceFolderFiles("/Books/crafted.epub", crafted);
+                Assert.Equal(new[] { "OEBPS/text.txt" }, new ICSharpCode.SharpZipLib.Zip.ZipFile(crafted).Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name).ToArray());
             }
         }
 

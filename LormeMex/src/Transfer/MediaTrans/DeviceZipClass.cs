@@ -58,6 +58,7 @@ namespace LormeMex.Transfer.MediaTrans
         public void CompressDeviceFolderFiles(string sourcePath, string zipedFileName)
         {
             fileCopiedCount = 0;
+            _iphoneFileList.Clear();
             if (string.IsNullOrEmpty(sourcePath) || string.IsNullOrEmpty(zipedFileName))
             {
                 VelraLixTools.SysLog.LogMessager.WriteInfo("compress books path is null");
