@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using ICSharpCode.SharpZipLib.Zip;
 using IPhoneConnector;
 using LormeMex.Applications;
 using LormeMex.CPod;
@@ -304,17 +305,17 @@ namespace LormeMex.Tests.Transfer
                 zipper.CompressDeviceFolderFiles("/Books/walden.epub", zip);
                 zipper.DecompressFileToDevice("/Books/copy.epub", zip);
 
-                Assert.Equal(2, new ICSharpCode.SharpZipLib.Zip.ZipFile(zip).Count);
+                Assert.Equal(2, new ZipFile(zip).Count);
                 Assert.Equal("application/epub+zip", File.ReadAllText(OnDevice(device, "Books/copy.epub/mimetype")));
                 Assert.Equal("<container/>", File.ReadAllText(OnDevice(device, "Books/copy.epub/META-INF/container.xml")));
 
                 string crafted = Path.Combine(local, "crafted.zip");
-                using (ICSharpCode.SharpZipLib.Zip.ZipOutputStream output = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(crafted)))
+                using (ZipOutputStream output = new ZipOutputStream(File.Create(crafted)))
                 {
-                    output.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("OEBPS/"));
-                    output.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("../../escaped.txt"));
+                    output.PutNextEntry(new ZipEntry("OEBPS/"));
+                    output.PutNextEntry(new ZipEntry("../../escaped.txt"));
                     output.WriteByte(1);
-                    output.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("OEBPS/text.txt"));
+                    output.PutNextEntry(new ZipEntry("OEBPS/text.txt"));
                     output.WriteByte(2);
                 }
                 zipper.DecompressFileToDevice("/Books/crafted.epub", crafted);
@@ -322,7 +323,7 @@ namespace LormeMex.Tests.Transfer
                 Assert.Empty(Directory.GetFiles(device.Root, "escaped.txt", SearchOption.AllDirectories));
 
                 zipper.CompressDeviceFolderFiles("/Books/crafted.epub", crafted);
-                Assert.Equal(new[] { "OEBPS/text.txt" }, new ICSharpCode.SharpZipLib.Zip.ZipFile(crafted).Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name).ToArray());
+                Assert.Equal(new[] { "OEBPS/text.txt" }, new ZipFile(crafted).Cast<ZipEntry>().Select(e => e.Name).ToArray());
             }
         }
 
